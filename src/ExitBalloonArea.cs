@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Trigger that ends balloon lift when the bus enters while lifted.
+/// </summary>
+public class ExitBalloonArea : MonoBehaviour {
+
+    void Start()
+    {
+        Collider2DEvent.Get(gameObject).Event_TriggerEnter2D += (go, other) =>
+        {
+            if (other.CompareTag("Bus"))
+            {
+                var m_Bus = (App.MgrScene as Mgr_Exp)._Bus;
+                if ((App.MgrScene as Mgr_Exp)._LiftUp)
+                {
+                    // Each balloon pops with its own random delay, see QiQiu.BalloomExplosion.
+                    if (m_Bus._QiQiuPos.childCount != 0)
+                    {
+                        var QiQius = m_Bus._QiQiuPos.GetComponentsInChildren<QiQiu>();
+                        foreach (var item in QiQius)
+                        {
+                            item.BalloomExplosion();
+                        }
+                    }
+        
+                    ( App.MgrScene as Mgr_Exp)._LiftUp = false;
+                    // Gravity is flipped back before hiding the lift body so it holds the reset
+                    // value when reused.
+                    m_Bus._Up.gravityScale = -1;
+                    m_Bus._Up.gameObject.SetActive(false);
+                }
+            }
+        };
+
+
+    }
+
+}
