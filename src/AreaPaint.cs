@@ -1787,7 +1787,7 @@ public class AreaPaint : MonoBehaviour
         SetColor(color);
     }
 
-    public void UseScatterPro(Texture2D tex, Color32[] colors, float rotateValue, float scaleValue, GameObject particlePrefab = null, AudioClip audioClip = null)
+    public void UseScatterPro(Texture2D tex, Color32[] colors, float rotateValue = 1f, float scaleValue = 1f, GameObject particlePrefab = null, AudioClip audioClip = null)
     {
         _DrawMode = DrawMode.ScatterPro;
         m_NeedMultBrushes = false;
@@ -1822,7 +1822,7 @@ public class AreaPaint : MonoBehaviour
         SetColor(color);
     }
 
-    public void UseScatterPro(Texture2D[] texes, Color32[] colors, float rotateValue, float scaleValue, GameObject particlePrefab = null, AudioClip audioClip = null)
+    public void UseScatterPro(Texture2D[] texes, Color32[] colors, float rotateValue = 1f, float scaleValue = 1f, GameObject particlePrefab = null, AudioClip audioClip = null)
     {
         _DrawMode = DrawMode.ScatterPro;
         m_NeedMultBrushes = true;

@@ -205,9 +205,9 @@ public class Bus : MonoBehaviour
 
                     TweenPosition.Begin(m_Camera,1.0f, new Vector3(_Body.transform.position.x, _Body.transform.position.y, -10.0f));
 
-                    // If the camera already follows the bus, the driver is not reassigned and
-                    // follow is not re-enabled.
-                    if (m_CameraFollow._isFollow) return;
+                    // If the camera already follows the bus, the state is still stored, but the
+                    // driver is not reassigned and follow is not re-enabled.
+                    if (m_CameraFollow._isFollow) { m_BusState = value; return; }
 
                     _Dino = _Seats[0]._Dino;
                     // Follow turns back on after 1 s, which matches the 1 s camera tween above.
@@ -759,7 +759,7 @@ public class Bus : MonoBehaviour
                 for (int i = 0; i < _Wheels.Length; i++)
                 {
                     // Torque is _Vectory / radius * 250 per physics step, signed by dir.
-                    _Wheels[i].GetComponent<Rigidbody2D>().AddTorque(_Vectory / m_WheelsRadius[0] * 250 * dir * Time.fixedDeltaTime);
+                    _Wheels[i].GetComponent<Rigidbody2D>().AddTorque(_Vectory / m_WheelsRadius[i] * 250 * dir * Time.fixedDeltaTime);
                 }
             }
         }

@@ -160,7 +160,7 @@ public class BusModel : MonoBehaviour
     void Init()
     {
         //修改汽车皮肤
-        Texture2D data = new Texture2D(_AreaPaint._PaintTex.width, _AreaPaint._PaintTex.height, TextureFormat.ARGB32, false);
+        Texture2D data = new Texture2D(_AreaPaint._PaintTex.width, _AreaPaint._PaintTex.height, TextureFormat.RGBA32, false);
         // With no saved body name the working texture starts from the paint area's own texture;
         // otherwise it starts from the saved paint job.
         if (string.IsNullOrEmpty(App.MgrData._Bus._BodyName))

@@ -42,8 +42,8 @@ public class CloudSmartMove : MonoBehaviour
 			m_Transform.position = new Vector3(m_Camera.position.x - _MoveWidth * 0.5f, m_Y + m_Camera.position.y , m_Transform.position.z);
 			m_Speed = Random.Range(_MinSpeed,_MaxSpeed);
 			m_Transform.localScale = Vector3.one * Random.Range(0.8f,1.2f);
-			// About 30% of respawns hide the cloud. The delayed callback always brings it back at
-			// the left edge, whichever side it left.
+			// About 30% of respawns hide the cloud. The delayed callback brings it back at
+			// the edge it was respawned at.
 			if(Random.value > 0.7f)
 			{
 				m_HideFlag = true;
@@ -69,7 +69,7 @@ public class CloudSmartMove : MonoBehaviour
 				App.MgrTool.YieldMethod(3,()=>{
 					m_HideFlag = false;
 					m_Sprite.enabled = true;
-					m_Transform.position = new Vector3(m_Camera.position.x - _MoveWidth * 0.5f, m_Y + m_Camera.position.y , m_Transform.position.z);
+					m_Transform.position = new Vector3(m_Camera.position.x + _MoveWidth * 0.5f, m_Y + m_Camera.position.y , m_Transform.position.z);
 					m_Speed = Random.Range(_MinSpeed,_MaxSpeed);
 					m_Transform.localScale = Vector3.one * Random.Range(0.8f,1.2f);
 				});

@@ -118,8 +118,8 @@ public class CloudSpreadOut : MonoBehaviour {
 					_CenterCloudAni.Play("Cloud2");
 					App.MgrAudio.MultPlay("slider_1" , 1 , 1); 
 					_PS.Play();
-					// Stops the particles after their current playback time.
-					App.MgrTool.YieldMethod(_PS.time , () => {
+					// Stops the particles after their duration.
+					App.MgrTool.YieldMethod(_PS.duration , () => {
 						_PS.Stop();
 					});
 				}

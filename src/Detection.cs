@@ -49,7 +49,7 @@ public class Detection : MonoBehaviour
 	{	
 		if(action != null && iphonex)
 		{
-
+			if(Screen.width > 2 * Screen.height || Screen.height > 2 * Screen.width) action(); // 19.5:9, the iPhone X-class screens
 		}
 	}
 }

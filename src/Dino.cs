@@ -82,7 +82,7 @@ public class Dino : MonoBehaviour
 				case DinoState.CarInIdle:
 					// Avoids restarting the passenger idle loop when it is already playing.
 					if (_DinoAni.AnimationName == "chengkedaiji")
-						return;
+						break;
 					this._DinoAni.GetComponent<Renderer>().sortingOrder = 50;
 					this._DinoAni.state.SetAnimation(0, "chengkedaiji", true);
 					break;
@@ -148,7 +148,7 @@ public class Dino : MonoBehaviour
 					}, null);
 					break;
 				}
-				// The early returns above skip this, so a suppressed state is never stored.
+				// The Suprise / Happy cooldown returns above skip this, so a suppressed state is never stored.
 				this.m_DinoState = value;
 			}
 		}

@@ -63,7 +63,7 @@ public class MS_Builder : MgrScene
                     break;
                 case BuilderMode.Paster:
                     // Stickering stops any stroke in progress.
-                    _AreaPaint._DrawMode = DrawMode.Stop;
+                    _AreaPaint._DrawMode = DrawMode.None;
                     TweenAlpha.Begin(_LeftModeButton, 0.5f, 1);
                     _LeftModeButton.GetComponent<Collider2D>().enabled = true;
                     TweenAlpha.Begin(_RightModeButton, 0.5f, 0);

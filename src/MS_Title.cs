@@ -145,7 +145,7 @@ public class MS_Title : MgrScene
 		// 当前标题（文字）关闭
 		_Ts [ m_Index1 ].SetActive (false);
 		// 下一个标题（文字）激活
-		_Ts [ m_Index2 ].SetActive (true);
+		_Ts [ (m_Index1 + 1) % 8 ].SetActive (true);
 		// 如果已经到最后的标题
 		if ( m_Index1 == 7 )
 		{
@@ -155,8 +155,7 @@ public class MS_Title : MgrScene
 		// 标题向后一个
 		else
 		{
-			// Both indices wrap from 7 to 0, so _Ts needs 8 entries. m_Index2 starts 2 ahead, so
-			// the title shown is always two past the one hidden.
+			// Both indices wrap from 7 to 0, so _Ts needs 8 entries.
 			m_Index1 ++;
 		}
 		// 如果背景

@@ -120,9 +120,7 @@ public class PropCar : MonoBehaviour
         if (_CarType == CarType.Jeep)
         {
             _Car.SetActive(false);
-            // centerOfMass is a local-space value, yet it is given the world position of the
-            // marker.
-            _Car.GetComponent<Rigidbody2D>().centerOfMass = _JeepMassOfCenter.position;
+            _Car.GetComponent<Rigidbody2D>().centerOfMass = _JeepMassOfCenter.localPosition;
             VisibleEvent.Get(_Car).Event_BecameInvisible += () =>
             {
                 // m_First guards against the invisible event fired while the car is still inactive

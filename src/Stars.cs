@@ -18,7 +18,7 @@ public class Stars : MonoBehaviour
 
             if (other.CompareTag("Bus"))
             {
-                App.MgrAudio.RandomPlay(new string[] { "magic-hit-1", "magic-hit-2", "magic-hit-2" });
+                App.MgrAudio.RandomPlay(new string[] { "magic-hit-1", "magic-hit-2", "magic-hit-3" });
                 m_Sr.enabled = false;
                 _SmallStars.SetActive(true);
                 (App.MgrScene as Mgr_Exp)._Bus.RandomPlayDinoState(true);

@@ -1,0 +1,10 @@
+// The "Builder" part of World: its scene and prefabs.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class World
+{
+    static void Builder()
+    {
+    }
+}

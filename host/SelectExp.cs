@@ -1,0 +1,10 @@
+// The "SelectExp" part of World: its scene and prefabs.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class World
+{
+    static void SelectExp()
+    {
+    }
+}

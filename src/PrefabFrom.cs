@@ -1,0 +1,5 @@
+// Where MgrPrefab takes a prefab from.
+public enum PrefabFrom
+{
+	Auto
+}

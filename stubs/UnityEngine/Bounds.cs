@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.Bounds (Unity cannot be had here): only the members the game and the other stand-ins call.
+namespace UnityEngine
+{
+    public struct Bounds
+    {
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; }
+        public Vector3 extents { get => size * 0.5f; set => size = value * 2f; }
+        public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for UnityEngine.MonoBehaviour (Unity cannot be had here): coroutines and the timed
+// Invoke calls by method name, run by Engine's frame loop, and the waits a coroutine yields.
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        [System.NonSerialized] internal bool m_Awoken, m_Started, m_OnEnabled;
+
+        public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
+
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+
+        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+
+        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+
+        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+    }
+
+    public sealed class WaitForSeconds
+    {
+        internal readonly float m_Seconds;
+        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame { }
+
+    public sealed class WaitForFixedUpdate { }
+}

@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.Rect (Unity cannot be had here): only the members the game and the other stand-ins call.
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+        public float x { get; set; }
+        public float y { get; set; }
+        public float width { get; set; }
+        public float height { get; set; }
+    }
+}

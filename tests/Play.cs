@@ -1,0 +1,42 @@
+// Test support: a fresh engine with the host's own registrations, and a record of the sounds.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+    // Each sound played, with the game time it started.
+    public static readonly List<KeyValuePair<float, string>> Sounds = new List<KeyValuePair<float, string>>();
+
+    static Play()
+    {
+        World.Register();
+        AudioSource.Played += s => Sounds.Add(new KeyValuePair<float, string>(Time.time, s.clip.name));
+    }
+
+    // Starts the game afresh in the given scene, as the host does, and runs its first frame.
+    public static void Scene(string name)
+    {
+        Engine.Reset();
+        Billing.Store.SetPaidForTest(false);
+        Spine.AnimationState.PlaceholderLength = 1f;
+        Sounds.Clear();
+        SceneManager.LoadScene(name);
+        Engine.Step();
+        Assert.Equal(name, SceneManager.GetActiveScene().name);
+    }
+
+    public static bool Heard(string sound) { return Sounds.Exists(s => s.Value == sound); }
+
+    public static float When(string sound) { return Sounds.Find(s => s.Value == sound).Key; }
+
+    public static void Tap(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        Assert.True(go, "no active object named " + name);
+        UICamera.Tap(go);
+    }
+}
