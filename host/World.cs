@@ -45,4 +45,18 @@ public static partial class World
         set?.Invoke(c);
         return c;
     }
+
+    // An object drawn with a (blank) sprite.
+    public static GameObject Sprite(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
+    {
+        GameObject go = Obj(name, parent, x, y, z);
+        Add<SpriteRenderer>(go);
+        return go;
+    }
+
+    // A box collider of the given size, a trigger or solid.
+    public static BoxCollider2D Box(GameObject go, float width, float height, bool trigger = false)
+    {
+        return Add<BoxCollider2D>(go, c => { c.size = new Vector2(width, height); c.isTrigger = trigger; });
+    }
 }

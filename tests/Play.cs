@@ -18,12 +18,15 @@ public static class Play
     }
 
     // Starts the game afresh in the given scene, as the host does, and runs its first frame.
-    public static void Scene(string name)
+    public static void Scene(string name, int bus = 0)
     {
         Engine.Reset();
         Billing.Store.SetPaidForTest(false);
         Spine.AnimationState.PlaceholderLength = 1f;
         Sounds.Clear();
+        // What the earlier scenes hand on: the chosen bus and, for a level, its preloaded prefab.
+        App.MgrData._Bus = new BusData(bus);
+        App.MgrData._BusPre = Resources.Load("bus-" + bus);
         SceneManager.LoadScene(name);
         Engine.Step();
         Assert.Equal(name, SceneManager.GetActiveScene().name);

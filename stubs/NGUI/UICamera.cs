@@ -45,6 +45,9 @@ public class UICamera : MonoBehaviour
     // Stand-in only: a click on go, as NGUI delivers it (OnPress(true), OnClick, OnPress(false)).
     public static void Tap(GameObject go)
     {
+        // NGUI only reaches an object through an enabled collider.
+        Collider2D col = go.GetComponent<Collider2D>();
+        if (col != null && !col.enabled) return;
         currentCamera = s_Active ? s_Active.cam : Camera.main;
         lastWorldPosition = go.transform.position;
         currentTouch = new MouseOrTouch();

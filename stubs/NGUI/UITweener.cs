@@ -1,8 +1,10 @@
 // Stands in for NGUI's UITweener, TweenPosition, TweenScale, TweenAlpha and TweenRotation (written
 // from the game's calls and NGUI's documented behaviour, not NGUI's code): once enabled, a tween
 // waits its delay, runs from -> to over duration in game time with the method's curve, then
-// disables itself (NGUI's Once style).
+// disables itself (NGUI's Once style) and runs its onFinished.
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -11,6 +13,7 @@ public abstract class UITweener : MonoBehaviour
 
     public Method method = Method.Linear;
     public float delay, duration = 1f;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
     float m_Factor, m_Start;
     bool m_Started;
 
@@ -28,7 +31,9 @@ public abstract class UITweener : MonoBehaviour
         m_Factor = duration > 0f ? m_Factor + Mathf.Min(Time.deltaTime, t - m_Start) / duration : 1f;
         if (m_Factor > 0.9999f) m_Factor = 1f;
         Sample(m_Factor);
-        if (m_Factor >= 1f) enabled = false;
+        if (m_Factor < 1f) return;
+        enabled = false;
+        foreach (EventDelegate d in onFinished.ToArray()) d.Execute();
     }
 
     public void ResetToBeginning()
@@ -54,12 +59,13 @@ public abstract class UITweener : MonoBehaviour
     protected abstract void OnUpdate(float f);
 
     // NGUI's Begin: the object's tween of that type (added if missing) restarts from 0 towards
-    // the values set; a duration <= 0 applies the end at once.
+    // the values set, onFinished cleared; a duration <= 0 applies the end at once.
     protected static T Setup<T>(GameObject go, float duration, Action<T> set) where T : UITweener
     {
         T tw = go.GetComponent<T>();
         if (tw == null) tw = go.AddComponent<T>();
         set(tw);
+        tw.onFinished.Clear();
         tw.duration = duration;
         tw.m_Factor = 0f;
         tw.m_Started = false;
@@ -71,6 +77,21 @@ public abstract class UITweener : MonoBehaviour
             tw.enabled = false;
         }
         return tw;
+    }
+}
+
+// NGUI's EventDelegate as a tween's onFinished holds it: a method of a script, by name.
+[Serializable]
+public class EventDelegate
+{
+    public MonoBehaviour target;
+    public string methodName;
+
+    public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
+
+    public void Execute()
+    {
+        if (target) target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, null);
     }
 }
 

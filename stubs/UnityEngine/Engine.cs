@@ -106,6 +106,9 @@ namespace UnityEngine
             Input.Reset();
             PlayerPrefs.DeleteAll();
             Random.InitState(0);
+            Screen.SetResolution(1024, 768, true);
+            Application.systemLanguage = SystemLanguage.English;
+            SystemInfo.deviceModel = "PC";
         }
 
         public static void Run(float seconds)
