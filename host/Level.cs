@@ -1,7 +1,10 @@
-// Track events: bus = (App.MgrScene as Mgr_Exp)._Bus (root tag "Bus", body collider bus.GetComponent<Collider2D>()), wheels bus._Wheels[0|1] (tags "LeftWheel"/"RightWheel", CircleCollider2D), seats bus._Seats (tag "Seat"), ground "Ground" (tag "Land"); track x 0..2420: the bus starts at x 2; keep clear of the bus stop (x 34..46) and the finish (x 2385..2401).
 // The expedition levels named by select_exp's buttons: "exp_1" (free) and "exp_2" (asks the
 // unlock). Each holds the level core (camera, scene manager, bus place, finish) and one of each
-// track event along the track (TrackA, TrackB).
+// track event along the track (TrackA, TrackB). For the track events: the bus is
+// (App.MgrScene as Mgr_Exp)._Bus (root tag "Bus", body collider bus.GetComponent<Collider2D>()),
+// wheels bus._Wheels[0|1] (tags "LeftWheel"/"RightWheel", CircleCollider2D), seats bus._Seats (tag
+// "Seat"), ground "Ground" (tag "Land"); the track runs x 0..2420 and the bus starts at x 2; the
+// bus stop is at x 34..46 and the finish at x 2385..2401.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Spine.Unity;

@@ -30,7 +30,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool mute { get; set; }
 
         // Clip seconds played since Play, at the pitch's speed.
         float Elapsed { get { return (Time.time - m_Start) * Mathf.Abs(pitch); } }

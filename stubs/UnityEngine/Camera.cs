@@ -47,11 +47,6 @@ namespace UnityEngine
             return new Vector3((local.x / (h * aspect) + 1f) * 0.5f * Screen.width, (local.y / h + 1f) * 0.5f * Screen.height, local.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
-        }
-
         // From the near plane through the screen point.
         public Ray ScreenPointToRay(Vector3 pos)
         {

@@ -40,7 +40,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { return s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static void SetString(string key, string value) { s_Values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
         public static void DeleteAll() { s_Values.Clear(); }
     }
 

@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public static void SetLayer(int layer, string name) => s_Names[layer] = name;
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : "";
-
         public static int NameToLayer(string layerName)
         {
             for (int i = 0; i < 32; i++)

@@ -29,7 +29,6 @@ namespace UnityEngine
         public static float Floor(float f) => M.Floor(f);
         public static int FloorToInt(float f) => (int)M.Floor(f);
         public static int CeilToInt(float f) => (int)M.Ceiling(f);
-        public static int RoundToInt(float f) => (int)M.Round(f);
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
         public static bool Approximately(float a, float b) =>
             Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);

@@ -10,8 +10,6 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
 
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }

@@ -26,19 +26,11 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
 
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-
         public void SetTexture(string name, Texture value)
         {
             int i = m_TexNames.IndexOf(name);
             if (i < 0) { m_TexNames.Add(name); m_Textures.Add(value); }
             else m_Textures[i] = value;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            int i = m_TexNames.IndexOf(name);
-            return i < 0 ? null : m_Textures[i];
         }
     }
 

@@ -33,8 +33,6 @@ namespace UnityEngine
 
         public Color GetPixel(int x, int y) { return m_Pixels[Index(x, y)]; }
 
-        public void SetPixel(int x, int y, Color color) { m_Pixels[Index(x, y)] = color; }
-
         public Color[] GetPixels() { return Array.ConvertAll(m_Pixels, c => (Color)c); }
 
         public void SetPixels(Color[] colors) { SetPixels32(Array.ConvertAll(colors, c => (Color32)c)); }
@@ -65,21 +63,6 @@ namespace UnityEngine
             int o = m_Format == TextureFormat.ARGB32 ? 1 : 0;
             for (int i = 0, j = 0; i < m_Pixels.Length; i++, j += 4)
                 m_Pixels[i] = new Color32(data[j + o], data[j + o + 1], data[j + o + 2], data[j + (o + 3) % 4]);
-        }
-
-        public byte[] GetRawTextureData()
-        {
-            byte[] data = new byte[m_Pixels.Length * 4];
-            int o = m_Format == TextureFormat.ARGB32 ? 1 : 0;
-            for (int i = 0, j = 0; i < m_Pixels.Length; i++, j += 4)
-            {
-                Color32 c = m_Pixels[i];
-                data[j + o] = c.r;
-                data[j + o + 1] = c.g;
-                data[j + o + 2] = c.b;
-                data[j + (o + 3) % 4] = c.a;
-            }
-            return data;
         }
     }
 }
