@@ -11,7 +11,7 @@ public static partial class World
     {
         // Boost pad.
         Transform r = Obj("AddVectory", track, 100).transform;
-        Add<AddVectory>(r.gameObject, a => a._Trigger = TrackATrigger("Pad", r, 0, 0, 4, 1));
+        Add<AddVectory>(r.gameObject, a => a._Trigger = Zone("Pad", r, 0, 0, 4, 1));
 
         // Bee hive with two idle bees; the swarm's bee is a prefab.
         r = Obj("BeeHive", track, 130, 6).transform;
@@ -36,7 +36,7 @@ public static partial class World
         BirdPoo poo = Add<BirdPoo>(r.gameObject);
         poo._Bird = TrackAAnimated("Bird", r);
         Add<TweenPosition>(poo._Bird, t => { t.to = new Vector3(0, 2); t.enabled = false; t.onFinished.Add(new EventDelegate(poo, "ThowBirdPoo")); });
-        poo._Trigger = TrackATrigger("Trigger", r, 0, -3, 4, 4);
+        poo._Trigger = Zone("Trigger", r, 0, -3, 4, 4);
         poo._BirdPoo = Sprite("Splat", r);
         poo._BirdPoo.transform.localScale = Vector3.zero;
         poo._BirdPoos = new[] { Sprite("Drop 0", poo._BirdPoo.transform), Sprite("Drop 1", poo._BirdPoo.transform, 1) };
@@ -44,13 +44,13 @@ public static partial class World
 
         // Birds at a gate.
         r = Obj("Birds", track, 220, 3).transform;
-        Add<Birds>(r.gameObject, b => { b._Bird = TrackAAnimated("Bird", r); b._Trigger = TrackATrigger("Trigger", r, 0, -3, 4, 4); b._Target = Obj("BirdTarget", r, 3, 4).transform; });
+        Add<Birds>(r.gameObject, b => { b._Bird = TrackAAnimated("Bird", r); b._Trigger = Zone("Trigger", r, 0, -3, 4, 4); b._Target = Obj("BirdTarget", r, 3, 4).transform; });
 
         // Bubble lift.
         r = Obj("BlistersUp", track, 250).transform;
         Add<BlistersUp>(r.gameObject, b =>
         {
-            b._Trigger = TrackATrigger("Bubble", r, 0, 5, 4, 10);
+            b._Trigger = Zone("Bubble", r, 0, 5, 4, 10);
             b._Visible = Sprite("Bubbles", r, 0, 5);
             b._CloudAnis = new[] { TrackAAnimated("Cloud", r, 10).GetComponent<Animator>() };
         });
@@ -99,7 +99,7 @@ public static partial class World
         GameObject water = Obj("Water", r, -5);
         water.tag = "Water";
         Box(water, 8, 4, true);
-        Add<EnterWater>(TrackATrigger("EnterWater", r, 0, 0, 1, 6), e => { e._TriggerDir = EnterWater.EnterDir.Left; e._Water = Add<Water>(water); });
+        Add<EnterWater>(Zone("EnterWater", r, 0, 0, 1, 6), e => { e._TriggerDir = EnterWater.EnterDir.Left; e._Water = Add<Water>(water); });
 
         // Two balloons and, further on, the area that ends the lift.
         r = Obj("Balloons", track, 460, 3).transform;
@@ -112,7 +112,7 @@ public static partial class World
             Box(ball, 1, 1.5f, true);
             Add<QiQiu>(q, c => { c._QiQiu = ball; c._QiQiuAni = Add<Animator>(ball); });
         }
-        Add<ExitBalloonArea>(TrackATrigger("ExitBalloonArea", r, 20, 5, 4, 20));
+        Add<ExitBalloonArea>(Zone("ExitBalloonArea", r, 20, 5, 4, 20));
 
         // Fireworks on land.
         r = Obj("FireWork", track, 490).transform;
@@ -128,7 +128,7 @@ public static partial class World
             g._GiftBox = Sprite("Box", r, 0, 1);
             Add<SkeletonAnimation>(g._GiftBox);
             Box(g._GiftBox, 2, 2, true);
-            g._TriggerRange = TrackATrigger("Range", r, 0, 0, 16, 8);
+            g._TriggerRange = Zone("Range", r, 0, 0, 16, 8);
             (g._ExplosionPs = Obj("Explosion", r, 0, 1)).SetActive(false);
             g._Gift = new[] { gift };
         });
@@ -143,7 +143,7 @@ public static partial class World
         Add<Rigidbody2D>(gb, b => b.gravityScale = 0);
         Add<SuctionGoldBall>(gb, s =>
         {
-            s._Trigger = TrackATrigger("Magnet", gb.transform, 0, 0, 12, 12);
+            s._Trigger = Zone("Magnet", gb.transform, 0, 0, 12, 12);
             s._StarsPsPre = s._StarsPsPre_1 = effect;
             s._StarsPsPos = gb.transform;
             s._Stars = new GameObject[3];
@@ -161,7 +161,7 @@ public static partial class World
         r = Obj("GravelBridge", track, 580).transform;
         Add<GravelBridge>(r.gameObject, g =>
         {
-            g._Trigger = TrackATrigger("Trigger", r, -3, 1, 1, 2);
+            g._Trigger = Zone("Trigger", r, -3, 1, 1, 2);
             g._Gravels = new GameObject[3];
             for (int i = 0; i < 3; i++)
             {
@@ -183,20 +183,13 @@ public static partial class World
             Add<OceanBall>(pit._OceanBall[i], o => o._Control = pit);
         }
         GameObject rainBall = Engine.Asset(() => { GameObject g = Sprite("RainBall"); Add<CircleCollider2D>(g); Add<Rigidbody2D>(g); Add<OceanQiu>(g); return g; });
-        Add<OceanRain>(TrackATrigger("OceanRain", r, 0, 10, 30, 20), o => o._Oceans = new[] { rainBall });
+        Add<OceanRain>(Zone("OceanRain", r, 0, 10, 30, 20), o => o._Oceans = new[] { rainBall });
 
         // A car that rams the bus from ahead; its trigger stays when the car is gone.
         r = Obj("HitCarArea", track, 640).transform;
         GameObject car = Obj("HitCar", r, 10);
         Add<Rigidbody2D>(car, b => b.isKinematic = true);
-        Add<HitCar>(car, h => { h._AddTrigger = TrackATrigger("AddTrigger", r, 0, 0, 2, 6); Box(h._HitCarBody = Sprite("Body", car.transform), 4, 2); });
-    }
-
-    static GameObject TrackATrigger(string name, Transform parent, float x, float y, float width, float height)
-    {
-        GameObject go = Obj(name, parent, x, y);
-        Box(go, width, height, true);
-        return go;
+        Add<HitCar>(car, h => { h._AddTrigger = Zone("AddTrigger", r, 0, 0, 2, 6); Box(h._HitCarBody = Sprite("Body", car.transform), 4, 2); });
     }
 
     static GameObject TrackAAnimated(string name, Transform parent, float x = 0)

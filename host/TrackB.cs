@@ -20,14 +20,14 @@ public static partial class World
         GameObject piece = TrackBSnowPiece();
         Add<InitSnow>(Obj("InitSnow", track, 1030, 15), s => s._Snow = piece);
         GameObject drop = Obj("RandomDropSnow", track, 1060);
-        Add<RandomDropSnow>(drop, s => { s._SnowPre = piece; s._Trigger = TrackBZone("Zone", drop.transform, 0, 5, 20, 20); });
+        Add<RandomDropSnow>(drop, s => { s._SnowPre = piece; s._Trigger = Zone("Zone", drop.transform, 0, 5, 20, 20); });
         ball = Sprite("SnowBall", Obj("SnowBallDrop", track, 1090, 8).transform);
         ball.tag = "SnowBall";
         Add<Rigidbody2D>(ball);
         Add<CircleCollider2D>(ball);
         Add<SnowBall>(ball, s => { s._PSE = TrackBFx("SnowBurst"); s._Visible = ball; });
-        Add<SnowStop>(TrackBZone("SnowStop", track, 1120, 0, 2, 20));
-        Add<RainStop>(TrackBZone("RainStop", track, 1150, 0, 2, 20), s => s._Dir = RainStop.Dir.Right);
+        Add<SnowStop>(Zone("SnowStop", track, 1120, 0, 2, 20));
+        Add<RainStop>(Zone("RainStop", track, 1150, 0, 2, 20), s => s._Dir = RainStop.Dir.Right);
 
         // D24 treasure box: a random treasure flies into the bus.
         Transform r = Obj("JewelryEvent", track, 1180).transform;
@@ -61,7 +61,7 @@ public static partial class World
             return s;
         });
         Add<MeteorShower>(shower, m => m._StarPre = star);
-        TrackBZone("StarStop", shower.transform, 0, -22, 60, 2).tag = "ShootStarStop";
+        Zone("StarStop", shower.transform, 0, -22, 60, 2).tag = "ShootStarStop";
 
         // D26 octopus: rises from y -7.5 to -3 and inks the camera.
         r = Obj("Octopus", track, 1240).transform;
@@ -72,7 +72,7 @@ public static partial class World
         ink.SetActive(false);
         Add<Octopus>(r.gameObject, o =>
         {
-            o._Trigger = TrackBZone("OctTrigger", r, 0, 0, 10, 10);
+            o._Trigger = Zone("OctTrigger", r, 0, 0, 10, 10);
             o._Oct = o._Visible = Sprite("Oct", r, 0, -7.5f);
             o._Inkjet = ink;
             o._InkjectPar = inkPar;
@@ -84,7 +84,7 @@ public static partial class World
         Box(ship, 4, 3, true);
         Add<TweenPosition>(ship, t => t.to = new Vector3(0, 0.3f));
         Add<OnClickShip>(ship, s => s._ShipFalg = Add<Animator>(Obj("ShipFlag", ship.transform, 0, 2)));
-        TrackBZone("ShipStop", r, 20, 0, 1, 10).tag = "Stop";
+        Zone("ShipStop", r, 20, 0, 1, 10).tag = "Stop";
 
         // D28 prop cars: the van rams from behind, the jeep drives off when its view shows.
         r = Obj("Van", track, 1300).transform;
@@ -96,7 +96,7 @@ public static partial class World
             p._CarType = PropCar.CarType.Van;
             p._Car = van;
             p._VR = Sprite("VanView", r);
-            p._DisTrigger = TrackBZone("VanHorn", r, 10, 0, 4, 10);
+            p._DisTrigger = Zone("VanHorn", r, 10, 0, 4, 10);
             p._Speed = 20;
         });
         r = Obj("Jeep", track, 1330).transform;
@@ -109,7 +109,7 @@ public static partial class World
             p._CarType = PropCar.CarType.Jeep;
             p._Car = jeep;
             p._VR = Sprite("JeepView", r, -10);
-            p._AddExit = TrackBZone("JeepBoost", r, 20, 0, 2, 10);
+            p._AddExit = Zone("JeepBoost", r, 20, 0, 2, 10);
             p._JeepMassOfCenter = Obj("JeepCenter", jeep.transform, 0.5f, -0.4f).transform;
             p._Speed = 5;
         });
@@ -124,26 +124,26 @@ public static partial class World
         {
             b._Gan = gan;
             b._Ring = ring;
-            b._Center = TrackBZone("RingCenter", r, 0, -8, 2, 4);
-            b._Left = TrackBZone("RingLeft", r, -10, -8, 2, 4);
-            b._Right = TrackBZone("RingRight", r, 10, -8, 2, 4);
+            b._Center = Zone("RingCenter", r, 0, -8, 2, 4);
+            b._Left = Zone("RingLeft", r, -10, -8, 2, 4);
+            b._Right = Zone("RingRight", r, 10, -8, 2, 4);
         });
         r = Obj("RotateBridge", track, 1390).transform;
         Add<RotateBridge>(r.gameObject, b =>
         {
-            b._LeftTrigger = TrackBZone("LeftTrigger", r, -12, 0, 2, 10);
-            b._RightTrigger = TrackBZone("RightTrigger", r, 12, 0, 2, 10);
+            b._LeftTrigger = Zone("LeftTrigger", r, -12, 0, 2, 10);
+            b._RightTrigger = Zone("RightTrigger", r, 12, 0, 2, 10);
             b._LeftBridge = Sprite("LeftBridge", r, -10);
             b._RightBridge = Sprite("RightBridge", r, 10);
-            b._LeftBridgeTri = TrackBZone("LeftTri", r, -5, 0, 10, 10).GetComponent<Collider2D>();
-            b._RightBridgeTri = TrackBZone("RightTri", r, 5, 0, 10, 10).GetComponent<Collider2D>();
+            b._LeftBridgeTri = Zone("LeftTri", r, -5, 0, 10, 10).GetComponent<Collider2D>();
+            b._RightBridgeTri = Zone("RightTri", r, 5, 0, 10, 10).GetComponent<Collider2D>();
         });
         r = Obj("SpringBridge", track, 1420).transform;
         Add<SpringBridge>(r.gameObject, b =>
         {
             b._Bridge = Sprite("Bridge", r, 0, 1.7f);
             b._DiBu = Obj("DiBu", r);
-            b._Trigger = TrackBZone("SpringTrigger", r, 0, 2.5f, 6, 2);
+            b._Trigger = Zone("SpringTrigger", r, 0, 2.5f, 6, 2);
             b._Lefts = TrackBSegments(Obj("Lefts", r, -2).transform);
             b._Rights = TrackBSegments(Obj("Rights", r, 2).transform);
         });
@@ -154,8 +154,8 @@ public static partial class World
             Add<TweenPosition>(s._Ban, t => { t.from = new Vector3(0, 0.4f); t.to = new Vector3(0, 1); t.enabled = false; });
             s._Spring = Sprite("Spring", r);
             Add<TweenScale>(s._Spring, t => { t.from = new Vector3(1, 0.4f, 1); t.enabled = false; });
-            s._Trigger = TrackBZone("SpringUpTrigger", r, 0, 1.5f, 4, 2);
-            s._LimitTrigger = TrackBZone("Limit", r, 0, 45, 20, 4);
+            s._Trigger = Zone("SpringUpTrigger", r, 0, 1.5f, 4, 2);
+            s._LimitTrigger = Zone("Limit", r, 0, 45, 20, 4);
             s._CloudAnis = new[] { Add<Animator>(Sprite("SpringCloud", r, 0, 40)) };
         });
 
@@ -164,7 +164,7 @@ public static partial class World
         GameObject splash = Obj("MudSplash", r);
         Add<ParticleSystem>(splash);
         splash.SetActive(false);
-        Add<Sand>(r.gameObject, s => { s._Sand = TrackBZone("Mud", r, 0, 0, 4, 1); s._ExplosionPs = splash; });
+        Add<Sand>(r.gameObject, s => { s._Sand = Zone("Mud", r, 0, 0, 4, 1); s._ExplosionPs = splash; });
 
         // D31 wheel splash.
         GameObject water = Sprite("SimulationWater", track, 1510, -1);
@@ -215,10 +215,10 @@ public static partial class World
         Add<TrainEvent>(r.gameObject, e =>
         {
             e._Train = tr;
-            e._StopTrigger = TrackBZone("TrainStop", r, 30, 1, 2, 10);
-            e._LeftTrigger = TrackBZone("TrainLeft", r, -10, 0, 2, 10);
-            e._RightTrigger = TrackBZone("TrainRight", r, 10, 0, 2, 10);
-            e._Trigger = TrackBZone("HornZone", r, 0, 3, 40, 10);
+            e._StopTrigger = Zone("TrainStop", r, 30, 1, 2, 10);
+            e._LeftTrigger = Zone("TrainLeft", r, -10, 0, 2, 10);
+            e._RightTrigger = Zone("TrainRight", r, 10, 0, 2, 10);
+            e._Trigger = Zone("HornZone", r, 0, 3, 40, 10);
         });
 
         // D35 scenery.
@@ -226,19 +226,19 @@ public static partial class World
             c => { c._MoveWidth = 20; c._MinSpeed = 1; c._MaxSpeed = 2; });
         Add<CloudSmartMove>(Sprite("SmartCloud", Obj("CloudSmartMove", track, 1690, 12).transform));
         Add<MoveBG>(Sprite("MoveBG", track, 1720));
-        GameObject sky = Sprite("Sky", TrackBZone("ChangeSkyColor", track, 1750, 0, 2, 20).transform, 0, 10);
+        GameObject sky = Sprite("Sky", Zone("ChangeSkyColor", track, 1750, 0, 2, 20).transform, 0, 10);
         sky.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
         Add<ChangeSkyColor>(sky.transform.parent.gameObject, c => c._Sky = sky);
         GameObject windmill = Sprite("Windmill", track, 1780, 5);
         Box(windmill, 4, 4);
         Add<WindmillRota>(windmill);
-        r = TrackBZone("LightHouse", track, 1810, 0, 10, 10).transform;
+        r = Zone("LightHouse", track, 1810, 0, 10, 10).transform;
         Add<LightHouse>(r.gameObject, l => { l._Light01 = TrackBLight("Light01", r); l._Light02 = TrackBLight("Light02", r); });
-        r = TrackBZone("VoiceControlLamp", track, 1840, 0, 6, 10).transform;
+        r = Zone("VoiceControlLamp", track, 1840, 0, 6, 10).transform;
         GameObject lamp = Sprite("LampLight", r, 0, 4);
         lamp.SetActive(false);
         Add<VoiceControlLamp>(r.gameObject, l => l._Light = lamp);
-        GameObject patch = TrackBZone("SnowPatch", track, 1870, -1, 6, 1);
+        GameObject patch = Zone("SnowPatch", track, 1870, -1, 6, 1);
         Add<SpriteRenderer>(patch, s => s.color = new Color(1, 1, 1, 0));
         Add<ShowSprite>(patch);
         Add<AutoAnimatorEnable>(Sprite("AutoAnimator", track, 1900, 3));
@@ -248,12 +248,12 @@ public static partial class World
 
         // D36 bus feedback.
         r = Obj("Ball", track, 1960).transform;
-        Add<Ball>(r.gameObject, b => { b._Trigger = TrackBZone("BallZone", r, 0, 0, 4, 4); b._ParticleSystem = Add<ParticleSystem>(Obj("Bubbles", r)); });
-        r = TrackBZone("RightButton", track, 1990, 0, 2, 10).transform;
+        Add<Ball>(r.gameObject, b => { b._Trigger = Zone("BallZone", r, 0, 0, 4, 4); b._ParticleSystem = Add<ParticleSystem>(Obj("Bubbles", r)); });
+        r = Zone("RightButton", track, 1990, 0, 2, 10).transform;
         GameObject hint = Sprite("HintButton", Obj("Hint", r, 6, 3).transform);
         hint.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
         Add<RightButton>(r.gameObject, b => b._RightButton = hint);
-        r = TrackBZone("SwingingSound", track, 2020, 0, 2, 6).transform;
+        r = Zone("SwingingSound", track, 2020, 0, 2, 6).transform;
         GameObject swing = Sprite("Swing", r, 0, 6);
         Box(Obj("TriggerPoint", swing.transform, 0, -4), 0.5f, 0.5f);
         Add<SwingingSound>(r.gameObject, s => s._Visible = swing);
@@ -264,9 +264,9 @@ public static partial class World
         Add<Obstacles>(obs);
         GameObject jiasu = Sprite("JiaSu", track, 2080);
         Box(jiasu, 4, 1);
-        Add<JiaSu>(TrackBZone("JiaSuTrigger", jiasu.transform, 0, 1, 4, 2));
-        Add<LimitControl>(TrackBZone("LimitControl", track, 2110, 0, 10, 10));
-        Add<LimitVelocity>(TrackBZone("LimitVelocity", track, 2140, 0, 10, 10));
+        Add<JiaSu>(Zone("JiaSuTrigger", jiasu.transform, 0, 1, 4, 2));
+        Add<LimitControl>(Zone("LimitControl", track, 2110, 0, 10, 10));
+        Add<LimitVelocity>(Zone("LimitVelocity", track, 2140, 0, 10, 10));
         Box(Sprite("AD", track, 2170, 2), 2, 3).gameObject.tag = "AD";
 
         // D37 sounds from animation events.
@@ -274,13 +274,6 @@ public static partial class World
     }
 
     // A trigger box of the given size.
-    static GameObject TrackBZone(string name, Transform parent, float x, float y, float w, float h)
-    {
-        GameObject go = Obj(name, parent, x, y);
-        Box(go, w, h, true);
-        return go;
-    }
-
     // A particle effect prefab.
     static GameObject TrackBFx(string name)
     {

@@ -59,4 +59,12 @@ public static partial class World
     {
         return Add<BoxCollider2D>(go, c => { c.size = new Vector2(width, height); c.isTrigger = trigger; });
     }
+
+    // An object holding only a trigger box.
+    public static GameObject Zone(string name, Transform parent, float x, float y, float width, float height)
+    {
+        GameObject go = Obj(name, parent, x, y);
+        Box(go, width, height, true);
+        return go;
+    }
 }

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -66,25 +65,14 @@ namespace APP
 				source.Stop();
 		}
 
-		// Removes the named source after delay, fading its volume out over the delay if asked.
+		// Removes the named source after delay.
 		public void DestroyAudio(string name, float delay, bool fade)
 		{
 			AudioSource source = Find(name);
 			if (source == null)
 				return;
 			m_Sources.Remove(name);
-			if (fade)
-				StartCoroutine(IE_Fade(source, delay));
 			Destroy(source, delay);
-		}
-
-		IEnumerator IE_Fade(AudioSource source, float time)
-		{
-			for (float t = 0, volume = source.volume; source && t < time; t += Time.deltaTime)
-			{
-				source.volume = volume * (1 - t / time);
-				yield return null;
-			}
 		}
 	}
 }

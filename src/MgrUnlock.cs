@@ -9,25 +9,22 @@ namespace APP
 	{
 		const string ProductID = "full_game";
 
-		bool m_Bought, m_Asking;
+		bool m_Bought;
 
-		// True when bought. Otherwise, given a callback and no request open, it asks the store:
+		// True when bought. Otherwise, given a callback, it asks the store:
 		// paid unlocks the scene and calls onUnlocked, not paid calls onCancel.
 		public bool CheckUnlock(Action onUnlocked = null, Action onCancel = null)
 		{
 			if (m_Bought)
 				return true;
-			if ((onUnlocked != null || onCancel != null) && !m_Asking)
+			if (onUnlocked != null || onCancel != null)
 			{
-				m_Asking = true;
 				Store.Purchase(ProductID, paid =>
 				{
-					m_Asking = false;
 					if (paid)
 					{
 						m_Bought = true;
-						if (App.MgrScene)
-							App.MgrScene.Unlock();
+						App.MgrScene.Unlock();
 						if (onUnlocked != null)
 							onUnlocked();
 					}

@@ -8,7 +8,7 @@ using D = Dino.DinoState;
 
 public class DrivingTests
 {
-    static Bus Bus { get { return (App.MgrScene as Mgr_Exp)._Bus; } }
+    static Bus Bus { get { return Play.Bus; } }
 
     static Rigidbody2D Rig(Component c) { return c.GetComponent<Rigidbody2D>(); }
 

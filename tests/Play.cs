@@ -22,7 +22,6 @@ public static class Play
     {
         Engine.Reset();
         Billing.Store.SetPaidForTest(false);
-        Spine.AnimationState.PlaceholderLength = 1f;
         Sounds.Clear();
         // What the earlier scenes hand on: the chosen bus and, for a level, its preloaded prefab.
         App.MgrData._Bus = new BusData(bus);
@@ -32,9 +31,25 @@ public static class Play
         Assert.Equal(name, SceneManager.GetActiveScene().name);
     }
 
+    // Level "exp_1" after its first Starts, and the bus it spawned.
+    public static void Level()
+    {
+        Scene("exp_1");
+        Engine.Step();
+    }
+
+    public static Bus Bus { get { return (App.MgrScene as Mgr_Exp)._Bus; } }
+
+    // An object of the level's track by its path under "Track".
+    public static GameObject Track(string path) { return GameObject.Find("Track").transform.Find(path).gameObject; }
+
     public static bool Heard(string sound) { return Sounds.Exists(s => s.Value == sound); }
 
-    public static float When(string sound) { return Sounds.Find(s => s.Value == sound).Key; }
+    public static float When(string sound)
+    {
+        Assert.True(Heard(sound), sound + " was not played");
+        return Sounds.Find(s => s.Value == sound).Key;
+    }
 
     public static void Tap(string name)
     {

@@ -15,16 +15,13 @@ public class TrackATests
     // The level after its Starts; the bus and its collider tagged "Bus".
     void Level()
     {
-        Play.Scene("exp_1");
-        Engine.Step();
-        m_Bus = (App.MgrScene as Mgr_Exp)._Bus;
+        Play.Level();
+        m_Bus = Play.Bus;
         m_Body = Array.Find(m_Bus.GetComponentsInChildren<Collider2D>(), c => c.CompareTag("Bus"));
         m_Rb = m_Bus.GetComponent<Rigidbody2D>();
     }
 
-    static GameObject Part(string path) { return GameObject.Find("Track").transform.Find(path).gameObject; }
-
-    static Collider2D Co(string path) { return Part(path).GetComponent<Collider2D>(); }
+    static Collider2D Co(string path) { return Play.Track(path).GetComponent<Collider2D>(); }
 
     Collider2D Wheel(string tag) { return Array.Find(m_Bus._Wheels, w => w.CompareTag(tag)).GetComponent<Collider2D>(); }
 
@@ -38,7 +35,7 @@ public class TrackATests
 
     void At(float x, float y) { m_Bus.transform.position = new Vector3(x, y, 0); }
 
-    static string Anim(string path) { return Part(path).GetComponent<Animator>().currentState; }
+    static string Anim(string path) { return Play.Track(path).GetComponent<Animator>().currentState; }
 
     [Fact]
     public void BoostPadPushesAForwardBusOnBothWheelsAndRearmsAfter2s()
@@ -64,7 +61,7 @@ public class TrackATests
     public void BeeHiveSendsASwarmAfterTheBusAndTheHornSendsItHome()
     {
         Level();
-        GameObject hive = Part("BeeHive/Cellular");
+        GameObject hive = Play.Track("BeeHive/Cellular");
         At(120, 0);
         Trigger("BeeHive/Cellular", m_Body);
         Assert.True(hive.GetComponent<Rigidbody2D>().velocity.x > 0);
@@ -89,14 +86,14 @@ public class TrackATests
     public void BigFishSwimsToNewPointsOnItsTimerAndWhenSeenWithTheSchoolAround()
     {
         Level();
-        Transform fish = Part("Fish/BigFish").transform, mark = Part("Fish/FishTarget").transform;
+        Transform fish = Play.Track("Fish/BigFish").transform, mark = Play.Track("Fish/FishTarget").transform;
         Vector3 first = mark.localPosition;
         Assert.True(first.magnitude >= 3);
         Assert.Equal(first, fish.GetComponent<TweenPosition>().to);
         Engine.Run(1);
         for (int i = 0; i < 2; i++)
         {
-            Vector3 d = Part("Fish/SmallFish " + i).GetComponent<TweenPosition>().to - first;
+            Vector3 d = Play.Track("Fish/SmallFish " + i).GetComponent<TweenPosition>().to - first;
             Assert.InRange(Mathf.Abs(d.x), 1, 1.91f);
             Assert.InRange(Mathf.Abs(d.y), 1, 1.91f);
         }
@@ -114,7 +111,7 @@ public class TrackATests
     public void BirdFliesOffWhenTheBusPassesThenSplatsTheCamera()
     {
         Level();
-        GameObject trigger = Part("BirdPoo/Trigger"), bird = Part("BirdPoo/Bird"), splat = Part("BirdPoo/Splat");
+        GameObject trigger = Play.Track("BirdPoo/Trigger"), bird = Play.Track("BirdPoo/Bird"), splat = Play.Track("BirdPoo/Splat");
         Trigger("BirdPoo/Trigger", m_Body);
         Assert.True(Play.Heard("wing_flaps"));
         Assert.Equal("Bird_Up", Anim("BirdPoo/Bird"));
@@ -140,13 +137,13 @@ public class TrackATests
     public void BirdsFlyUpWhileTheBusIsInAndLandBack()
     {
         Level();
-        Transform bird = Part("Birds/Bird").transform;
+        Transform bird = Play.Track("Birds/Bird").transform;
         Vector3 home = bird.localPosition;
         Trigger("Birds/Trigger", m_Body);
         Engine.Run(0.6f);
         Assert.True(Play.Heard("wing_flaps"));
         Assert.Equal("Bird_Up", Anim("Birds/Bird"));
-        Assert.Equal(Part("Birds/BirdTarget").transform.localPosition, bird.localPosition);
+        Assert.Equal(Play.Track("Birds/BirdTarget").transform.localPosition, bird.localPosition);
         Trigger("Birds/Trigger", m_Body, "Exit");
         Engine.Run(0.6f);
         Assert.Equal("Bird_Down", Anim("Birds/Bird"));
@@ -175,7 +172,7 @@ public class TrackATests
         m_Rb.velocity = Vector2.zero;
         Engine.Run(0.1f);
         Assert.Equal(Vector2.zero, m_Rb.velocity);
-        Part("BlistersUp/Bubbles").GetComponent<Renderer>().SetVisible(true);
+        Play.Track("BlistersUp/Bubbles").GetComponent<Renderer>().SetVisible(true);
         Engine.Step();
         Assert.True(Play.Heard("water-bubble_loop"));
         Assert.Empty(Engine.Errors);
@@ -186,7 +183,7 @@ public class TrackATests
     {
         Level();
         Collider2D land = Co("Cloud/CloudLand");
-        ParticleSystem puff = Part("Cloud/Puff").GetComponent<ParticleSystem>();
+        ParticleSystem puff = Play.Track("Cloud/Puff").GetComponent<ParticleSystem>();
         Wheels("Cloud");
         Assert.True(land.isTrigger);
         Assert.Equal("Cloud1", Anim("Cloud/Cloud1"));
@@ -219,7 +216,7 @@ public class TrackATests
         Level();
         Collider2D candy = Co("CottonCandy/Candy");
         SkeletonAnimation sa = candy.GetComponent<SkeletonAnimation>();
-        ParticleSystem crumbs = Part("CottonCandy/Crumbs").GetComponent<ParticleSystem>();
+        ParticleSystem crumbs = Play.Track("CottonCandy/Crumbs").GetComponent<ParticleSystem>();
         At(305, 0);
         Physics2D.Collide(candy, m_Body, "Enter", Vector2.zero);
         Assert.True(Play.Heard("stone_hit"));
@@ -247,7 +244,7 @@ public class TrackATests
     public void StoneBarrierLetsTheBusThroughAndTheStoneGoes()
     {
         Level();
-        GameObject stone = Part("DestoryStone/Stone");
+        GameObject stone = Play.Track("DestoryStone/Stone");
         Trigger("DestoryStone", m_Body);
         Assert.True(Co("DestoryStone/Gan").isTrigger);
         Engine.Step();
@@ -259,10 +256,10 @@ public class TrackATests
     public void LollyTakesABiteForEachOccupiedSeat()
     {
         Level();
-        EatLolly lolly = Part("Lolly").GetComponent<EatLolly>();
+        EatLolly lolly = Play.Track("Lolly").GetComponent<EatLolly>();
         SpriteRenderer sr = lolly.GetComponent<SpriteRenderer>();
         Platform seat = Array.Find(m_Bus._Seats, s => s._DinoID != -1), empty = Array.Find(m_Bus._Seats, s => s._DinoID == -1);
-        GameObject bite = Part("Lolly/Bite 0");
+        GameObject bite = Play.Track("Lolly/Bite 0");
         Trigger("Lolly", empty.GetComponent<Collider2D>());
         Assert.Same(lolly._Lolly[0], sr.sprite);
         Trigger("Lolly", seat.GetComponent<Collider2D>());
@@ -279,7 +276,7 @@ public class TrackATests
     public void WaterSwitchesBySideAndTheBusSwimsOnInteractionWater()
     {
         Level();
-        Water water = Part("WaterArea/Water").GetComponent<Water>();
+        Water water = Play.Track("WaterArea/Water").GetComponent<Water>();
         Collider2D wc = water.GetComponent<Collider2D>();
         At(428, 0);
         Trigger("WaterArea/EnterWater", m_Body);
@@ -305,7 +302,7 @@ public class TrackATests
     {
         Level();
         Mgr_Exp exp = App.MgrScene as Mgr_Exp;
-        GameObject q0 = Part("Balloons/QiQiu 0"), q1 = Part("Balloons/QiQiu 1"), b1 = q1.transform.GetChild(0).gameObject;
+        GameObject q0 = Play.Track("Balloons/QiQiu 0"), q1 = Play.Track("Balloons/QiQiu 1"), b1 = q1.transform.GetChild(0).gameObject;
         // Seed 1 draws a first value under 0.7: the balloon attaches.
         Random.InitState(1);
         Trigger("Balloons/QiQiu 0/Balloon", m_Body);
@@ -339,7 +336,7 @@ public class TrackATests
     public void FireworksShowFor3point5sWithASoundAndNoRetrigger()
     {
         Level();
-        GameObject sparks = Part("FireWork/Sparks");
+        GameObject sparks = Play.Track("FireWork/Sparks");
         Assert.False(sparks.activeSelf);
         Trigger("FireWork", m_Body);
         Assert.True(sparks.activeSelf);
@@ -356,7 +353,7 @@ public class TrackATests
     public void GiftBoxOpensNearTheBusAndItsGiftFliesToTheBusProps()
     {
         Level();
-        GameObject box = Part("GiftBox/Box"), burst = Part("GiftBox/Explosion");
+        GameObject box = Play.Track("GiftBox/Box"), burst = Play.Track("GiftBox/Explosion");
         Trigger("GiftBox/Range", m_Body);
         Assert.Equal("animation2", box.GetComponent<SkeletonAnimation>().AnimationName);
         Trigger("GiftBox/Box", m_Body);
@@ -379,7 +376,7 @@ public class TrackATests
     public void CoinHopsToTheBusAndTheMagnetCountsNineCoinsThenFloatsAway()
     {
         Level();
-        GameObject coin = Part("Coins/Glod");
+        GameObject coin = Play.Track("Coins/Glod");
         Trigger("Coins/Glod", m_Body);
         Assert.True(Play.Heard("coin_magic"));
         Assert.Equal(m_Bus._PropsTr, coin.transform.parent);
@@ -390,7 +387,7 @@ public class TrackATests
         Engine.Run(0.5f);
         Assert.False(coin);
 
-        SuctionGoldBall ball = Part("Coins/GoldBall").GetComponent<SuctionGoldBall>();
+        SuctionGoldBall ball = Play.Track("Coins/GoldBall").GetComponent<SuctionGoldBall>();
         Rigidbody2D rb = ball.GetComponent<Rigidbody2D>();
         for (int i = 0; i < 9; i++) Physics2D.Trigger(Co("Coins/GoldBall/Magnet"), Co("Coins/Gold " + i), "Enter");
         Assert.Equal(1, rb.gravityScale);
@@ -412,7 +409,7 @@ public class TrackATests
     public void GravelBridgePiecesShakeAndFallOneByOneFromTheLeftWheel()
     {
         Level();
-        GameObject[] g = Part("GravelBridge").GetComponent<GravelBridge>()._Gravels;
+        GameObject[] g = Play.Track("GravelBridge").GetComponent<GravelBridge>()._Gravels;
         Trigger("GravelBridge/Trigger", Wheel("RightWheel"));
         Assert.False(g[0].transform.GetChild(0).gameObject.activeSelf);
         Trigger("GravelBridge/Trigger", Wheel("LeftWheel"));
@@ -437,7 +434,7 @@ public class TrackATests
     public void BallHeapFadesAndGoesWhenHitAndBallsRainWhileTheBusIsInside()
     {
         Level();
-        HaiYangQiuControl pit = Part("BallPit").GetComponent<HaiYangQiuControl>();
+        HaiYangQiuControl pit = Play.Track("BallPit").GetComponent<HaiYangQiuControl>();
         GameObject[] balls = pit._OceanBall;
         Physics2D.Collide(balls[0].GetComponent<Collider2D>(), m_Body, "Enter", Vector2.zero);
         Assert.True(Play.Heard("car_falldown_hit"));
@@ -451,7 +448,7 @@ public class TrackATests
         Engine.Run(1.5f);
         Assert.All(balls, b => Assert.False(b));
 
-        Transform rain = Part("BallPit/OceanRain").transform;
+        Transform rain = Play.Track("BallPit/OceanRain").transform;
         Trigger("BallPit/OceanRain", m_Body);
         Engine.Run(0.65f);
         Assert.Equal(2, rain.childCount);
@@ -475,7 +472,7 @@ public class TrackATests
     public void CarThrowsTheBusAndControlComesBackAfter3sEvenWhenTheCarIsGone()
     {
         Level();
-        GameObject car = Part("HitCarArea/HitCar");
+        GameObject car = Play.Track("HitCarArea/HitCar");
         Trigger("HitCarArea/AddTrigger", m_Body);
         Assert.Equal(Bus.ControlState.SystemControl, m_Bus._ControlState);
         Engine.Step();

@@ -5,7 +5,7 @@ using Xunit;
 
 public class TrackBTests
 {
-    static Bus Bus { get { return (App.MgrScene as Mgr_Exp)._Bus; } }
+    static Bus Bus { get { return Play.Bus; } }
 
     static Collider2D Body { get { return Bus.GetComponent<Collider2D>(); } }
 
@@ -17,16 +17,10 @@ public class TrackBTests
 
     static Rigidbody2D Rig(Component c) { return Rig(c.gameObject); }
 
-    // An object of the track by its path under "Track".
-    static GameObject Go(string path) { return GameObject.Find("Track").transform.Find(path).gameObject; }
-
-    static Collider2D Col(string path) { return Go(path).GetComponent<Collider2D>(); }
+    static Collider2D Col(string path) { return Play.Track(path).GetComponent<Collider2D>(); }
 
     // A trigger phase between an object of the track and the bus body (or another collider).
     static void Hit(string path, string phase, Collider2D other = null) { Physics2D.Trigger(Col(path), other ?? Body, phase); }
-
-    // Level 1 with its first Start calls made.
-    static void Level() { Play.Scene("exp_1"); Engine.Step(); }
 
     static void BusAt(float x) { Bus.transform.position = new Vector3(x, 0, 0); }
 
@@ -34,13 +28,13 @@ public class TrackBTests
 
     static bool Smash() { return Play.Heard("snow_ball_smash_1") || Play.Heard("snow_ball_smash_2"); }
 
-    static float Alpha(string path) { return Go(path).GetComponent<SpriteRenderer>().color.a; }
+    static float Alpha(string path) { return Play.Track(path).GetComponent<SpriteRenderer>().color.a; }
 
     [Fact]
     public void HitSnowFallsOnceSeenAndBurstsOnTheBus()
     {
-        Level();
-        GameObject ball = Go("HitSnow/HitSnowBall");
+        Play.Level();
+        GameObject ball = Play.Track("HitSnow/HitSnowBall");
         Rigidbody2D rb = Rig(ball);
         ball.GetComponent<Renderer>().SetVisible(true);
         Engine.Run(0.1f);
@@ -60,8 +54,8 @@ public class TrackBTests
     [Fact]
     public void InitSnowDropsAPieceEveryTwoSecondsAndReusesBurstOnes()
     {
-        Level();
-        Transform pool = Go("InitSnow").transform;
+        Play.Level();
+        Transform pool = Play.Track("InitSnow").transform;
         Engine.Run(4.1f);
         Assert.Equal(1, pool.childCount);
         TestSnow s = pool.GetChild(0).GetComponent<TestSnow>();
@@ -84,11 +78,11 @@ public class TrackBTests
     [Fact]
     public void RandomDropSnowDropsPiecesAboveTheBusWhileItIsInside()
     {
-        Level();
+        Play.Level();
         BusAt(1060);
         Hit("RandomDropSnow/Zone", "Enter");
         Engine.Run(0.9f);
-        TestSnow[] snow = Go("RandomDropSnow").GetComponentsInChildren<TestSnow>();
+        TestSnow[] snow = Play.Track("RandomDropSnow").GetComponentsInChildren<TestSnow>();
         Assert.Equal(2, snow.Length);
         foreach (TestSnow s in snow)
         {
@@ -106,7 +100,7 @@ public class TrackBTests
         // Back in: the restored piece is dropped again; the tick's second ball is skipped by the reuse flag.
         Hit("RandomDropSnow/Zone", "Enter");
         Engine.Run(0.9f);
-        Assert.Equal(2, Go("RandomDropSnow").GetComponentsInChildren<TestSnow>().Length);
+        Assert.Equal(2, Play.Track("RandomDropSnow").GetComponentsInChildren<TestSnow>().Length);
         Assert.Equal(15, snow[0].transform.position.y);
         Assert.True(snow[0].GetComponent<Collider2D>().enabled);
         Assert.Empty(Engine.Errors);
@@ -115,9 +109,9 @@ public class TrackBTests
     [Fact]
     public void SnowBallBurstsOnTheBusStartlingThePassengersAndGoes()
     {
-        Level();
+        Play.Level();
         Engine.Run(3);
-        GameObject ball = Go("SnowBallDrop/SnowBall");
+        GameObject ball = Play.Track("SnowBallDrop/SnowBall");
         Physics2D.Collide(ball.GetComponent<Collider2D>(), Body, "Enter", new Vector2(0, -5));
         Assert.True(Smash());
         Assert.True(Rig(ball).isKinematic);
@@ -134,7 +128,7 @@ public class TrackBTests
     [Fact]
     public void SnowAndRainStopByTheSideTheBusCrossesTo()
     {
-        Level();
+        Play.Level();
         ParticleSystem snow = Camera.main.transform.Find("Snow").GetComponent<ParticleSystem>();
         ParticleSystem rain = Camera.main.transform.Find("Rain").GetComponent<ParticleSystem>();
         // SnowStop (Left): no snow on its right.
@@ -164,9 +158,9 @@ public class TrackBTests
     [Fact]
     public void TreasureBoxOpensOnATapAndATreasureHopsIntoTheBus()
     {
-        Level();
-        JewelryEvent box = Go("JewelryEvent/JewelryBox").GetComponent<JewelryEvent>();
-        GameObject stars = Go("JewelryEvent/BoxStars");
+        Play.Level();
+        JewelryEvent box = Play.Track("JewelryEvent/JewelryBox").GetComponent<JewelryEvent>();
+        GameObject stars = Play.Track("JewelryEvent/BoxStars");
         Assert.False(stars.activeSelf);
         Play.Tap("JewelryBox");
         Assert.Equal(JewelryEvent.BoxState.Open, box._BoxState);
@@ -200,8 +194,8 @@ public class TrackBTests
     [Fact]
     public void MeteorShowerShootsStarsEveryHalfSecondAndReusesSpentOnes()
     {
-        Level();
-        Transform shower = Go("MeteorShower").transform;
+        Play.Level();
+        Transform shower = Play.Track("MeteorShower").transform;
         BusAt(1200);
         Hit("MeteorShower", "Enter");
         Engine.Step();
@@ -211,7 +205,7 @@ public class TrackBTests
         Assert.Equal(2, shower.GetComponentsInChildren<ShootStar>().Length);
         ShootStar s1 = shower.GetComponentsInChildren<ShootStar>().First(s => s != s0);
         Physics2D.Trigger(s0.GetComponent<Collider2D>(), Body, "Enter");
-        Assert.True(new[] { "magic-hit-1", "magic-hit-2", "magic-hit-3" }.Any(Play.Heard));
+        Assert.Contains(new[] { "magic-hit-1", "magic-hit-2", "magic-hit-3" }, Play.Heard);
         Assert.False(s0.GetComponent<SpriteRenderer>().enabled || s0._Trail.activeSelf);
         Assert.True(Rig(s0).isKinematic && GameObject.Find("StarBurst(Clone)"));
         Physics2D.Trigger(Col("MeteorShower/StarStop"), s1.GetComponent<Collider2D>(), "Enter");
@@ -228,9 +222,9 @@ public class TrackBTests
     [Fact]
     public void OctopusRisesInksTheCameraAndSinks()
     {
-        Level();
-        Transform oct = Go("Octopus/Oct").transform;
-        GameObject ink = Go("Octopus/InkPar/Inkjet");
+        Play.Level();
+        Transform oct = Play.Track("Octopus/Oct").transform;
+        GameObject ink = Play.Track("Octopus/InkPar/Inkjet");
         Hit("Octopus/OctTrigger", "Enter");
         Assert.True(Play.Heard("mouse_up"));
         Engine.Run(0.55f);
@@ -245,7 +239,7 @@ public class TrackBTests
         Engine.Run(1.1f);
         Assert.Equal("Empty", ink.GetComponent<Animator>().currentState);
         Assert.False(ink.activeSelf);
-        Assert.Equal(Go("Octopus/InkPar").transform, ink.transform.parent);
+        Assert.Equal(Play.Track("Octopus/InkPar").transform, ink.transform.parent);
         Hit("Octopus/OctTrigger", "Exit");
         Engine.Run(0.55f);
         Assert.True(Play.Heard("mouse_down"));
@@ -256,8 +250,8 @@ public class TrackBTests
     [Fact]
     public void ShipOpensItsFlagOnATapAndSailsRightUntilTheStop()
     {
-        Level();
-        GameObject ship = Go("OnClickShip/Ship");
+        Play.Level();
+        GameObject ship = Play.Track("OnClickShip/Ship");
         Animator flag = ship.GetComponentInChildren<Animator>();
         Play.Tap("Ship");
         Assert.True(Play.Heard("parachute-open"));
@@ -282,10 +276,10 @@ public class TrackBTests
     [Fact]
     public void VanRamsTheBusFromBehindOnceAndGoesWhenOffScreen()
     {
-        Level();
+        Play.Level();
         Engine.Run(3);
-        GameObject root = Go("Van"), van = Go("Van/VanCar");
-        Renderer view = Go("Van/VanView").GetComponent<Renderer>();
+        GameObject root = Play.Track("Van"), van = Play.Track("Van/VanCar");
+        Renderer view = Play.Track("Van/VanView").GetComponent<Renderer>();
         Assert.False(van.activeSelf);
         view.SetVisible(true);
         view.SetVisible(false);
@@ -324,13 +318,13 @@ public class TrackBTests
     [Fact]
     public void JeepDrivesOffWhenSeenAndRaisesTheSpeedLimitsWhileTouching()
     {
-        Level();
-        GameObject jeep = Go("Jeep/JeepCar");
+        Play.Level();
+        GameObject jeep = Play.Track("Jeep/JeepCar");
         // Mended: the centre of mass is the marker's local position, not its world one.
-        Assert.Equal((Vector2)Go("Jeep/JeepCar/JeepCenter").transform.localPosition, Rig(jeep).centerOfMass);
+        Assert.Equal((Vector2)Play.Track("Jeep/JeepCar/JeepCenter").transform.localPosition, Rig(jeep).centerOfMass);
         Assert.Equal(new Vector2(0.5f, -0.4f), Rig(jeep).centerOfMass);
         Assert.False(jeep.activeSelf);
-        Go("Jeep/JeepView").GetComponent<Renderer>().SetVisible(true);
+        Play.Track("Jeep/JeepView").GetComponent<Renderer>().SetVisible(true);
         Assert.True(jeep.activeSelf);
         Engine.Run(0.1f);
         Assert.True(Rig(jeep).velocity.x > 0 && Rig(jeep).velocity.y < 0);
@@ -347,14 +341,14 @@ public class TrackBTests
         Assert.Equal(30, jeep.GetComponentInParent<PropCar>()._Speed);
         jeep.GetComponent<Renderer>().SetVisible(true);
         jeep.GetComponent<Renderer>().SetVisible(false);
-        Assert.False(Go("Jeep").activeSelf);
+        Assert.False(Play.Track("Jeep").activeSelf);
         Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void RingBridgeDrivesTheBusRoundAndHandsControlBack()
     {
-        Level();
+        Play.Level();
         Rigidbody2D rb = Rig(Bus);
         Engine.Run(1.1f);
         rb.velocity = new Vector2(5, 0);
@@ -377,15 +371,15 @@ public class TrackBTests
         // The arm turns once per pass of the centre.
         Hit("RingBridge/RingCenter", "Enter");
         Engine.Run(0.6f);
-        Assert.Equal(121.6f, Go("RingBridge/Gan").transform.localEulerAngles.z, 1);
+        Assert.Equal(121.6f, Play.Track("RingBridge/Gan").transform.localEulerAngles.z, 1);
         Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void RotateBridgeLeavesTiltWithTheWheelAndRiseWhenTheBusLeaves()
     {
-        Level();
-        Transform left = Go("RotateBridge/LeftBridge").transform, right = Go("RotateBridge/RightBridge").transform;
+        Play.Level();
+        Transform left = Play.Track("RotateBridge/LeftBridge").transform, right = Play.Track("RotateBridge/RightBridge").transform;
         Collider2D leftTri = Col("RotateBridge/LeftTri");
         Assert.Equal(25, left.localEulerAngles.z, 3);
         Assert.False(leftTri.enabled);
@@ -407,13 +401,13 @@ public class TrackBTests
     [Fact]
     public void SpringBridgeLaunchesTheBusDrivingOnBothWheels()
     {
-        Level();
+        Play.Level();
         Engine.Run(3);
-        GameObject bridge = Go("SpringBridge/Bridge");
+        GameObject bridge = Play.Track("SpringBridge/Bridge");
         bridge.GetComponent<Renderer>().SetVisible(true);
         Engine.Step();
         Assert.False(Play.Heard("spring_hit"));
-        Transform seg = Go("SpringBridge/Lefts/Segment1").transform;
+        Transform seg = Play.Track("SpringBridge/Lefts/Segment1").transform;
         Assert.Equal(1.7f / 6, seg.localPosition.y, 3);
         Assert.Equal(14, seg.localEulerAngles.z, 3);
         bridge.transform.localPosition = Vector3.up;
@@ -441,12 +435,12 @@ public class TrackBTests
     [Fact]
     public void SpringUpShootsTheBusUpToTheLimit()
     {
-        Level();
+        Play.Level();
         Rigidbody2D rb = Rig(Bus);
         Hit("SpringUp/SpringUpTrigger", "Enter", Wheel(1));
         Assert.False(rb.isKinematic);
         Hit("SpringUp/SpringUpTrigger", "Enter", Wheel(0));
-        Assert.Equal("Idle", Go("SpringUp/SpringCloud").GetComponent<Animator>().currentState);
+        Assert.Equal("Idle", Play.Track("SpringUp/SpringCloud").GetComponent<Animator>().currentState);
         Assert.True(rb.isKinematic);
         Assert.Equal(Bus.ControlState.SystemControl, Bus._ControlState);
         Assert.Equal(0, Rig(Bus._Wheels[0]).gravityScale);
@@ -455,7 +449,7 @@ public class TrackBTests
         Assert.Equal(new Vector2(0, 80), rb.velocity);
         Engine.Run(0.12f);
         Assert.True(Play.Heard("spring_release"));
-        Assert.True(Go("SpringUp/Spring").GetComponent<TweenScale>().enabled);
+        Assert.True(Play.Track("SpringUp/Spring").GetComponent<TweenScale>().enabled);
         Hit("SpringUp/Limit", "Stay");
         Assert.Equal(Vector2.zero, rb.velocity);
         Assert.Empty(Engine.Errors);
@@ -464,10 +458,10 @@ public class TrackBTests
     [Fact]
     public void MudSplatsAndGoes()
     {
-        Level();
-        GameObject root = Go("Sand");
+        Play.Level();
+        GameObject root = Play.Track("Sand");
         Hit("Sand/Mud", "Enter");
-        Assert.True(Go("Sand/MudSplash").activeSelf && !Go("Sand/Mud").activeSelf);
+        Assert.True(Play.Track("Sand/MudSplash").activeSelf && !Play.Track("Sand/Mud").activeSelf);
         Assert.True(Play.Heard("mud_splat_cake"));
         Engine.Run(0.85f);
         Assert.False(root);
@@ -477,8 +471,8 @@ public class TrackBTests
     [Fact]
     public void WheelSplashGrowsWithTheWheelSpeed()
     {
-        Level();
-        GameObject water = Go("SimulationWater");
+        Play.Level();
+        GameObject water = Play.Track("SimulationWater");
         water.GetComponent<Renderer>().SetVisible(true);
         Engine.Run(0.3f);
         Rig(Bus._Wheels[0]).velocity = new Vector2(3, -2);
@@ -505,14 +499,14 @@ public class TrackBTests
     [Fact]
     public void StarsArePickedUpWithOneOfThreeSounds()
     {
-        Level();
+        Play.Level();
         Engine.Run(3);
-        GameObject star = Go("Stars");
+        GameObject star = Play.Track("Stars");
         GameObject[] more = Enumerable.Range(0, 20).Select(i => Object.Instantiate(star)).ToArray();
         Engine.Step();
         Hit("Stars", "Enter");
         Assert.False(star.GetComponent<SpriteRenderer>().enabled);
-        Assert.True(Go("Stars/SmallStars").activeSelf);
+        Assert.True(Play.Track("Stars/SmallStars").activeSelf);
         Assert.Contains(Bus._Seats[0]._Dino._DinoState, new[] { Dino.DinoState.Happy, Dino.DinoState.Suprise });
         foreach (GameObject s in more) Physics2D.Trigger(s.GetComponent<Collider2D>(), Body, "Enter");
         Assert.True(Play.Heard("magic-hit-1") && Play.Heard("magic-hit-2") && Play.Heard("magic-hit-3"));
@@ -524,8 +518,8 @@ public class TrackBTests
     [Fact]
     public void StarsEventFlashesAndJigglesTwiceThenOnlyOnScreen()
     {
-        Level();
-        GameObject star = Go("StarsEvent");
+        Play.Level();
+        GameObject star = Play.Track("StarsEvent");
         Rigidbody2D rb = Rig(star);
         Engine.Run(10.1f);
         Assert.True(star.GetComponent<TweenAlpha>().enabled);
@@ -545,19 +539,19 @@ public class TrackBTests
     [Fact]
     public void RockBreaksOnlyUnderAForwardRightWheel()
     {
-        Level();
+        Play.Level();
         Collider2D rock = Col("StoneSwith/Rock");
         Rigidbody2D wheel = Rig(Bus._Wheels[1]);
         wheel.velocity = new Vector2(-3, 0);
         for (int i = 0; i < 20; i++) Physics2D.Collide(rock, Wheel(1), "Enter", Vector2.right * 10);
         Assert.True(Play.Heard("car_falldown_hit"));
-        Assert.True(rock.enabled && Go("StoneSwith/Stones").activeSelf);
+        Assert.True(rock.enabled && Play.Track("StoneSwith/Stones").activeSelf);
         wheel.velocity = new Vector2(3, 0);
         for (int i = 0; i < 20 && rock.enabled; i++) Physics2D.Collide(rock, Wheel(1), "Enter", Vector2.right);
-        Assert.False(rock.enabled || Go("StoneSwith/Stones").activeSelf);
+        Assert.False(rock.enabled || Play.Track("StoneSwith/Stones").activeSelf);
         Assert.True(Play.Heard("rock_crack"));
         Assert.True(Col("StoneSwith/StoneGan").isTrigger);
-        Assert.Equal(LayerMask.NameToLayer("IgronBus"), Go("StoneSwith/StoneLand").layer);
+        Assert.Equal(LayerMask.NameToLayer("IgronBus"), Play.Track("StoneSwith/StoneLand").layer);
         GameObject burst = rock.transform.Find("RockBurst(Clone)").gameObject;
         Engine.Run(3.1f);
         Assert.False(burst.activeSelf);
@@ -567,8 +561,8 @@ public class TrackBTests
     [Fact]
     public void TrainDrivesWhenTheBusComesAndGoesBackAtTheStop()
     {
-        Level();
-        GameObject body = Go("Train/TrainBody");
+        Play.Level();
+        GameObject body = Play.Track("Train/TrainBody");
         Train train = body.GetComponent<Train>();
         Vector3 start = body.transform.position;
         Assert.True(Rig(body).isKinematic);
@@ -604,12 +598,12 @@ public class TrackBTests
     [Fact]
     public void CloudsDriftAndWrap()
     {
-        Level();
-        Transform cloud = Go("CloudMove/Cloud").transform;
+        Play.Level();
+        Transform cloud = Play.Track("CloudMove/Cloud").transform;
         Engine.Run(1.1f);
         Assert.InRange(cloud.localPosition.x, -10, -7);
         // A smart cloud past the left edge comes back at the right one; hidden, it still comes back there (mended).
-        CloudSmartMove smart = Go("CloudSmartMove/SmartCloud").GetComponent<CloudSmartMove>();
+        CloudSmartMove smart = Play.Track("CloudSmartMove/SmartCloud").GetComponent<CloudSmartMove>();
         Transform cam = Camera.main.transform;
         SpriteRenderer sr = smart.GetComponent<SpriteRenderer>();
         cam.GetComponent<CameraFollow>().enabled = false;
@@ -628,11 +622,11 @@ public class TrackBTests
     [Fact]
     public void SceneryAnswersTheBusTapsAndVisibility()
     {
-        Level();
+        Play.Level();
         Camera.main.GetComponent<CameraFollow>().enabled = false;
         Camera.main.transform.position = new Vector3(0, 3, -10);
         Engine.Step();
-        Assert.Equal(2.7f, Go("MoveBG").transform.position.y, 4);
+        Assert.Equal(2.7f, Play.Track("MoveBG").transform.position.y, 4);
         // The sky shows on the far side of its trigger.
         BusAt(1740);
         Hit("ChangeSkyColor", "Enter");
@@ -644,7 +638,7 @@ public class TrackBTests
         Engine.Run(1.1f);
         Assert.Equal(0, Alpha("ChangeSkyColor/Sky"));
         // The windmill turns while seen, faster for a while after taps.
-        Transform mill = Go("Windmill").transform;
+        Transform mill = Play.Track("Windmill").transform;
         mill.GetComponent<Renderer>().SetVisible(true);
         Engine.Run(0.2f);
         Assert.Equal(0.5f, mill.localEulerAngles.z, 3);
@@ -654,13 +648,13 @@ public class TrackBTests
         Engine.Run(3.2f);
         Assert.Equal(5, mill.GetComponent<WindmillRota>()._RotateSpeed);
         // Lights while the bus is inside; the lamp once a pass.
-        GameObject light = Go("LightHouse/Light01");
+        GameObject light = Play.Track("LightHouse/Light01");
         Assert.False(light.activeSelf);
         Hit("LightHouse", "Enter");
-        Assert.True(light.activeSelf && Go("LightHouse/Light02").GetComponent<TweenAlpha>().enabled);
+        Assert.True(light.activeSelf && Play.Track("LightHouse/Light02").GetComponent<TweenAlpha>().enabled);
         Hit("LightHouse", "Exit");
         Assert.False(light.activeSelf);
-        GameObject lamp = Go("VoiceControlLamp/LampLight");
+        GameObject lamp = Play.Track("VoiceControlLamp/LampLight");
         Hit("VoiceControlLamp", "Enter");
         Hit("VoiceControlLamp", "Enter");
         Assert.True(lamp.activeSelf);
@@ -675,28 +669,28 @@ public class TrackBTests
         Engine.Run(10);
         Assert.Equal(0, Alpha("SnowPatch"));
         // The animator runs only while seen; the shader is the build's one of that name.
-        Renderer anim = Go("AutoAnimator").GetComponent<Renderer>();
+        Renderer anim = Play.Track("AutoAnimator").GetComponent<Renderer>();
         Assert.False(anim.GetComponent<Animator>().enabled);
         anim.SetVisible(true);
         Assert.True(anim.GetComponent<Animator>().enabled);
         anim.SetVisible(false);
         Assert.False(anim.GetComponent<Animator>().enabled);
-        Assert.Same(Shader.Find("Sprites/Default"), Go("CustomShader").GetComponent<Renderer>().sharedMaterial.shader);
+        Assert.Same(Shader.Find("Sprites/Default"), Play.Track("CustomShader").GetComponent<Renderer>().sharedMaterial.shader);
         Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void BusFeedbackBubblesHintScrapeObstacleAndTrigger()
     {
-        Level();
-        ParticleSystem bubbles = Go("Ball/Bubbles").GetComponent<ParticleSystem>();
+        Play.Level();
+        ParticleSystem bubbles = Play.Track("Ball/Bubbles").GetComponent<ParticleSystem>();
         Assert.False(bubbles.enableEmission);
         Hit("Ball/BallZone", "Enter");
         Assert.True(bubbles.enableEmission && (Play.Heard("bubbles_pop_1") || Play.Heard("bubbles_pop_2")));
         Engine.Run(1.1f);
         Assert.False(bubbles.enableEmission);
         // The hint button fades in, and out and away when the bus reaches it.
-        GameObject hint = Go("RightButton/Hint");
+        GameObject hint = Play.Track("RightButton/Hint");
         Assert.Equal(1, Alpha("RightButton/Hint/HintButton"));
         Hit("RightButton", "Enter");
         Assert.False(Col("RightButton").enabled);
@@ -706,14 +700,14 @@ public class TrackBTests
         Collider2D point = Col("SwingingSound/Swing/TriggerPoint");
         Hit("SwingingSound", "Enter", point);
         Assert.False(Play.Heard("iron_wheel_rotate_1"));
-        Go("SwingingSound/Swing").GetComponent<Renderer>().SetVisible(true);
+        Play.Track("SwingingSound/Swing").GetComponent<Renderer>().SetVisible(true);
         Hit("SwingingSound", "Enter", point);
         Assert.True(Play.Heard("iron_wheel_rotate_1"));
         point.transform.position += Vector3.right;
         Hit("SwingingSound", "Enter", point);
         Assert.True(Play.Heard("iron_wheel_rotate_2"));
         // The obstacle hops aside and lets the bus through.
-        GameObject obs = Go("Obstacles");
+        GameObject obs = Play.Track("Obstacles");
         Physics2D.Collide(obs.GetComponent<Collider2D>(), Body, "Enter", new Vector2(-1, 0));
         Assert.Equal(2, Rig(obs).velocity.x);
         Assert.InRange(Rig(obs).velocity.y, 7, 9);
@@ -730,7 +724,7 @@ public class TrackBTests
     [Fact]
     public void SpeedZonesBrakeTheBus()
     {
-        Level();
+        Play.Level();
         Rigidbody2D rb = Rig(Bus);
         Bus.transform.rotation = Quaternion.identity;
         // LimitControl (X): above the limit or going back is braked, by 0.4 of the speed a second.
@@ -751,7 +745,7 @@ public class TrackBTests
     [Fact]
     public void WheelsSoundLandingsAndHits()
     {
-        Level();
+        Play.Level();
         Engine.Run(3);
         Collider2D wheel = Wheel(0), land = Land;
         Physics2D.Collide(wheel, land, "Enter", Vector2.up * 8);
@@ -775,12 +769,12 @@ public class TrackBTests
     [Fact]
     public void AnimationEventsPlayAndStopSoundsByName()
     {
-        Level();
-        GameObject go = Go("AE_Audio");
+        Play.Level();
+        GameObject go = Play.Track("AE_Audio");
         go.SendMessage("AE_PlayAudio", "a");
         go.SendMessage("AE_MultPlayAudio", "b");
         go.SendMessage("AE_PlayRandomAudio", "c d");
-        Assert.False(new[] { "a", "b", "c", "d" }.Any(Play.Heard));
+        Assert.DoesNotContain(new[] { "a", "b", "c", "d" }, Play.Heard);
         go.SendMessage("AE_DefaultPlayAudio", "e");
         go.SendMessage("AE_DefaultMultPlayAudio", "f");
         Assert.True(Play.Heard("e") && Play.Heard("f"));
@@ -831,12 +825,12 @@ public class TrackBTests
         Play.Scene("exp_1");
         Screen.SetResolution(2436, 1125, true);
         Engine.Step();
-        Assert.Equal(new Vector3(-4, 2, 0), Go("RightButton/Hint/HintButton").transform.localPosition);
+        Assert.Equal(new Vector3(-4, 2, 0), Play.Track("RightButton/Hint/HintButton").transform.localPosition);
         bool ran = false;
         Detection.DetectionDeviceModel(null, () => ran = true, false);
         Assert.False(ran);
-        Level();
-        Assert.Equal(Vector3.zero, Go("RightButton/Hint/HintButton").transform.localPosition);
+        Play.Level();
+        Assert.Equal(Vector3.zero, Play.Track("RightButton/Hint/HintButton").transform.localPosition);
         GameObject go = new GameObject("ad");
         go.transform.localPosition = new Vector3(1, 2, 3);
         Detection.Adapter(go, Detection.DeviceType.None);

@@ -12,7 +12,7 @@ namespace Billing
 
         public static void Purchase(string productId, Action<bool> onResult)
         {
-            Engine.Defer(0.5f, () => { if (onResult != null) onResult(s_Paid && !string.IsNullOrEmpty(productId)); });
+            Engine.Defer(0.5f, () => onResult(s_Paid));
         }
 
         // Stand-in only, for tests.

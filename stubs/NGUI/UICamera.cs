@@ -26,8 +26,6 @@ public class UICamera : MonoBehaviour
     public static int currentTouchID = -1;
     public static MouseOrTouch currentTouch;
     public static Vector3 lastWorldPosition;
-    // NGUI's fallThrough: gets the events that hit no collider; unset, the UICamera's own object does.
-    public static GameObject fallThrough;
 
     static UICamera s_Active;
     GameObject m_Pressed;
@@ -134,6 +132,6 @@ public class UICamera : MonoBehaviour
             if (col.enabled && col.OverlapPoint(w) && (best == null || col.transform.position.z <= best.transform.position.z))
                 best = col;
         lastWorldPosition = best != null ? new Vector3(w.x, w.y, best.transform.position.z) : w;
-        return best != null ? best.gameObject : fallThrough ? fallThrough : gameObject;
+        return best != null ? best.gameObject : gameObject;
     }
 }

@@ -15,16 +15,16 @@ public abstract class UITweener : MonoBehaviour
     public float delay, duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     float m_Factor, m_Start;
-    bool m_Started;
+    bool m_Begun;
 
-    void OnEnable() { m_Started = false; }
+    void OnEnable() { m_Begun = false; }
 
     void Update()
     {
         float t = Time.time;
-        if (!m_Started)
+        if (!m_Begun)
         {
-            m_Started = true;
+            m_Begun = true;
             m_Start = t + delay;
         }
         if (t < m_Start) return;
@@ -38,7 +38,7 @@ public abstract class UITweener : MonoBehaviour
 
     public void ResetToBeginning()
     {
-        m_Started = false;
+        m_Begun = false;
         m_Factor = 0f;
         Sample(0f);
     }
@@ -68,7 +68,7 @@ public abstract class UITweener : MonoBehaviour
         tw.onFinished.Clear();
         tw.duration = duration;
         tw.m_Factor = 0f;
-        tw.m_Started = false;
+        tw.m_Begun = false;
         tw.enabled = true;
         if (duration <= 0f)
         {

@@ -19,7 +19,7 @@ namespace Spine
     public class AnimationState
     {
         // Stand-in only: the length given to every animation.
-        public static float PlaceholderLength = 1f;
+        public const float PlaceholderLength = 1f;
 
         readonly List<TrackEntry> m_Tracks = new List<TrackEntry>();
 

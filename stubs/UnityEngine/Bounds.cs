@@ -7,8 +7,5 @@ namespace UnityEngine
 
         public Vector3 center { get; set; }
         public Vector3 size { get; set; }
-        public Vector3 extents { get => size * 0.5f; set => size = value * 2f; }
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
 
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
@@ -14,8 +13,8 @@ namespace UnityEngine
 
         internal virtual bool Contains(Vector2 point) { return false; }
 
-        // The point in the collider's own space (position, rotation, scale undone), offset removed.
-        internal Vector2 Local(Vector2 point) { return (Vector2)transform.InverseTransformPoint(point) - offset; }
+        // The point in the collider's own space (position, rotation, scale undone).
+        internal Vector2 Local(Vector2 point) { return (Vector2)transform.InverseTransformPoint(point); }
     }
 
     public sealed class BoxCollider2D : Collider2D
@@ -38,7 +37,7 @@ namespace UnityEngine
         {
             Vector3 s = transform.lossyScale;
             float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
-            Vector2 centre = transform.TransformPoint(offset);
+            Vector2 centre = transform.position;
             return (point - centre).sqrMagnitude <= r * r;
         }
     }

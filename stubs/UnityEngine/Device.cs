@@ -27,8 +27,6 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        // Stand-in only setter: the model the device reports.
-        public static string deviceModel { get; set; } = "PC";
         public static int processorCount { get { return Environment.ProcessorCount; } }
     }
 

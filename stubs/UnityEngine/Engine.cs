@@ -33,7 +33,6 @@ namespace UnityEngine
 
         internal static bool AssetMode { get { return s_AssetMode > 0; } }
         internal static float time { get { return (float)s_Time; } }
-        internal static int frameCount { get { return s_Frame; } }
 
         class Routine
         {
@@ -108,7 +107,6 @@ namespace UnityEngine
             Random.InitState(0);
             Screen.SetResolution(1024, 768, true);
             Application.systemLanguage = SystemLanguage.English;
-            SystemInfo.deviceModel = "PC";
         }
 
         public static void Run(float seconds)

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static int Abs(int v) => System.Math.Abs(v);
         public static float Sin(float f) => M.Sin(f);
         public static float Cos(float f) => M.Cos(f);
-        public static float Atan2(float y, float x) => M.Atan2(y, x);
         public static float Sqrt(float f) => M.Sqrt(f);
         public static float Pow(float f, float p) => M.Pow(f, p);
         public static float Min(float a, float b) => a < b ? a : b;
@@ -32,6 +31,5 @@ namespace UnityEngine
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
         public static bool Approximately(float a, float b) =>
             Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
     }
 }

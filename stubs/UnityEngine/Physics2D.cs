@@ -63,7 +63,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Vector2 relativeVelocity { get; internal set; }
         public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         // The object hit: the body's when the collider has one (so a hit wheel or panel reports its
@@ -106,8 +105,8 @@ namespace UnityEngine
         {
             if (!Contact(a, b, phase)) return;
             if (a.isTrigger || b.isTrigger) { Trigger(a, b, phase); return; }
-            Send(a, "OnCollision" + phase + "2D", new Collision2D { collider = b, otherCollider = a, relativeVelocity = relativeVelocity });
-            Send(b, "OnCollision" + phase + "2D", new Collision2D { collider = a, otherCollider = b, relativeVelocity = -relativeVelocity });
+            Send(a, "OnCollision" + phase + "2D", new Collision2D { collider = b, relativeVelocity = relativeVelocity });
+            Send(b, "OnCollision" + phase + "2D", new Collision2D { collider = a, relativeVelocity = -relativeVelocity });
         }
 
         // To the collider's object, and to its body's object when that is another one.

@@ -62,8 +62,6 @@ namespace UnityEngine
         [System.NonSerialized] Material m_Instance;
         [System.NonSerialized] bool m_Visible;
 
-        // Stand-in only: the renderer's unscaled size; bounds scale it by the transform.
-        public Vector3 boundsSize = Vector3.one;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
@@ -82,7 +80,7 @@ namespace UnityEngine
             gameObject.SendMessage(visible ? "OnBecameVisible" : "OnBecameInvisible");
         }
 
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(transform.lossyScale, boundsSize)); } }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
         public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])value.Clone(); } }
 

@@ -27,7 +27,6 @@ namespace UnityEngine
             Resize(width, height);
         }
 
-        public TextureFormat format { get { return m_Format; } }
 
         int Index(int x, int y) { return Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1); }
 

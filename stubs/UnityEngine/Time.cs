@@ -7,6 +7,5 @@ namespace UnityEngine
         public static float time { get { return Engine.time; } }
         public static float deltaTime { get { return Engine.FrameTime; } }
         public static float fixedDeltaTime { get { return Engine.FrameTime; } }
-        public static int frameCount { get { return Engine.frameCount; } }
     }
 }

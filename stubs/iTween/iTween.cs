@@ -28,16 +28,11 @@ public class iTween : MonoBehaviour
     {
         Transform t = target.transform;
         iTween tw = Launch(target, "moveto", args);
-        bool local = tw.Get("islocal", false);
         tw.m_Begin = () =>
         {
-            Vector3 a = local ? t.localPosition : t.position, b = a;
-            object p = tw.m_Args["position"];
-            if (p is Transform pt) b = local ? pt.localPosition : pt.position;
-            else if (p is Vector3 pv) b = pv;
-            b = new Vector3(tw.Get("x", b.x), tw.Get("y", b.y), tw.Get("z", b.z));
+            Vector3 a = t.position, b = (Vector3)tw.m_Args["position"];
             tw.Speed(Vector3.Distance(a, b));
-            return e => { Vector3 v = a + (b - a) * e; if (local) t.localPosition = v; else t.position = v; };
+            return e => t.position = a + (b - a) * e;
         };
     }
 
@@ -48,8 +43,7 @@ public class iTween : MonoBehaviour
         iTween tw = Launch(target, "moveby", args);
         tw.m_Begin = () =>
         {
-            Vector3 d = tw.m_Args["amount"] is Vector3 v ? v : Vector3.zero, done = Vector3.zero;
-            d = new Vector3(tw.Get("x", d.x), tw.Get("y", d.y), tw.Get("z", d.z));
+            Vector3 d = new Vector3(tw.Get("x", 0), tw.Get("y", 0), 0), done = Vector3.zero;
             tw.Speed(d.magnitude);
             return e => { t.Translate(d * e - done); done = d * e; };
         };
@@ -110,14 +104,11 @@ public class iTween : MonoBehaviour
         tw.m_Args = new Hashtable(args, StringComparer.OrdinalIgnoreCase);
         tw.m_Duration = tw.Get("time", 1f);
         tw.m_Delay = tw.Get("delay", 0f);
-        object ease = tw.m_Args["easetype"];
-        tw.m_Ease = ease is EaseType et ? et : ease is string s && Enum.TryParse(s, true, out et) ? et : EaseType.easeOutExpo;
+        tw.m_Ease = tw.m_Args["easetype"] is EaseType et ? et : EaseType.easeOutExpo;
         return tw;
     }
 
     float Get(string key, float fallback) { object v = m_Args[key]; return v == null ? fallback : Convert.ToSingle(v); }
-
-    bool Get(string key, bool fallback) { object v = m_Args[key]; return v == null ? fallback : Convert.ToBoolean(v); }
 
     void Speed(float distance)
     {
@@ -147,7 +138,7 @@ public class iTween : MonoBehaviour
         object name = m_Args["oncomplete"];
         if (name == null) return;
         GameObject to = m_Args["oncompletetarget"] as GameObject ?? gameObject;
-        if (to) to.SendMessage((string)name, m_Args["oncompleteparams"]);
+        if (to) to.SendMessage((string)name);
     }
 
     void Stop()
