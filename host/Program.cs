@@ -1,5 +1,6 @@
 // The start: plays the engine's part. It registers the scenes and prefabs (World), loads "logo",
-// runs the frame loop on game time and prints each scene load and sound. Input lines:
+// runs the frame loop on game time and prints each scene load and sound. Once the logo has handed
+// over to the title, it reads input lines:
 //   tap NAME       taps the active object of that name through the NGUI stand-in
 //   press X Y      puts the pointer (mouse, touch, finger) down at screen X Y, or moves it there
 //   release        lifts the pointer
@@ -18,7 +19,9 @@ public static class Program
         SceneManager.Loaded += name => Console.WriteLine("{0:0.00}s scene {1}", Time.time, name);
         AudioSource.Played += source => Console.WriteLine("{0:0.00}s sound {1}", Time.time, source.clip ? source.clip.name : source.name);
         SceneManager.LoadScene("logo");
-        Engine.Step();
+        // The splash needs no input: it runs until it hands over to the title.
+        do Engine.Step();
+        while (SceneManager.GetActiveScene().name == "logo" && Time.time < 10);
         string line;
         while ((line = Console.ReadLine()) != null)
         {
