@@ -537,12 +537,7 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            s_Invokes.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Exists(i => i.Owner == owner && i.Method == method);
+            s_Invokes.RemoveAll(i => i.Owner == owner && i.Method == method);
         }
 
         static void RunInvokes()

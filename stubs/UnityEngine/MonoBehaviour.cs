@@ -10,15 +10,9 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
 
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
-
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
     }
 
     public sealed class WaitForSeconds
