@@ -6,7 +6,7 @@
 // stroke in the current colour. Taps: tools "Pencil", "Brush", "Spray", "Scatter" (free),
 // "ScatterPro", "Wipe" (locked: they ask the store); colours "Color 0".."Color 3"; "StickerMode"
 // slides to "Sticker 0".."Sticker 2" (they drag; a drop stamps only once the trigger contact with
-// the bus's "Body" is reported, which tests do and the host does not), "PaintMode" back; "Next".
+// the bus's "Body" is reported, by the host's `contact`), "PaintMode" back; "Next".
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,11 +1,18 @@
 // The start: plays the engine's part. It registers the scenes and prefabs (World), loads "logo",
-// runs the frame loop on game time and prints each scene load and sound. Once the logo has handed
-// over to the title, it reads input lines:
-//   tap NAME       taps the active object of that name through the NGUI stand-in
-//   press X Y      puts the pointer (mouse, touch, finger) down at screen X Y, or moves it there
-//   release        lifts the pointer
-//   wait SECONDS   runs the game that long
-// At the end of input it stops.
+// runs the frame loop on game time and prints each scene load and sound. From the first frame it
+// reads input lines:
+//   tap NAME             taps the active object of that name through the NGUI stand-in
+//   press X Y            puts the pointer (mouse, touch, finger) down at screen X Y, or moves it there
+//   release              lifts the pointer
+//   wait SECONDS         runs the game that long
+// and, standing in for Unity's physics and renderer and the platform's messages:
+//   place NAME X Y       puts the object at world X Y (z kept), where physics would have moved it
+//   contact A, B         the colliders of A and B start to touch (Enter, then Stay each physics step)
+//   part A, B            they stop touching (Exit)
+//   seen NAME yes|no     the object's renderer comes on or goes off screen
+//   send NAME, METHOD TEXT  SendMessage(METHOD, TEXT) on the object (a plugin's or animation event's)
+// A NAME may be a path, Parent/Child, to pick one among objects whose names repeat. At the end of
+// input it stops.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -19,21 +26,19 @@ public static class Program
         SceneManager.Loaded += name => Console.WriteLine("{0:0.00}s scene {1}", Time.time, name);
         AudioSource.Played += source => Console.WriteLine("{0:0.00}s sound {1}", Time.time, source.clip ? source.clip.name : source.name);
         SceneManager.LoadScene("logo");
-        // The splash needs no input: it runs until it hands over to the title.
-        do Engine.Step();
-        while (SceneManager.GetActiveScene().name == "logo" && Time.time < 10);
+        Engine.Step();
         string line;
         while ((line = Console.ReadLine()) != null)
         {
             string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 0) continue;
+            string rest = string.Join(" ", w, 1, w.Length - 1);
+            string[] two = rest.Split(',', 2);
+            GameObject go, other;
             switch (w[0])
             {
                 case "tap":
-                    string name = string.Join(" ", w, 1, w.Length - 1);
-                    GameObject go = GameObject.Find(name);
-                    if (go) UICamera.Tap(go);
-                    else Console.WriteLine("no active object named " + name);
+                    if (go = Find(rest)) UICamera.Tap(go);
                     break;
                 case "press":
                     Input.Press(new Vector2(Number(w[1]), Number(w[2])));
@@ -44,11 +49,46 @@ public static class Program
                 case "wait":
                     Engine.Run(Number(w[1]));
                     break;
+                case "place":
+                    if (go = Find(string.Join(" ", w, 1, w.Length - 3)))
+                        go.transform.position = new Vector3(Number(w[w.Length - 2]), Number(w[w.Length - 1]), go.transform.position.z);
+                    break;
+                case "contact":
+                case "part":
+                    go = Find(two[0].Trim());
+                    other = Find(two.Length > 1 ? two[1].Trim() : "");
+                    if (!go || !other) break;
+                    if (w[0] == "contact") Physics2D.Touch(go.GetComponent<Collider2D>(), other.GetComponent<Collider2D>());
+                    else Physics2D.Part(go.GetComponent<Collider2D>(), other.GetComponent<Collider2D>());
+                    break;
+                case "seen":
+                    if ((go = Find(string.Join(" ", w, 1, w.Length - 2))) && go.GetComponent<Renderer>())
+                        go.GetComponent<Renderer>().SetVisible(w[w.Length - 1] == "yes");
+                    break;
+                case "send":
+                    string[] message = two.Length > 1 ? two[1].Trim().Split(' ', 2) : new[] { "" };
+                    if (go = Find(two[0].Trim())) go.SendMessage(message[0], message.Length > 1 ? message[1] : null);
+                    break;
                 default:
                     Console.WriteLine("unknown input: " + line);
                     break;
             }
         }
+    }
+
+    // The first active object of that name, or at the end of that path of names (Parent/Child).
+    static GameObject Find(string path)
+    {
+        string[] names = path.Split('/');
+        foreach (GameObject go in Engine.Live())
+        {
+            Transform t = go.transform;
+            int i = names.Length - 1;
+            for (; i >= 0 && t != null && t.name == names[i]; i--) t = t.parent;
+            if (i < 0 && go.activeInHierarchy) return go;
+        }
+        Console.WriteLine("no active object named " + path);
+        return null;
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

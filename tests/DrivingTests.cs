@@ -14,8 +14,8 @@ public class DrivingTests
 
     static Collider2D Col(Component c) { return c.GetComponent<Collider2D>(); }
 
-    // A trigger of the level (by name) and the bus's body collider.
-    static void Contact(string trigger, string phase) { Physics2D.Trigger(Col(GameObject.Find(trigger).transform), Col(Bus), phase); }
+    // A trigger of the level (by name) and the bus's body collider start to touch, and one physics step runs.
+    static void Contact(string trigger) { Physics2D.Touch(Col(GameObject.Find(trigger).transform), Col(Bus)); Engine.Step(); }
 
     // The finger down (or moved) at a world point, then up.
     static void Finger(Vector3 world) { Input.Press(Camera.main.WorldToScreenPoint(world)); Engine.Step(); }
@@ -30,7 +30,7 @@ public class DrivingTests
         Play.Scene("exp_1");
         Engine.Run(3f);
         Bus.transform.position = new Vector3(39.5f, 0, 0);
-        Contact("BusStop", "Stay");
+        Contact("BusStop");
         Engine.Run(4.5f);
         return Object.FindObjectOfType<Station>();
     }
@@ -90,13 +90,13 @@ public class DrivingTests
         Engine.Run(3f);
         string music = Play.Sounds.First(s => s.Value.StartsWith("196_loop")).Value;
         Bus.transform.position = new Vector3(2392, 0, 0);
-        Contact("Sign", "Stay");
+        Contact("Sign");
         Assert.True(App.MgrAudio.IsPlaying("suny_road_trip_short8s"));
         Assert.False(App.MgrAudio.IsPlaying(music));
         Assert.Equal(Bus.ControlState.SystemControl, Bus._ControlState);
         Assert.Equal(S.AutoPilot, Bus._BusState);
         Assert.All(Bus._Wheels, w => Assert.Equal(new Vector2(10, 0), Rig(w.transform).velocity));
-        Contact("End", "Enter");
+        Contact("End");
         Assert.Equal(S.Brake, Bus._BusState);
         Assert.Contains(Play.Sounds, s => s.Value.StartsWith("m_aha_"));
         Assert.Equal(D.CarInIdle, Bus._Seats[0]._Dino._DinoState);
@@ -175,11 +175,13 @@ public class DrivingTests
         // Stuck: more than 2 s of ground contact with a finger down lifts it 0.5; leaving the ground resets.
         Collider2D ground = Col(GameObject.Find("Ground").transform);
         y = Bus.transform.position.y;
-        for (int i = 0; i < 99; i++) Physics2D.Collide(Col(Bus), ground, "Stay", Vector2.zero);
-        Physics2D.Collide(Col(Bus), ground, "Exit", Vector2.zero);
-        for (int i = 0; i < 99; i++) Physics2D.Collide(Col(Bus), ground, "Stay", Vector2.zero);
+        Physics2D.Touch(Col(Bus), ground);
+        Engine.Run(1.98f);
+        Physics2D.Part(Col(Bus), ground);
+        Physics2D.Touch(Col(Bus), ground);
+        Engine.Run(1.98f);
         Assert.Equal(y, Bus.transform.position.y);
-        for (int i = 0; i < 3; i++) Physics2D.Collide(Col(Bus), ground, "Stay", Vector2.zero);
+        Engine.Run(0.06f);
         Assert.True(Bus.transform.position.y >= y + 0.5f);
         // Interaction water: the wheels move at the water speed.
         GameObject water = new GameObject("Water") { tag = "Water" };
@@ -213,12 +215,12 @@ public class DrivingTests
         Play.Scene("exp_1");
         Engine.Run(3f);
         Bus.transform.position = new Vector3(37, 0, 0);
-        Contact("BusStop", "Stay");
+        Contact("BusStop");
         Assert.Equal(Bus.ControlState.LostControl, Bus._ControlState);
         Assert.Equal(S.AutoPilot, Bus._BusState);
         Assert.True(Rig(Bus._Wheels[0].transform).angularVelocity < 0);
         Bus.transform.position = new Vector3(39.5f, 0, 0);
-        Contact("BusStop", "Stay");
+        Contact("BusStop");
         Assert.Equal(S.Standing, Bus._BusState);
         Engine.Run(1.3f);
         Station station = Object.FindObjectOfType<Station>();
@@ -235,7 +237,7 @@ public class DrivingTests
         Assert.Equal(S.Idle, Bus._BusState);
         Assert.True(Object.FindObjectOfType<FingerGestures>().enabled);
         Assert.True(Rig(Bus).simulated && !Rig(Bus).isKinematic && Col(Bus).enabled);
-        Contact("BusStop", "Exit");
+        Physics2D.Part(Col(GameObject.Find("BusStop").transform), Col(Bus));
         Engine.Step();
         Assert.False(station);
         Assert.Empty(Engine.Errors);

@@ -580,17 +580,16 @@ public class TrackBTests
         Assert.Equal(Train.TrainState.Driving, train._TrainState);
         // The horn once both the train's top and the bus are on screen, again after the top leaves.
         Collider2D top = Col("Train/TrainBody/Top");
-        Physics2D.Trigger(Col("Train/HornZone"), top, "Stay");
+        Physics2D.Touch(Col("Train/HornZone"), top);
         top.GetComponent<Renderer>().SetVisible(true);
-        Physics2D.Trigger(Col("Train/HornZone"), top, "Stay");
+        Engine.Step();
         Assert.False(Play.Heard("cartoon_train-horn"));
         Bus._BodySR.SetVisible(true);
-        Physics2D.Trigger(Col("Train/HornZone"), top, "Stay");
         Engine.Run(1.1f);
-        Physics2D.Trigger(Col("Train/HornZone"), top, "Stay");
         Assert.Equal(1, Count("cartoon_train-horn"));
-        Physics2D.Trigger(Col("Train/HornZone"), top, "Exit");
-        Physics2D.Trigger(Col("Train/HornZone"), top, "Stay");
+        Physics2D.Part(Col("Train/HornZone"), top);
+        Physics2D.Touch(Col("Train/HornZone"), top);
+        Engine.Step();
         Assert.Equal(2, Count("cartoon_train-horn"));
         Assert.Empty(Engine.Errors);
     }

@@ -123,6 +123,7 @@ namespace UnityEngine
             RunStarts();
             s_FixedStep++;
             foreach (MonoBehaviour mb in Running()) Call(mb, "FixedUpdate");
+            Physics2D.Step();
             ResumeRoutines(r => r.Wait is WaitForFixedUpdate && r.FixedStep < s_FixedStep);
             RunStarts();
             foreach (MonoBehaviour mb in Running()) Call(mb, "Update");

@@ -1,6 +1,6 @@
 // Stand-in for Unity's 2D physics API: Rigidbody2D, Physics2D, Collision2D (Unity cannot be had here).
 // No simulation: a body keeps what is set and forces change its velocity at once; the host reports
-// contacts through Physics2D.Trigger / Collide (stand-in only), which send the messages Unity would.
+// contacts through Physics2D.Touch / Part (stand-in only), which send the messages Unity would.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -74,6 +74,14 @@ namespace UnityEngine
     public static class Physics2D
     {
         static readonly HashSet<(int, int)> s_Ignored = new HashSet<(int, int)>();
+        static readonly List<Overlap> s_Overlaps = new List<Overlap>();
+
+        // Two colliders the host reported touching, and whether they are in contact now.
+        sealed class Overlap
+        {
+            public Collider2D A, B;
+            public bool Touching;
+        }
 
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) { s_Ignored.Add(Pair(collider1, collider2)); }
 
@@ -107,6 +115,56 @@ namespace UnityEngine
             if (a.isTrigger || b.isTrigger) { Trigger(a, b, phase); return; }
             Send(a, "OnCollision" + phase + "2D", new Collision2D { collider = b, relativeVelocity = relativeVelocity });
             Send(b, "OnCollision" + phase + "2D", new Collision2D { collider = a, relativeVelocity = -relativeVelocity });
+        }
+
+        // Stand-in only: the host reports that two colliders start to touch: Enter at once, then
+        // Stay every physics step.
+        public static void Touch(Collider2D a, Collider2D b)
+        {
+            if (ReferenceEquals(a, null) || ReferenceEquals(b, null) || Find(a, b) != null) return;
+            Overlap o = new Overlap { A = a, B = b };
+            s_Overlaps.Add(o);
+            Update(o);
+        }
+
+        // Stand-in only: the host reports that two colliders stop touching: Exit.
+        public static void Part(Collider2D a, Collider2D b)
+        {
+            Overlap o = Find(a, b);
+            if (o == null) return;
+            s_Overlaps.Remove(o);
+            if (o.Touching) Collide(o.A, o.B, "Exit", Velocity(o));
+        }
+
+        static Overlap Find(Collider2D a, Collider2D b)
+        {
+            return s_Overlaps.Find(o => o.A == a && o.B == b || o.A == b && o.B == a);
+        }
+
+        // Each physics step, after FixedUpdate: Stay while both colliders are live, active, enabled
+        // and not ignored; as in Unity, a contact ends with Exit when one is destroyed, disabled,
+        // deactivated or ignored, and begins again with Enter when it comes back.
+        internal static void Step()
+        {
+            foreach (Overlap o in s_Overlaps.ToArray())
+            {
+                Update(o);
+                if (!o.A || !o.B) s_Overlaps.Remove(o);
+            }
+        }
+
+        static void Update(Overlap o)
+        {
+            bool touching = o.A && o.B && Contact(o.A, o.B, "Enter");
+            if (touching || o.Touching) Collide(o.A, o.B, !touching ? "Exit" : o.Touching ? "Stay" : "Enter", Velocity(o));
+            o.Touching = touching;
+        }
+
+        // a's velocity relative to b's.
+        static Vector2 Velocity(Overlap o)
+        {
+            Rigidbody2D a = o.A.attachedRigidbody, b = o.B.attachedRigidbody;
+            return (a ? a.velocity : Vector2.zero) - (b ? b.velocity : Vector2.zero);
         }
 
         // To the collider's object, and to its body's object when that is another one.
