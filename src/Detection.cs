@@ -20,8 +20,7 @@ public class Detection : MonoBehaviour
 
 	public static void DetectionDeviceModel(GameObject go,DeviceType type)
 	{
-
-
+		DetectionDeviceModel(go,() => Adapter(go,type));
 	}
 	/// <summary>
 	/// Sets only local x to a fixed offset for the given type. Y and z are kept, and None leaves

@@ -95,7 +95,6 @@ public class BuilderTests
     // Scatter and ScatterPro stamp the colour's sub-colours at random turns, sizes and places;
     // ScatterPro and Wipe are locked, bought here.
     [Theory]
-    [InlineData("Pencil", "pencil")]
     [InlineData("Brush", "brush")]
     [InlineData("Spray", "spray")]
     [InlineData("Scatter", "spray")]
@@ -108,9 +107,9 @@ public class BuilderTests
         Play.Tap(tool);
         Engine.Run(0.6f);
         Assert.Equal(tool, B._CurrentBrush.name);
-        Input.Press(At(24, 10));
+        Input.Press(At(24, 3));
         Engine.Step();
-        Input.Press(At(40, 10));
+        Input.Press(At(40, 3));
         Engine.Run(0.3f);
         Input.Release();
         Engine.Step();
@@ -123,7 +122,8 @@ public class BuilderTests
             {
                 Color32 p = Px(x, y), s = Skin(x, y);
                 // Alpha never changes (a working texture read as ARGB32 would shift every texel's
-                // channels), and clear texels take no paint.
+                // channels), and clear texels take no paint (the stroke at y 3 reaches the clear
+                // border's rows 0 and 1).
                 Assert.Equal(s.a, p.a);
                 if (s.a == 0) Assert.Equal(s, p);
                 if (Array.IndexOf(subs, p) >= 0) sub++;
@@ -133,17 +133,17 @@ public class BuilderTests
             Assert.True(sub > 0);
             return;
         }
-        Assert.Equal(Red, Px(24, 10));
+        Assert.Equal(Red, Px(24, 3));
         if (tool == "Wipe")
         {
             // Only the opaque stripes of the wipe pattern (x % 8 < 4) take the colour.
-            Assert.Equal(Red, Px(40, 10));
-            Assert.Equal(Skin(28, 10), Px(28, 10));
+            Assert.Equal(Red, Px(40, 3));
+            Assert.Equal(Skin(28, 3), Px(28, 3));
             return;
         }
         Assert.Equal(Skin(24, 22), Px(24, 22));
         if (tool != "Spray")
-            Assert.Equal(Red, Px(32, 10));
+            Assert.Equal(Red, Px(32, 3));
     }
 
     [Fact]

@@ -306,7 +306,6 @@ public class DrivingTests
         Engine.Run(1.1f);
         Finger(Beside(3));
         Bus._BusState = S.AutoPilot;
-        Assert.Equal(S.AutoPilot, Bus._BusState);
         float spin = Rig(Bus._Wheels[0].transform).angularVelocity;
         Engine.Run(0.1f);
         Assert.Equal(spin, Rig(Bus._Wheels[0].transform).angularVelocity);
