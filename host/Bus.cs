@@ -27,7 +27,7 @@ public static partial class World
         Add<Rigidbody2D>(go, r => { r.isKinematic = true; r.gravityScale = 0; });
         Add<CircleCollider2D>(go, c => c.radius = 0.6f);
         Add<PolygonCollider2D>(go);
-        Add<UIDragObject>(go);
+        Add<UIDragObject>(go, d => d.target = go.transform);
         SkeletonAnimation ske = Add<SkeletonAnimation>(go, s => { s.loop = true; s.AnimationName = "dengdai"; });
         Add<Dino>(go, d => { d._DinoAni = ske; d._DinoID = id; d._DragAudioName = "dino_drag"; });
         return go;

@@ -167,9 +167,11 @@ public class BuilderTests
     {
         Builder();
         ColorBar bar = B._ColorBar;
-        Stroke(Screen(GameObject.Find("Color 0").transform.position), Screen(GameObject.Find("Color 2").transform.position));
+        Vector2 c2 = Screen(GameObject.Find("Color 2").transform.position);
+        Stroke(Screen(GameObject.Find("Color 0").transform.position), c2, c2 + new Vector2(5, 0));
         Color32 green = bar._Colors[2];
-        Assert.True(Play.Heard("touch_clolor"));
+        // Once on the press, once on entering Color 2.
+        Assert.Equal(2, Play.Sounds.Count(s => s.Value == "touch_clolor"));
         Assert.Equal(green, bar._CurrentColor);
         Assert.Same(bar._SubColors[2]._Colors, bar.GetSelectSubColors());
         Assert.All(B._BrushButtons, b => Assert.Equal((Color)green, b._ColorSprites[0].color));
@@ -208,7 +210,7 @@ public class BuilderTests
         Assert.Equal(new Color32(0, 0, 255, 255), Px(32, 20));
         Assert.Equal("zhujiaokaixin", B._CarModel.GetComponentInChildren<SkeletonAnimation>().AnimationName);
         Engine.Run(0.1f);
-        Assert.True(sticker.transform.position == start);
+        Assert.Equal(start, sticker.transform.position);
         Assert.Empty(Engine.Errors);
     }
 

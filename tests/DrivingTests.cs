@@ -257,6 +257,7 @@ public class DrivingTests
         Vector3 at = waiting[1].transform.position;
         Finger(at);
         Finger(at + Vector3.right);
+        Assert.Equal(at.x + 1, waiting[1].transform.position.x, 3);
         Physics2D.Trigger(Col(Bus._Seats[0]), waiting[1].m_CirCo, "Enter");
         Lift();
         Assert.Equal(D.JumpOut, driver._DinoState);

@@ -113,6 +113,14 @@ public class FlowTests
         Assert.Equal(0, body.velocity.y);
         Engine.Run(5.1f);
         Assert.True(body.velocity.y >= 15 && body.velocity.y % 15 == 0);
+        // A drag begun on a bus picks nothing.
+        Vector2 bus0 = Camera.main.WorldToScreenPoint(GameObject.Find("Bus 0").transform.position);
+        Input.Press(bus0);
+        Engine.Step();
+        Input.Press(bus0 - new Vector2(60, 0));
+        Engine.Step();
+        Input.Release();
+        Engine.Step();
         Play.Tap("Bus 1");
         Play.Tap("Bus 0");
         Assert.Single(Play.Sounds, s => s.Value == "cartoon_horn_4");

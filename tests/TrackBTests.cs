@@ -654,6 +654,9 @@ public class TrackBTests
         Assert.True(light.activeSelf && Play.Track("LightHouse/Light02").GetComponent<TweenAlpha>().enabled);
         Hit("LightHouse", "Exit");
         Assert.False(light.activeSelf);
+        // Hidden, its fade-in waits.
+        Engine.Run(0.5f);
+        Assert.Equal(0, Alpha("LightHouse/Light01"));
         GameObject lamp = Play.Track("VoiceControlLamp/LampLight");
         Hit("VoiceControlLamp", "Enter");
         Hit("VoiceControlLamp", "Enter");

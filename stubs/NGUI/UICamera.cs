@@ -1,7 +1,7 @@
 // Stands in for NGUI's UICamera (written from the game's calls and NGUI's documented behaviour,
 // not NGUI's code): turns the pointer (UnityEngine.Input) or a host tap into NGUI's messages
-// (OnPress, OnClick, OnDragStart, OnDrag, OnDragOver, OnDrop, OnDragEnd) sent by SendMessage to
-// the 2D collider under it, and sets the statics while each is sent.
+// (OnPress, OnClick, OnDragStart, OnDrag, OnDragOver) sent by SendMessage to the 2D collider under
+// it, and sets the statics while each is sent.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -10,12 +10,13 @@ public class UICamera : MonoBehaviour
 
     public class MouseOrTouch
     {
-        public Vector2 pos, delta;
+        public Vector2 pos;
         public ClickNotification clickNotification = ClickNotification.Always;
     }
 
-    // Pixels the pointer must move before a press becomes a drag.
-    const float DragThreshold = 4f;
+    // Pixels the pointer must move before a press becomes a drag, and past which it is no click
+    // (NGUI's touch thresholds).
+    const float DragThreshold = 4f, ClickThreshold = 40f;
 
     public bool allowMultiTouch = true;
 
@@ -28,7 +29,7 @@ public class UICamera : MonoBehaviour
     public static Vector3 lastWorldPosition;
 
     static UICamera s_Active;
-    GameObject m_Pressed;
+    GameObject m_Pressed, m_Over;
     bool m_Down, m_Dragging;
     Vector2 m_PressPos, m_LastPos;
 
@@ -74,7 +75,7 @@ public class UICamera : MonoBehaviour
             m_Dragging = false;
             m_PressPos = m_LastPos = pos;
             currentTouch = new MouseOrTouch { pos = pos };
-            m_Pressed = Hit(c, pos);
+            m_Pressed = m_Over = Hit(c, pos);
             Send(m_Pressed, "OnPress", true);
         }
         if (!m_Down) return;
@@ -90,26 +91,23 @@ public class UICamera : MonoBehaviour
             }
             m_LastPos = pos;
             currentTouch.pos = pos;
-            currentTouch.delta = delta;
             if (m_Dragging)
             {
                 Send(m_Pressed, "OnDrag", delta);
-                if (over != m_Pressed) Send(over, "OnDragOver", m_Pressed);
+                // Sent when the object under the dragged pointer changes.
+                if (over != m_Over) Send(over, "OnDragOver", m_Pressed);
+                m_Over = over;
             }
+            if ((pos - m_PressPos).magnitude > ClickThreshold) currentTouch.clickNotification = ClickNotification.None;
         }
         if (up)
         {
             GameObject over = Hit(c, pos);
             m_Down = false;
             Send(m_Pressed, "OnPress", false);
-            if (m_Dragging)
-            {
-                Send(over, "OnDrop", m_Pressed);
-                Send(m_Pressed, "OnDragEnd", null);
-            }
             ClickNotification n = currentTouch.clickNotification;
-            if (over == m_Pressed && (!m_Dragging || n == ClickNotification.Always
-                || n == ClickNotification.BasedOnDelta && (pos - m_PressPos).magnitude < DragThreshold))
+            if (over == m_Pressed && n != ClickNotification.None && (!m_Dragging || n == ClickNotification.Always
+                || (pos - m_PressPos).magnitude < DragThreshold))
                 Send(m_Pressed, "OnClick", null);
         }
         currentObject = m_Pressed;

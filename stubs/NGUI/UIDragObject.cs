@@ -10,12 +10,11 @@ public class UIDragObject : MonoBehaviour
     {
         Camera cam = UICamera.currentCamera;
         if (!cam) cam = Camera.main;
-        if (!enabled || !cam || UICamera.currentTouch == null) return;
+        if (!enabled || !target || !cam || UICamera.currentTouch == null) return;
         // A real drag is not a click (as the game's own DragObject does).
         UICamera.currentTouch.clickNotification = UICamera.ClickNotification.BasedOnDelta;
-        Transform t = target ? target : transform;
         Vector2 p = UICamera.currentTouch.pos;
-        float z = t.position.z - cam.transform.position.z;
-        t.position += cam.ScreenToWorldPoint(new Vector3(p.x, p.y, z)) - cam.ScreenToWorldPoint(new Vector3(p.x - delta.x, p.y - delta.y, z));
+        float z = target.position.z - cam.transform.position.z;
+        target.position += cam.ScreenToWorldPoint(new Vector3(p.x, p.y, z)) - cam.ScreenToWorldPoint(new Vector3(p.x - delta.x, p.y - delta.y, z));
     }
 }

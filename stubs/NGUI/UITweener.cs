@@ -9,7 +9,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Method { Linear = 0, EaseIn = 1, EaseOut = 2, EaseInOut = 3 }
+    public enum Method { Linear = 0, EaseIn = 1 }
 
     public Method method = Method.Linear;
     public float delay, duration = 1f;
@@ -45,16 +45,7 @@ public abstract class UITweener : MonoBehaviour
 
     public void PlayForward() { enabled = true; }
 
-    void Sample(float f)
-    {
-        switch (method)
-        {
-            case Method.EaseIn: f = 1f - Mathf.Cos(f * Mathf.PI * 0.5f); break;
-            case Method.EaseOut: f = Mathf.Sin(f * Mathf.PI * 0.5f); break;
-            case Method.EaseInOut: f = 0.5f - 0.5f * Mathf.Cos(f * Mathf.PI); break;
-        }
-        OnUpdate(f);
-    }
+    void Sample(float f) { OnUpdate(method == Method.EaseIn ? 1f - Mathf.Cos(f * Mathf.PI * 0.5f) : f); }
 
     protected abstract void OnUpdate(float f);
 
@@ -131,28 +122,21 @@ public class TweenScale : UITweener
     }
 }
 
-// Fades the SpriteRenderer on the object, or if it has none, every SpriteRenderer below it.
+// Fades the SpriteRenderer on the object.
 public class TweenAlpha : UITweener
 {
     public float from = 1f, to = 1f;
 
-    SpriteRenderer[] Renderers()
-    {
-        SpriteRenderer sr = GetComponent<SpriteRenderer>();
-        return sr != null ? new[] { sr } : GetComponentsInChildren<SpriteRenderer>();
-    }
-
     float value
     {
-        get { SpriteRenderer[] rs = Renderers(); return rs.Length > 0 ? rs[0].color.a : 1f; }
+        get { SpriteRenderer r = GetComponent<SpriteRenderer>(); return r != null ? r.color.a : 1f; }
         set
         {
-            foreach (SpriteRenderer r in Renderers())
-            {
-                Color c = r.color;
-                c.a = value;
-                r.color = c;
-            }
+            SpriteRenderer r = GetComponent<SpriteRenderer>();
+            if (r == null) return;
+            Color c = r.color;
+            c.a = value;
+            r.color = c;
         }
     }
 
@@ -166,12 +150,12 @@ public class TweenAlpha : UITweener
 
 public class TweenRotation : UITweener
 {
-    public Quaternion from = Quaternion.identity, to = Quaternion.identity;
+    Quaternion m_From, m_To;
 
-    protected override void OnUpdate(float f) { transform.localRotation = Quaternion.Slerp(from, to, f); }
+    protected override void OnUpdate(float f) { transform.localRotation = Quaternion.Slerp(m_From, m_To, f); }
 
     public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
     {
-        return Setup<TweenRotation>(go, duration, t => { t.from = t.transform.localRotation; t.to = rot; });
+        return Setup<TweenRotation>(go, duration, t => { t.m_From = t.transform.localRotation; t.m_To = rot; });
     }
 }

@@ -1,29 +1,27 @@
 // Stand-in for the Spine runtime (spine-csharp AnimationState / TrackEntry and spine-unity's
 // SkeletonAnimation; not at hand). The skeleton data is missing art, so only the animation names
-// and timing are kept: every animation lasts AnimationState.PlaceholderLength seconds.
+// and timing are kept: every animation lasts a placeholder 1 second.
 using System;
 using System.Collections.Generic;
 
 namespace Spine
 {
-    // Spine's fields are internal; here the game is in another assembly, so they are public.
-    // animationName is stand-in only (Spine has Animation.Name).
+    // Spine's fields are internal; here the game, in another assembly, reads animationEnd, so it
+    // is public. animationName is stand-in only (Spine has Animation.Name).
     public class TrackEntry
     {
-        public string animationName;
-        public bool loop;
-        public float delay, trackTime, animationEnd;
+        public float animationEnd = 1f;
+        internal string animationName;
+        internal bool loop;
+        internal float delay, trackTime;
         internal TrackEntry next;
     }
 
     public class AnimationState
     {
-        // Stand-in only: the length given to every animation.
-        public const float PlaceholderLength = 1f;
-
         readonly List<TrackEntry> m_Tracks = new List<TrackEntry>();
 
-        public TrackEntry GetCurrent(int trackIndex) { return trackIndex < m_Tracks.Count ? m_Tracks[trackIndex] : null; }
+        internal TrackEntry GetCurrent(int trackIndex) { return trackIndex < m_Tracks.Count ? m_Tracks[trackIndex] : null; }
 
         // Replaces the track's animation and drops what was queued.
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
@@ -54,7 +52,7 @@ namespace Spine
 
         static TrackEntry Entry(string name, bool loop)
         {
-            return new TrackEntry { animationName = name, loop = loop, animationEnd = PlaceholderLength };
+            return new TrackEntry { animationName = name, loop = loop };
         }
 
         // A first entry's delay > 0 waits before it plays; a queued entry starts when the one before

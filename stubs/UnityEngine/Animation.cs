@@ -34,9 +34,6 @@ namespace UnityEngine
 
         public bool isStopped { get { return !isPlaying; } }
 
-        // Seconds into the cycle: wraps by duration when looping, held at duration otherwise.
-        public float time { get { return !isPlaying ? 0 : loop ? Mathf.Repeat(Elapsed, duration) : Mathf.Min(Elapsed, duration); } }
-
         // A playing system goes on; a stopped or finished one starts over.
         public void Play()
         {

@@ -37,8 +37,6 @@ namespace UnityEngine
         // A clip that does not loop ends after its length; a disabled source or inactive object is silent.
         public bool isPlaying { get { return m_Playing && clip && isActiveAndEnabled && (loop || Elapsed < clip.length); } }
 
-        public float time { get { return !isPlaying ? 0 : loop ? Mathf.Repeat(Elapsed, clip.length) : Elapsed; } }
-
         // Unity does not play a disabled source.
         public void Play()
         {

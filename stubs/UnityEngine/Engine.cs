@@ -232,9 +232,10 @@ namespace UnityEngine
             if (now != wasActive) Walk(go, now);
         }
 
+        // Runs OnEnable or OnDisable down from an object whose activeInHierarchy changed, into the
+        // children active themselves; going inactive also stops the coroutines.
         static void Walk(GameObject go, bool active)
         {
-            if (!go.m_ActiveSelf) return;
             foreach (Component c in go.m_Components.ToArray())
             {
                 if (active) Activate(c);
@@ -244,7 +245,8 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb) StopCoroutines(mb);
                 }
             }
-            foreach (Transform t in go.transform.m_Children.ToArray()) Walk(t.gameObject, active);
+            foreach (Transform t in go.transform.m_Children.ToArray())
+                if (t.gameObject.m_ActiveSelf) Walk(t.gameObject, active);
         }
 
         // ---- destruction ----

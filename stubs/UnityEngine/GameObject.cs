@@ -16,8 +16,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -29,8 +27,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_Transform; } }
-
-        public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
 
@@ -113,14 +109,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null)
         {
             if (activeInHierarchy) Engine.Send(this, methodName, value);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            if (!activeInHierarchy) return;
-            Engine.Send(this, methodName, value);
-            for (int i = 0; i < m_Transform.childCount; i++)
-                m_Transform.GetChild(i).gameObject.BroadcastMessage(methodName, value);
         }
 
         public static GameObject Find(string name)

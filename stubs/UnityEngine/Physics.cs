@@ -9,7 +9,6 @@ namespace UnityEngine
         // The hit's UV, interpolated across the triangle.
         public Vector2 textureCoord { get; internal set; }
         public MeshCollider collider { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public sealed class MeshCollider : Component

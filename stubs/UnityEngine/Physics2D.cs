@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public enum ForceMode2D { Force = 0, Impulse = 1 }
 
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1 }
 
     [System.Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }

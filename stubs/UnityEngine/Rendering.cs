@@ -59,9 +59,7 @@ namespace UnityEngine
     {
         bool m_Enabled = true;
         Material[] m_Materials = new Material[0];
-        [System.NonSerialized] Material m_Instance;
         [System.NonSerialized] bool m_Visible;
-
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
@@ -92,20 +90,6 @@ namespace UnityEngine
                 if (m_Materials.Length == 0) m_Materials = new Material[1];
                 m_Materials[0] = value;
             }
-        }
-
-        // The first use makes this renderer its own copy of the shared material, as Unity does.
-        public Material material
-        {
-            get
-            {
-                Material shared = sharedMaterial;
-                if (shared == null || ReferenceEquals(shared, m_Instance)) return shared;
-                m_Instance = Instantiate(shared);
-                m_Instance.name = shared.name + " (Instance)";
-                return sharedMaterial = m_Instance;
-            }
-            set { sharedMaterial = m_Instance = value; }
         }
     }
 

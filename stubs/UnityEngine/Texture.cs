@@ -1,10 +1,10 @@
 // Stand-in for UnityEngine.Texture, TextureFormat and Texture2D (Unity cannot be had here): real
-// pixels, rows bottom to top, raw data in the format's byte order.
+// pixels, rows bottom to top, raw data in RGBA32's byte order.
 using System;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -17,15 +17,10 @@ namespace UnityEngine
     public sealed class Texture2D : Texture
     {
         Color32[] m_Pixels;
-        TextureFormat m_Format;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
-        {
-            m_Format = textureFormat;
-            Resize(width, height);
-        }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { Resize(width, height); }
 
 
         int Index(int x, int y) { return Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1); }
@@ -55,13 +50,12 @@ namespace UnityEngine
             return true;
         }
 
-        // RGBA32: bytes R, G, B, A per pixel; ARGB32: A, R, G, B.
+        // RGBA32: bytes R, G, B, A per pixel.
         public void LoadRawTextureData(byte[] data)
         {
             if (data.Length < m_Pixels.Length * 4) throw new ArgumentException("LoadRawTextureData: not enough data provided (will result in overread).");
-            int o = m_Format == TextureFormat.ARGB32 ? 1 : 0;
             for (int i = 0, j = 0; i < m_Pixels.Length; i++, j += 4)
-                m_Pixels[i] = new Color32(data[j + o], data[j + o + 1], data[j + o + 2], data[j + (o + 3) % 4]);
+                m_Pixels[i] = new Color32(data[j], data[j + 1], data[j + 2], data[j + 3]);
         }
     }
 }
