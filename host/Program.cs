@@ -7,10 +7,13 @@
 //   wait SECONDS         runs the game that long
 // and, standing in for Unity's physics and renderer and the platform's messages:
 //   place NAME X Y       puts the object at world X Y (z kept), where physics would have moved it
+//   turn NAME DEGREES    sets the object's z rotation (x and y kept), where physics would have tilted it
 //   contact A, B         the colliders of A and B start to touch (Enter, then Stay each physics step)
 //   part A, B            they stop touching (Exit)
 //   seen NAME yes|no     the object's renderer comes on or goes off screen
 //   send NAME, METHOD TEXT  SendMessage(METHOD, TEXT) on the object (a plugin's or animation event's)
+//   screen W H           the device's screen size, for the scenes that start after it
+// The device's language is this machine's (Application.systemLanguage).
 // A NAME may be a path, Parent/Child, to pick one among objects whose names repeat. At the end of
 // input it stops.
 using System;
@@ -53,13 +56,20 @@ public static class Program
                     if (go = Find(string.Join(" ", w, 1, w.Length - 3)))
                         go.transform.position = new Vector3(Number(w[w.Length - 2]), Number(w[w.Length - 1]), go.transform.position.z);
                     break;
+                case "turn":
+                    if (go = Find(string.Join(" ", w, 1, w.Length - 2)))
+                    {
+                        Vector3 e = go.transform.eulerAngles;
+                        go.transform.eulerAngles = new Vector3(e.x, e.y, Number(w[w.Length - 1]));
+                    }
+                    break;
                 case "contact":
                 case "part":
                     go = Find(two[0].Trim());
                     other = Find(two.Length > 1 ? two[1].Trim() : "");
                     if (!go || !other) break;
-                    if (w[0] == "contact") Physics2D.Touch(go.GetComponent<Collider2D>(), other.GetComponent<Collider2D>());
-                    else Physics2D.Part(go.GetComponent<Collider2D>(), other.GetComponent<Collider2D>());
+                    if (w[0] == "contact") Physics2D.Touch(Collider(go), Collider(other));
+                    else Physics2D.Part(Collider(go), Collider(other));
                     break;
                 case "seen":
                     if ((go = Find(string.Join(" ", w, 1, w.Length - 2))) && go.GetComponent<Renderer>())
@@ -68,6 +78,9 @@ public static class Program
                 case "send":
                     string[] message = two.Length > 1 ? two[1].Trim().Split(' ', 2) : new[] { "" };
                     if (go = Find(two[0].Trim())) go.SendMessage(message[0], message.Length > 1 ? message[1] : null);
+                    break;
+                case "screen":
+                    Screen.SetResolution((int)Number(w[1]), (int)Number(w[2]), true);
                     break;
                 default:
                     Console.WriteLine("unknown input: " + line);
@@ -89,6 +102,12 @@ public static class Program
         }
         Console.WriteLine("no active object named " + path);
         return null;
+    }
+
+    // The collider that touches for the object: its first enabled 2D collider, else its first.
+    static Collider2D Collider(GameObject go)
+    {
+        return Array.Find(go.GetComponents<Collider2D>(), c => c.enabled) ?? go.GetComponent<Collider2D>();
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

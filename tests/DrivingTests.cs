@@ -276,6 +276,28 @@ public class DrivingTests
     }
 
     [Fact]
+    public void ASeatedPassengerReactsToATapAndStandsOnAFreePlatformItIsDraggedTo()
+    {
+        Station station = AtStop();
+        Dino dino = Waiting(station)[0];
+        UICamera.Tap(dino.gameObject);
+        Engine.Run(1.1f);
+        Play.Sounds.Clear();
+        UICamera.Tap(dino.gameObject);
+        Assert.True(Play.Heard("menu_select_1"));
+        Assert.NotEqual("chengkedaiji", dino._DinoAni.AnimationName);
+        Platform free = station._Platforms.First(p => p._DinoID == -1);
+        Vector3 at = dino.transform.position;
+        Finger(at);
+        Finger(at + Vector3.left);
+        Physics2D.Trigger(Col(free), dino.m_PolCo, "Enter");
+        Lift();
+        Engine.Run(1.1f);
+        Assert.Equal(dino._DinoID, free._DinoID);
+        Assert.DoesNotContain(free._PlatformID, station._PlatformList);
+    }
+
+    [Fact]
     public void DriverReactsThenReturnsToItsRandomIdles()
     {
         Play.Scene("exp_1");

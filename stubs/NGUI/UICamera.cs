@@ -45,8 +45,8 @@ public class UICamera : MonoBehaviour
     public static void Tap(GameObject go)
     {
         // NGUI only reaches an object through an enabled collider.
-        Collider2D col = go.GetComponent<Collider2D>();
-        if (col != null && !col.enabled) return;
+        Collider2D[] cols = go.GetComponents<Collider2D>();
+        if (cols.Length > 0 && !System.Array.Exists(cols, c => c.enabled)) return;
         currentCamera = s_Active ? s_Active.cam : Camera.main;
         lastWorldPosition = go.transform.position;
         currentTouch = new MouseOrTouch();

@@ -2,6 +2,7 @@
 // cannot be had here). The setters marked stand-in only let the host play the device.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -21,8 +22,10 @@ namespace UnityEngine
 
     public static class Application
     {
-        // Stand-in only setter: the language the device reports.
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        // The language the device reports: this machine's UI language, Chinese or else English.
+        // Stand-in only setter.
+        public static SystemLanguage systemLanguage { get; set; } =
+            CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "zh" ? SystemLanguage.ChineseSimplified : SystemLanguage.English;
     }
 
     public static class SystemInfo
