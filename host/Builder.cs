@@ -3,8 +3,8 @@
 // bar) and the sticker station, sky and house for the parallax, the pannable backdrop "PaintArea".
 // The camera (size 7.5) looks at the skin's middle: on the 1024x768 screen one texel is about 8 px
 // and the skin spans x 250-774, y 253-515, so `press 512 384`, `press 600 400`, `release` paints a
-// stroke in the current colour. Taps: tools "Pencil", "Brush", "Spray", "Scatter" (free),
-// "ScatterPro", "Wipe" (locked: they ask the store); colours "Color 0".."Color 3"; "StickerMode"
+// stroke in the current colour. Taps: tools "Pencil", "Brush", "Spray", "Scatter", "Wipe" (free),
+// "ScatterPro" (locked: it asks the store); colours "Color 0".."Color 3"; "StickerMode"
 // slides to "Sticker 0".."Sticker 2" (they drag; a drop stamps only once the trigger contact with
 // the bus's "Body" is reported, by the host's `contact`), "PaintMode" back; "Next".
 using System;
@@ -54,7 +54,7 @@ public static partial class World
                 GameObject b = Sprite(tools[i], paint, -4.5f + 1.8f * i, 2);
                 Box(b, 1.2f, 1.2f);
                 GameObject tip = Sprite("Tip", b.transform, 0, 0.4f, -0.1f), lk = null, shadow = null;
-                if (i > 3)
+                if (i == 4)
                 {
                     (lk = Sprite("Lock", b.transform, 0, 0, -0.2f)).SetActive(false);
                     (shadow = Sprite("Shadow", b.transform, 0, 0, -0.1f)).SetActive(false);
@@ -62,7 +62,7 @@ public static partial class World
                 buttons[i] = Add<BrushButton>(b, c =>
                 {
                     c._ID = ids[i];
-                    c._IsFree = i < 4;
+                    c._IsFree = i != 4;
                     c._Brushes = brushes[i];
                     c._ColorSprites = new[] { tip.GetComponent<SpriteRenderer>() };
                     c._Lock = lk;

@@ -4,14 +4,14 @@
 // (App.MgrScene as Mgr_Exp)._Bus (root tag "Bus", body collider bus.GetComponent<Collider2D>()),
 // wheels bus._Wheels[0|1] (tags "LeftWheel"/"RightWheel", CircleCollider2D), seats bus._Seats (tag
 // "Seat"), ground "Ground" (tag "Land"); the track runs x 0..2420 and the bus starts at x 2; the
-// bus stop is at x 34..46 and the finish at x 2385..2401.
+// bus stops are at x 34..46 and 64..76 and the finish at x 2385..2401.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Spine.Unity;
 
 public static partial class World
 {
-    const float StopX = 40, FinishX = 2400;
+    const float StopX = 40, Stop2X = 70, FinishX = 2400;
 
     static void Level()
     {
@@ -38,10 +38,13 @@ public static partial class World
             m._ViewOffestY = new[] { 1f, 1.2f, 1.4f };
             m._BusInitPos = new[] { new Vector3(2, 0, 0), new Vector3(2.5f, 0, 0), new Vector3(3, 0, 0) };
         });
-        // The bus stop: the stop trigger and the point the bus creeps to.
-        GameObject stop = Obj("BusStop", null, StopX, 0);
-        Box(stop, 12, 4, true);
-        Add<SlowDown>(stop, s => s._StopPos = Obj("StopPos", stop.transform));
+        // The bus stops 1 and 2: the stop trigger and the point the bus creeps to.
+        for (int id = 1; id <= 2; id++)
+        {
+            GameObject stop = Obj(id == 1 ? "BusStop" : "BusStop 2", null, id == 1 ? StopX : Stop2X, 0);
+            Box(stop, 12, 4, true);
+            Add<SlowDown>(stop, s => { s._StopPos = Obj("StopPos", stop.transform); s._StationID = id; });
+        }
         // The finish: the sign trigger (autopilot) and the stop trigger (brake, victory).
         GameObject finish = Obj("Finish", null, FinishX, 0);
         GameObject sign = Obj("Sign", finish.transform, -10, 0);
@@ -54,11 +57,12 @@ public static partial class World
         TrackB(track);
     }
 
-    // The bus stop's screen, placed at the stop: three platforms (ids 1-3) for dinos 1-6, the
-    // leave button, the finger hint.
+    // The bus stop's screen, opened in front of the camera at whichever stop opens it: three
+    // platforms (ids 1-3) for dinos 1-6, the leave button, the finger hint.
     static GameObject StationView()
     {
-        GameObject go = Obj("stationview", null, StopX, 0);
+        GameObject go = Obj("stationview");
+        Add<InFrontOfCamera>(go);
         Transform t = go.transform;
         GameObject exit = Sprite("Leave", t, 4, 2);
         exit.tag = "UI";
@@ -85,6 +89,13 @@ public static partial class World
             s._DinoIDs = new[] { 1, 2, 3, 4, 5, 6 };
         });
         return go;
+    }
+
+    // The view prefab's place in front of the camera: it opens at the x the camera settles on at a
+    // stop, over the stopped bus's body (Bus, Standing).
+    class InFrontOfCamera : MonoBehaviour
+    {
+        void Awake() { transform.position = new Vector3(FindObjectOfType<Bus>()._Body.transform.position.x, transform.position.y, transform.position.z); }
     }
 
     // The victory screen: ribbon, the player's Spine animation, three stars.

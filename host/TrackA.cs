@@ -56,15 +56,7 @@ public static partial class World
         });
 
         // Cloud: the root's trigger senses the wheels, "CloudLand" is the solid top.
-        r = Obj("Cloud", track, 280, 4).transform;
-        Box(r.gameObject, 6, 2, true);
-        Add<CloudSpreadOut>(r.gameObject, c =>
-        {
-            c._CloudLandCo = Box(Obj("CloudLand", r), 6, 1);
-            c._CloudAni = TrackAAnimated("Cloud1", r).GetComponent<Animator>();
-            c._CenterCloudAni = TrackAAnimated("Cloud2", r).GetComponent<Animator>();
-            c._PS = Add<ParticleSystem>(Obj("Puff", r), p => { p.playOnAwake = false; p.duration = 1.5f; });
-        });
+        TrackACloud(track, 280, 4);
 
         // Cotton candy (Spine).
         r = Obj("CottonCandy", track, 310).transform;
@@ -190,6 +182,20 @@ public static partial class World
         GameObject car = Obj("HitCar", r, 10);
         Add<Rigidbody2D>(car, b => b.isKinematic = true);
         Add<HitCar>(car, h => { h._AddTrigger = Zone("AddTrigger", r, 0, 0, 2, 6); Box(h._HitCarBody = Sprite("Body", car.transform), 4, 2); });
+    }
+
+    // A cloud the bus drops through and lands on (also the one above TrackB's spring pad).
+    static CloudSpreadOut TrackACloud(Transform parent, float x, float y)
+    {
+        Transform r = Obj("Cloud", parent, x, y).transform;
+        Box(r.gameObject, 6, 2, true);
+        return Add<CloudSpreadOut>(r.gameObject, c =>
+        {
+            c._CloudLandCo = Box(Obj("CloudLand", r), 6, 1);
+            c._CloudAni = TrackAAnimated("Cloud1", r).GetComponent<Animator>();
+            c._CenterCloudAni = TrackAAnimated("Cloud2", r).GetComponent<Animator>();
+            c._PS = Add<ParticleSystem>(Obj("Puff", r), p => { p.playOnAwake = false; p.duration = 1.5f; });
+        });
     }
 
     static GameObject TrackAAnimated(string name, Transform parent, float x = 0)

@@ -114,7 +114,7 @@ public static partial class World
             p._Speed = 5;
         });
 
-        // D29 bridges: loop, tilting leaves, spring bridge, spring pad.
+        // D29 bridges: loop, tilting leaves, spring bridge, spring pad with a cloud to land on.
         r = Obj("RingBridge", track, 1360).transform;
         GameObject gan = Obj("Gan", r);
         Box(Obj("Arm", gan.transform, 0, 3), 1, 6);
@@ -156,7 +156,7 @@ public static partial class World
             Add<TweenScale>(s._Spring, t => { t.from = new Vector3(1, 0.4f, 1); t.enabled = false; });
             s._Trigger = Zone("SpringUpTrigger", r, 0, 1.5f, 4, 2);
             s._LimitTrigger = Zone("Limit", r, 0, 45, 20, 4);
-            s._CloudAnis = new[] { Add<Animator>(Sprite("SpringCloud", r, 0, 40)) };
+            s._CloudAnis = new[] { TrackACloud(r, 0, 40)._CloudAni };
         });
 
         // D30 mud.
@@ -179,7 +179,7 @@ public static partial class World
         // D32 stars: a pickup, and a decoration that flashes and jiggles.
         star = Sprite("Stars", track, 1540, 3);
         Box(star, 1.5f, 1.5f, true);
-        Add<Stars>(star, s => s._SmallStars = Sprite("SmallStars", star.transform));
+        Add<Stars>(star, s => (s._SmallStars = Sprite("SmallStars", star.transform)).SetActive(false));
         star = Sprite("StarsEvent", track, 1570, 6);
         Add<Rigidbody2D>(star, b => b.gravityScale = 0);
         Add<StarsEvent>(star, s => s._StarsTA = Add<TweenAlpha>(star, t => { t.to = 0.3f; t.enabled = false; }));

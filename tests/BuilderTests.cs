@@ -93,7 +93,7 @@ public class BuilderTests
     }
 
     // Scatter and ScatterPro stamp the colour's sub-colours at random turns, sizes and places;
-    // ScatterPro and Wipe are locked, bought here.
+    // ScatterPro is locked, bought here.
     [Theory]
     [InlineData("Brush", "brush")]
     [InlineData("Spray", "spray")]
@@ -103,7 +103,7 @@ public class BuilderTests
     public void EachToolPaintsItsTexelsInTheCurrentColour(string tool, string sound)
     {
         Builder();
-        Billing.Store.SetPaidForTest(true);
+        Billing.Store.SetPaidForTest(tool == "ScatterPro");
         Play.Tap(tool);
         Engine.Run(0.6f);
         Assert.Equal(tool, B._CurrentBrush.name);
@@ -151,13 +151,13 @@ public class BuilderTests
     {
         Builder();
         Engine.Step();
-        Assert.True(GameObject.Find("Wipe").transform.Find("Lock").gameObject.activeSelf);
-        Play.Tap("Wipe");
+        Assert.True(GameObject.Find("ScatterPro").transform.Find("Lock").gameObject.activeSelf);
+        Play.Tap("ScatterPro");
         Stroke(At(24, 10));
         Assert.Equal(Skin(24, 10), Px(24, 10));
         Engine.Run(0.5f);
         Stroke(At(24, 10));
-        // The pencil goes on: it also covers texels the wipe's stripes leave.
+        // The pencil goes on: ScatterPro would stamp sub-colours, not the colour itself.
         Assert.Equal(Red, Px(28, 10));
         Assert.Equal("Pencil", B._CurrentBrush.name);
     }

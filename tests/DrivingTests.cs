@@ -244,6 +244,26 @@ public class DrivingTests
     }
 
     [Fact]
+    public void ALaterStopShowsOneOrTwoDinosNotOnTheBusOnScreen()
+    {
+        UICamera.Tap(Waiting(AtStop())[0].gameObject);
+        Engine.Run(2f);
+        Play.Tap("Leave");
+        Engine.Run(3f);
+        Physics2D.Part(Col(GameObject.Find("BusStop").transform), Col(Bus));
+        Bus.transform.position = new Vector3(69.5f, 0, 0);
+        Contact("BusStop 2");
+        Engine.Run(4.5f);
+        Station station = Object.FindObjectOfType<Station>();
+        Dino[] waiting = Waiting(station);
+        Assert.Equal(2, station._StationID);
+        Assert.InRange(waiting.Length, 1, 2);
+        Assert.All(waiting, d => Assert.DoesNotContain(Bus._Seats, s => s._DinoID == d._DinoID));
+        Assert.All(waiting, d => Assert.InRange(Camera.main.WorldToScreenPoint(d.transform.position).x, 0, Screen.width));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void PlatformDinoJumpsInSwapsOutTheDriverWhoComesBack()
     {
         Station station = AtStop();

@@ -441,7 +441,7 @@ public class TrackBTests
         Hit("SpringUp/SpringUpTrigger", "Enter", Wheel(1));
         Assert.False(rb.isKinematic);
         Hit("SpringUp/SpringUpTrigger", "Enter", Wheel(0));
-        Assert.Equal("Idle", Play.Track("SpringUp/SpringCloud").GetComponent<Animator>().currentState);
+        Assert.Equal("Idle", Play.Track("SpringUp/Cloud/Cloud1").GetComponent<Animator>().currentState);
         Assert.True(rb.isKinematic);
         Assert.Equal(Bus.ControlState.SystemControl, Bus._ControlState);
         Assert.Equal(0, Rig(Bus._Wheels[0]).gravityScale);
@@ -505,6 +505,7 @@ public class TrackBTests
         GameObject star = Play.Track("Stars");
         GameObject[] more = Enumerable.Range(0, 20).Select(i => Object.Instantiate(star)).ToArray();
         Engine.Step();
+        Assert.False(Play.Track("Stars/SmallStars").activeSelf);
         Hit("Stars", "Enter");
         Assert.False(star.GetComponent<SpriteRenderer>().enabled);
         Assert.True(Play.Track("Stars/SmallStars").activeSelf);
