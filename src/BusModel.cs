@@ -88,7 +88,7 @@ public class BusModel : MonoBehaviour
                 if (m_SkeletonAni.AnimationName == "dapengti")
                     return;
                 // dur comes from the 3 to 7 range passed to RandomMethod, so longer waits get the
-                // daiji3 reaction and shorter ones daji2.
+                // daiji3 reaction and shorter ones daiji2.
                 if (dur > 5)
                 {
 
@@ -98,7 +98,7 @@ public class BusModel : MonoBehaviour
                 else
                 {
                     App.MgrAudio.RandomPlay(new string[] { "haqian_1", "haqian_2", "haqian_3" });
-                    m_SkeletonAni.state.SetAnimation(0, "daji2", false);
+                    m_SkeletonAni.state.SetAnimation(0, "daiji2", false);
                 }
             }
         }, 3, 7);

@@ -36,6 +36,8 @@ public class DragRangeObject : DragObject
 	private Vector3 m_Pos;
 
 	private Vector3 m_RePos;
+
+	private bool m_Shifted;
 	
 	protected override void OnEnable()
 	{
@@ -66,9 +68,9 @@ public class DragRangeObject : DragObject
 		}
 		else
 		{
-			// Left or Right shifts the object by half the slack, but the limits still come from
-			// _CenterPos.
-			switch(_Side)
+			// Left or Right shifts the object by half the slack, on the first enable only, but the
+			// limits still come from _CenterPos.
+			switch(m_Shifted ? Side.Center : _Side)
 			{
 			case Side.Left:
 				m_Transform.position = new Vector2(m_Transform.position.x + offsetWidth , m_Transform.position.y);
@@ -77,6 +79,7 @@ public class DragRangeObject : DragObject
 				m_Transform.position = new Vector2(m_Transform.position.x - offsetWidth , m_Transform.position.y);
 				break;
 			}
+			m_Shifted = true;
 			m_XMoveRange = new Vector2(_CenterPos.x - (_MoveRange.x - width)*0.5f,_CenterPos.x + (_MoveRange.x - width)*0.5f);
 		}
 

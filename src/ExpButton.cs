@@ -137,10 +137,11 @@ public class ExpButton : MonoBehaviour
 		// 其余参观类型按钮不再被点击
 		var ExpButtons = 	FindObjectsOfType<ExpButton>();
         // This disables every ExpButton's collider, this one included, so only the first tap moves
-        // on to the next scene.
+        // on to the next scene. It is taken from the dino, since _Collider stays null until a
+        // button's delayed setup has run.
         foreach ( var target in ExpButtons )
 		{
-			target._Collider.enabled = false;
+			target._Dino.GetComponent<Collider2D>().enabled = false;
 		}
 
 		// 1 秒后执行

@@ -41,9 +41,9 @@ public class LimitControl : MonoBehaviour
 						if (_UserAngleDrag && other.GetComponent<Rigidbody2D> ()) {
 							other.GetComponent<Rigidbody2D> ().angularDrag = _AngleDrag;
 						}
-						// The force is relative, so it acts along the bus's own axes; on a tilted
-						// bus it is not world X.
-						other.GetComponent<Rigidbody2D> ().AddRelativeForce (forceLimit);
+						// The force is along world X, the axis of the velocity it brakes, however
+						// the bus is tilted.
+						other.GetComponent<Rigidbody2D> ().AddForce (forceLimit);
 					}
 					break;
 				case LimitType.LimitVelocityY:
@@ -54,7 +54,7 @@ public class LimitControl : MonoBehaviour
                         {
                             other.GetComponent<Rigidbody2D>().angularDrag = _AngleDrag;
                         }
-                        other.GetComponent<Rigidbody2D>().AddRelativeForce(forceLimit);
+                        other.GetComponent<Rigidbody2D>().AddForce(forceLimit);
                     }
                     break;
 				}

@@ -40,10 +40,11 @@ public class SpringUp : MonoBehaviour
 
             }
 
-            // Each entry that sees both flags set starts another launch, because the flags are
-            // cleared only on exit.
+            // Both wheels on the spring start one launch; the flags are cleared here so another
+            // collider entering does not start a second one.
             if (m_isRight == true && m_isLeft == true)
             {
+                m_isLeft = m_isRight = false;
                 for (int i = 0; i < _CloudAnis.Length; i++)
                 {
                     _CloudAnis[i].Play("Idle");

@@ -462,7 +462,7 @@ public class Station : MonoBehaviour
     public void DeleteDino( Platform platform)
     {
         // Frees the platform ID so AddDino can pick this platform again.
-        _PlatformList.Remove(platform._PlatformID);
+        _PlatformList.Add(platform._PlatformID);
     }
 
     void Update()

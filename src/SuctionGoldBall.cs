@@ -44,8 +44,8 @@ public class SuctionGoldBall : MonoBehaviour
         }
         else if (GoldNum >= 9)
         {
-            // Every coin from 9 on reaches here and schedules GoldBallUp; m_Over only blocks
-            // clicks, and GoldNum reset to -1000 keeps later coins out.
+            // Every coin from 9 on reaches here and schedules GoldBallUp; m_Over lets only the
+            // first lift (or click) run, and GoldNum reset to -1000 keeps later coins out.
             _Stars[2].SetActive(true);
             TweenScale.Begin(gameObject, 3, new Vector3(1.5f, 1.5f, 1));
             App.MgrTool.YieldMethod(1.5f, () =>
@@ -56,6 +56,7 @@ public class SuctionGoldBall : MonoBehaviour
                 }
                 //雪球上升
                 GoldBallUp();
+                m_Over = true;
             });
         }
     }

@@ -87,6 +87,7 @@ public class Train : MonoBehaviour {
 		for (int i = 0; i < _BodyPos.Length; i++) {
 			_BodyPos[i].transform.position = m_OriginPos[i];
 			_BodyPos[i].GetComponent<Rigidbody2D>().isKinematic = true;
+			_BodyPos[i].GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 		}
 	}
 

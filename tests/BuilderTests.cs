@@ -248,9 +248,17 @@ public class BuilderTests
             Engine.Run(2);
         }
         Assert.DoesNotContain(Play.Sounds, s => idle(s.Value));
-        Engine.Run(16);
-        string voice = Play.Sounds.Last(s => idle(s.Value)).Value;
-        Assert.Equal(voice.StartsWith("er_") ? "daiji3" : "daji2", painter.AnimationName);
+        // Each idle reaction, the long wait's and the short one's, plays its animation.
+        var reactions = new System.Collections.Generic.HashSet<string>();
+        for (int heard = 0; reactions.Count < 2 && Time.time < 200; Engine.Step())
+        {
+            if (Play.Sounds.Count(s => idle(s.Value)) == heard) continue;
+            heard = Play.Sounds.Count(s => idle(s.Value));
+            string voice = Play.Sounds.Last(s => idle(s.Value)).Value;
+            reactions.Add(painter.AnimationName);
+            Assert.Equal(voice.StartsWith("er_") ? "daiji3" : "daiji2", painter.AnimationName);
+        }
+        Assert.Equal(2, reactions.Count);
         Stroke(At(4, 16), Screen(painter.transform.position));
         Assert.Equal("dapengti", painter.AnimationName);
         Engine.Run(0.5f);

@@ -201,6 +201,19 @@ public class FlowTests
     }
 
     [Fact]
+    public void ATapBeforeTheLaterButtonsAreSetUpLoadsTheExpeditionAndTheyStayUntappable()
+    {
+        Play.Scene("select_exp");
+        Engine.Run(0.15f);
+        Play.Tap("Exp 1");
+        Engine.Run(0.1f);
+        Assert.False(GameObject.Find("Exp Button 2").GetComponent<ExpButton>()._Collider.enabled);
+        Engine.Run(2);
+        Assert.Equal("exp_1", Active);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void UnlockShowsLocksWhileUnpaidAndOnlyATestPurchaseUnlocksAndCallsBack()
     {
         Play.Scene("select_exp");

@@ -389,16 +389,19 @@ public class TrackATests
 
         SuctionGoldBall ball = Play.Track("Coins/GoldBall").GetComponent<SuctionGoldBall>();
         Rigidbody2D rb = ball.GetComponent<Rigidbody2D>();
+        // With a tenth coin two arrivals count nine or more; the ball still lifts once.
+        GameObject tenth = (GameObject)UnityEngine.Object.Instantiate(Play.Track("Coins/Gold 0"));
+        Physics2D.Trigger(Co("Coins/GoldBall/Magnet"), tenth.GetComponent<Collider2D>(), "Enter");
         for (int i = 0; i < 9; i++) Physics2D.Trigger(Co("Coins/GoldBall/Magnet"), Co("Coins/Gold " + i), "Enter");
         Assert.Equal(1, rb.gravityScale);
         Engine.Run(1);
-        Assert.Equal(9, ball.GoldNum);
+        Assert.Equal(10, ball.GoldNum);
         Assert.All(ball._Stars, s => Assert.True(s.activeSelf));
         Assert.True(Play.Heard("sfx_coinCollect"));
         Assert.False(Play.Heard("coin"));
         Engine.Run(1.5f);
         Assert.True(Play.Heard("coin"));
-        Assert.True(rb.velocity.y > 0);
+        Assert.Equal(ball._AddForce * 8 * Time.fixedDeltaTime / rb.mass, rb.velocity.y, 3);
         Assert.Equal(-1000, ball.GoldNum);
         Engine.Run(2.5f);
         Assert.True(rb.isKinematic);

@@ -574,9 +574,12 @@ public class TrackBTests
         Engine.Run(0.1f);
         Assert.Equal(0.2f, Rig(train._Wheels[1]).velocity.x, 3);
         body.transform.position = start + Vector3.right * 60;
+        // The wheels' pull has the body moving (as physics would); the reset stops it.
+        Rig(body).velocity = new Vector2(3, 0);
         Physics2D.Trigger(Col("Train/TrainStop"), body.GetComponent<Collider2D>(), "Enter");
         Assert.Equal(Train.TrainState.Brake, train._TrainState);
         Assert.Equal(start, body.transform.position);
+        Assert.Equal(Vector2.zero, Rig(body).velocity);
         Assert.True(Rig(body).isKinematic);
         Hit("Train/TrainRight", "Enter");
         Assert.Equal(Train.TrainState.Driving, train._TrainState);
