@@ -1,6 +1,6 @@
 // The expedition levels named by select_exp's buttons: "exp_1" (free) and "exp_2" (asks the
 // unlock). Each holds the level core (camera, scene manager, bus place, finish) and one of each
-// track event along the track (TrackA, TrackB). For the track events: the bus is
+// track event along the track (TrackNear, TrackFar). For the track events: the bus is
 // (App.MgrScene as Mgr_Exp)._Bus (root tag "Bus", body collider bus.GetComponent<Collider2D>()),
 // wheels bus._Wheels[0|1] (tags "LeftWheel"/"RightWheel", CircleCollider2D), seats bus._Seats (tag
 // "Seat"), ground "Ground" (tag "Land"); the track runs x 0..2420 and the bus starts at x 2; the
@@ -53,8 +53,8 @@ public static partial class World
         Box(end, 2, 4, true);
         Add<GameOver>(finish, g => { g._Trigger = sign; g._Stop = end; g._VictoryInterface = Resources.Load<GameObject>("victory"); });
         Transform track = Obj("Track").transform;
-        TrackA(track);
-        TrackB(track);
+        TrackNear(track);
+        TrackFar(track);
     }
 
     // The bus stop's screen, opened in front of the camera at whichever stop opens it: three

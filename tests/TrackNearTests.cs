@@ -5,8 +5,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// Track events of TrackA (D5-D22), driven in level "exp_1" with the spawned bus's colliders.
-public class TrackATests
+// Track events of the track's near stretch (x 100-640), driven in level "exp_1" with the spawned bus's colliders.
+public class TrackNearTests
 {
     Bus m_Bus;
     Collider2D m_Body;

@@ -1,23 +1,23 @@
-// Track events placed along the level's track (TrackB), each under its own root from x 1000 on:
+// Track events placed along the far stretch of the level's track, each under its own root from x 1000 on:
 // snow, treasure box, meteor shower, octopus, ship, prop cars, bridges, mud, splash, stars, rock,
 // train, scenery, bus feedback, animation-event sounds.
 using UnityEngine;
 
 public static partial class World
 {
-    static void TrackB(Transform track)
+    static void TrackFar(Transform track)
     {
         // The camera's weather (RainStop, SnowStop find these).
         Transform cam = Camera.main.transform;
         Add<ParticleSystem>(Obj("Rain", cam, 0, 5, 10), p => p.emissionRate = 80);
         Add<ParticleSystem>(Obj("Snow", cam, 0, 5, 10), p => p.emissionRate = 30);
 
-        // D23 snow.
+        // Snow.
         GameObject ball = Sprite("HitSnowBall", Obj("HitSnow", track, 1000, 8).transform);
         Add<Rigidbody2D>(ball);
         Add<CircleCollider2D>(ball);
-        Add<HitSnow>(ball, h => h._PSE = TrackBFx("SnowBurst"));
-        GameObject piece = TrackBSnowPiece();
+        Add<HitSnow>(ball, h => h._PSE = Fx("SnowBurst"));
+        GameObject piece = SnowPiece();
         Add<InitSnow>(Obj("InitSnow", track, 1030, 15), s => s._Snow = piece);
         GameObject drop = Obj("RandomDropSnow", track, 1060);
         Add<RandomDropSnow>(drop, s => { s._SnowPre = piece; s._Trigger = Zone("Zone", drop.transform, 0, 5, 20, 20); });
@@ -25,11 +25,11 @@ public static partial class World
         ball.tag = "SnowBall";
         Add<Rigidbody2D>(ball);
         Add<CircleCollider2D>(ball);
-        Add<SnowBall>(ball, s => { s._PSE = TrackBFx("SnowBurst"); s._Visible = ball; });
+        Add<SnowBall>(ball, s => { s._PSE = Fx("SnowBurst"); s._Visible = ball; });
         Add<SnowStop>(Zone("SnowStop", track, 1120, 0, 2, 20));
         Add<RainStop>(Zone("RainStop", track, 1150, 0, 2, 20), s => s._Dir = RainStop.Dir.Right);
 
-        // D24 treasure box: a random treasure flies into the bus.
+        // Treasure box: a random treasure flies into the bus.
         Transform r = Obj("JewelryEvent", track, 1180).transform;
         GameObject box = Sprite("JewelryBox", r);
         Box(box, 2, 2, true);
@@ -37,17 +37,17 @@ public static partial class World
         {
             GameObject t = Obj("Treasure");
             GameObject prop = Sprite("Prop", t.transform);
-            Add<Treasure>(t, x => { x._Prop = prop; x._Effect = TrackBFx("CollectFx"); });
+            Add<Treasure>(t, x => { x._Prop = prop; x._Effect = Fx("CollectFx"); });
             return t;
         });
         Add<JewelryEvent>(box, j =>
         {
-            j._Sprites = new[] { TrackBSprite(), TrackBSprite() };
+            j._Sprites = new[] { BlankSprite(), BlankSprite() };
             j._Stars = Sprite("BoxStars", r, 0, 1.5f);
             j._Props = new[] { treasure };
         });
 
-        // D25 meteor shower, with water that stops the stars.
+        // Meteor shower, with water that stops the stars.
         GameObject shower = Obj("MeteorShower", track, 1210, 20);
         Box(shower, 60, 40, true);
         GameObject star = Engine.Asset(() =>
@@ -57,13 +57,13 @@ public static partial class World
             Box(s, 1, 1, true);
             GameObject trail = Obj("Trail", s.transform);
             Add<TrailRenderer>(trail);
-            Add<ShootStar>(s, x => { x._Trail = trail; x._ShootStarPs = TrackBFx("StarBurst"); });
+            Add<ShootStar>(s, x => { x._Trail = trail; x._ShootStarPs = Fx("StarBurst"); });
             return s;
         });
         Add<MeteorShower>(shower, m => m._StarPre = star);
         Zone("StarStop", shower.transform, 0, -22, 60, 2).tag = "ShootStarStop";
 
-        // D26 octopus: rises from y -7.5 to -3 and inks the camera.
+        // Octopus: rises from y -7.5 to -3 and inks the camera.
         r = Obj("Octopus", track, 1240).transform;
         GameObject inkPar = Obj("InkPar", r, 0, 2);
         GameObject ink = Sprite("Inkjet", inkPar.transform);
@@ -78,7 +78,7 @@ public static partial class World
             o._InkjectPar = inkPar;
         });
 
-        // D27 ship: bobs until tapped, then sails right to the "Stop" marker.
+        // Ship: bobs until tapped, then sails right to the "Stop" marker.
         r = Obj("OnClickShip", track, 1270).transform;
         GameObject ship = Sprite("Ship", r);
         Box(ship, 4, 3, true);
@@ -86,7 +86,7 @@ public static partial class World
         Add<OnClickShip>(ship, s => s._ShipFalg = Add<Animator>(Obj("ShipFlag", ship.transform, 0, 2)));
         Zone("ShipStop", r, 20, 0, 1, 10).tag = "Stop";
 
-        // D28 prop cars: the van rams from behind, the jeep drives off when its view shows.
+        // Prop cars: the van rams from behind, the jeep drives off when its view shows.
         r = Obj("Van", track, 1300).transform;
         GameObject van = Sprite("VanCar", r, -20);
         Add<Rigidbody2D>(van, b => b.isKinematic = true);
@@ -114,7 +114,7 @@ public static partial class World
             p._Speed = 5;
         });
 
-        // D29 bridges: loop, tilting leaves, spring bridge, spring pad with a cloud to land on.
+        // Bridges: loop, tilting leaves, spring bridge, spring pad with a cloud to land on.
         r = Obj("RingBridge", track, 1360).transform;
         GameObject gan = Obj("Gan", r);
         Box(Obj("Arm", gan.transform, 0, 3), 1, 6);
@@ -144,8 +144,8 @@ public static partial class World
             b._Bridge = Sprite("Bridge", r, 0, 1.7f);
             b._DiBu = Obj("DiBu", r);
             b._Trigger = Zone("SpringTrigger", r, 0, 2.5f, 6, 2);
-            b._Lefts = TrackBSegments(Obj("Lefts", r, -2).transform);
-            b._Rights = TrackBSegments(Obj("Rights", r, 2).transform);
+            b._Lefts = SpringSegments(Obj("Lefts", r, -2).transform);
+            b._Rights = SpringSegments(Obj("Rights", r, 2).transform);
         });
         r = Obj("SpringUp", track, 1450).transform;
         Add<SpringUp>(r.gameObject, s =>
@@ -156,27 +156,27 @@ public static partial class World
             Add<TweenScale>(s._Spring, t => { t.from = new Vector3(1, 0.4f, 1); t.enabled = false; });
             s._Trigger = Zone("SpringUpTrigger", r, 0, 1.5f, 4, 2);
             s._LimitTrigger = Zone("Limit", r, 0, 45, 20, 4);
-            s._CloudAnis = new[] { TrackACloud(r, 0, 40)._CloudAni };
+            s._CloudAnis = new[] { LandingCloud(r, 0, 40)._CloudAni };
         });
 
-        // D30 mud.
+        // Mud.
         r = Obj("Sand", track, 1480).transform;
         GameObject splash = Obj("MudSplash", r);
         Add<ParticleSystem>(splash);
         splash.SetActive(false);
         Add<Sand>(r.gameObject, s => { s._Sand = Zone("Mud", r, 0, 0, 4, 1); s._ExplosionPs = splash; });
 
-        // D31 wheel splash.
+        // Wheel splash.
         GameObject water = Sprite("SimulationWater", track, 1510, -1);
         Box(water, 20, 2, true);
         Add<SimulationWater>(water, w =>
         {
-            w._Splash = TrackBFx("Splash");
+            w._Splash = Fx("Splash");
             w._SplashAudio = Resources.Load<AudioClip>("water_splash");
             w._Color = new Color32(60, 140, 220, 255);
         });
 
-        // D32 stars: a pickup, and a decoration that flashes and jiggles.
+        // Stars: a pickup, and a decoration that flashes and jiggles.
         star = Sprite("Stars", track, 1540, 3);
         Box(star, 1.5f, 1.5f, true);
         Add<Stars>(star, s => (s._SmallStars = Sprite("SmallStars", star.transform)).SetActive(false));
@@ -184,20 +184,20 @@ public static partial class World
         Add<Rigidbody2D>(star, b => b.gravityScale = 0);
         Add<StarsEvent>(star, s => s._StarsTA = Add<TweenAlpha>(star, t => { t.to = 0.3f; t.enabled = false; }));
 
-        // D33 breakable rock.
+        // Breakable rock.
         r = Obj("StoneSwith", track, 1600).transform;
         GameObject rock = Sprite("Rock", r);
         Box(rock, 2, 4);
         Add<StoneSwith>(rock, s =>
         {
-            s._StonePs = TrackBFx("RockBurst");
+            s._StonePs = Fx("RockBurst");
             s._Stones = Sprite("Stones", r);
             s._Gan = Box(Obj("StoneGan", r, 0, 2), 1, 4);
             s._LandCollider = Obj("StoneLand", r, 0, -1);
             Box(s._LandCollider, 6, 1);
         });
 
-        // D34 train: starts when the bus comes, stops and goes back at the stop trigger.
+        // Train: starts when the bus comes, stops and goes back at the stop trigger.
         r = Obj("Train", track, 1630).transform;
         GameObject train = Sprite("TrainBody", r, -30, 1);
         train.tag = "Train";
@@ -221,7 +221,7 @@ public static partial class World
             e._Trigger = Zone("HornZone", r, 0, 3, 40, 10);
         });
 
-        // D35 scenery.
+        // Scenery.
         Add<CloudMove>(Sprite("Cloud", Obj("CloudMove", track, 1660, 12).transform, 9),
             c => { c._MoveWidth = 20; c._MinSpeed = 1; c._MaxSpeed = 2; });
         Add<CloudSmartMove>(Sprite("SmartCloud", Obj("CloudSmartMove", track, 1690, 12).transform));
@@ -233,7 +233,7 @@ public static partial class World
         Box(windmill, 4, 4);
         Add<WindmillRota>(windmill);
         r = Zone("LightHouse", track, 1810, 0, 10, 10).transform;
-        Add<LightHouse>(r.gameObject, l => { l._Light01 = TrackBLight("Light01", r); l._Light02 = TrackBLight("Light02", r); });
+        Add<LightHouse>(r.gameObject, l => { l._Light01 = FadingLight("Light01", r); l._Light02 = FadingLight("Light02", r); });
         r = Zone("VoiceControlLamp", track, 1840, 0, 6, 10).transform;
         GameObject lamp = Sprite("LampLight", r, 0, 4);
         lamp.SetActive(false);
@@ -246,7 +246,7 @@ public static partial class World
         shaded.GetComponent<Renderer>().sharedMaterials = new[] { new Material(new Shader { name = "Sprites/Default" }) };
         Add<ApplyCustomShader>(shaded);
 
-        // D36 bus feedback.
+        // Bus feedback.
         r = Obj("Ball", track, 1960).transform;
         Add<Ball>(r.gameObject, b => { b._Trigger = Zone("BallZone", r, 0, 0, 4, 4); b._ParticleSystem = Add<ParticleSystem>(Obj("Bubbles", r)); });
         r = Zone("RightButton", track, 1990, 0, 2, 10).transform;
@@ -269,13 +269,12 @@ public static partial class World
         Add<LimitVelocity>(Zone("LimitVelocity", track, 2140, 0, 10, 10));
         Box(Sprite("AD", track, 2170, 2), 2, 3).gameObject.tag = "AD";
 
-        // D37 sounds from animation events.
+        // Sounds from animation events.
         Add<AE_Audio>(Sprite("AE_Audio", track, 2200, 2));
     }
 
-    // A trigger box of the given size.
     // A particle effect prefab.
-    static GameObject TrackBFx(string name)
+    static GameObject Fx(string name)
     {
         return Engine.Asset(() =>
         {
@@ -287,7 +286,7 @@ public static partial class World
     }
 
     // The pooled snow piece prefab (InitSnow, RandomDropSnow).
-    static GameObject TrackBSnowPiece()
+    static GameObject SnowPiece()
     {
         return Engine.Asset(() =>
         {
@@ -302,13 +301,13 @@ public static partial class World
         });
     }
 
-    static Sprite TrackBSprite()
+    static Sprite BlankSprite()
     {
         return UnityEngine.Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
     }
 
     // Three spring segments.
-    static GameObject[] TrackBSegments(Transform parent)
+    static GameObject[] SpringSegments(Transform parent)
     {
         GameObject[] s = new GameObject[3];
         for (int i = 0; i < 3; i++) s[i] = Sprite("Segment" + i, parent);
@@ -316,7 +315,7 @@ public static partial class World
     }
 
     // A light that fades in when its tween replays.
-    static GameObject TrackBLight(string name, Transform parent)
+    static GameObject FadingLight(string name, Transform parent)
     {
         GameObject go = Sprite(name, parent, 0, 5);
         Add<TweenAlpha>(go, t => { t.from = 0; t.enabled = false; });

@@ -1,5 +1,5 @@
-// Track events placed along the level's track (TrackA), each under its own root, 30 apart from
-// x = 100 (past the finish from the water on): boost pad, bee hive, fish, bird poo, birds, bubble
+// Track events placed along the near stretch of the level's track, each under its own root, 30 apart
+// from x = 100 (past the finish from the water on): boost pad, bee hive, fish, bird poo, birds, bubble
 // lift, cloud, cotton candy, stone barrier, lolly, water, balloons, fireworks, gift box, coins,
 // gravel bridge, ball pit, car crash.
 using Spine.Unity;
@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static partial class World
 {
-    static void TrackA(Transform track)
+    static void TrackNear(Transform track)
     {
         // Boost pad.
         Transform r = Obj("AddVectory", track, 100).transform;
@@ -26,15 +26,15 @@ public static partial class World
         // Big fish leading a school; the target marker shares their parent.
         r = Obj("Fish", track, 160, -4).transform;
         GameObject mark = Obj("FishTarget", r);
-        BigFish big = Add<BigFish>(TrackAAnimated("BigFish", r), f => f._TargetGo = mark);
+        BigFish big = Add<BigFish>(Animated("BigFish", r), f => f._TargetGo = mark);
         big._SmallFishs = new SmallFish[2];
         for (int i = 0; i < 2; i++)
-            big._SmallFishs[i] = Add<SmallFish>(TrackAAnimated("SmallFish " + i, r), f => { f._BigFish = big; f._MaxLayer = 5; });
+            big._SmallFishs[i] = Add<SmallFish>(Animated("SmallFish " + i, r), f => { f._BigFish = big; f._MaxLayer = 5; });
 
         // Bird poo: the bird's take-off tween calls ThowBirdPoo when it ends (its onFinished).
         r = Obj("BirdPoo", track, 190, 3).transform;
         BirdPoo poo = Add<BirdPoo>(r.gameObject);
-        poo._Bird = TrackAAnimated("Bird", r);
+        poo._Bird = Animated("Bird", r);
         Add<TweenPosition>(poo._Bird, t => { t.to = new Vector3(0, 2); t.enabled = false; t.onFinished.Add(new EventDelegate(poo, "ThowBirdPoo")); });
         poo._Trigger = Zone("Trigger", r, 0, -3, 4, 4);
         poo._BirdPoo = Sprite("Splat", r);
@@ -44,7 +44,7 @@ public static partial class World
 
         // Birds at a gate.
         r = Obj("Birds", track, 220, 3).transform;
-        Add<Birds>(r.gameObject, b => { b._Bird = TrackAAnimated("Bird", r); b._Trigger = Zone("Trigger", r, 0, -3, 4, 4); b._Target = Obj("BirdTarget", r, 3, 4).transform; });
+        Add<Birds>(r.gameObject, b => { b._Bird = Animated("Bird", r); b._Trigger = Zone("Trigger", r, 0, -3, 4, 4); b._Target = Obj("BirdTarget", r, 3, 4).transform; });
 
         // Bubble lift.
         r = Obj("BlistersUp", track, 250).transform;
@@ -52,11 +52,11 @@ public static partial class World
         {
             b._Trigger = Zone("Bubble", r, 0, 5, 4, 10);
             b._Visible = Sprite("Bubbles", r, 0, 5);
-            b._CloudAnis = new[] { TrackAAnimated("Cloud", r, 10).GetComponent<Animator>() };
+            b._CloudAnis = new[] { Animated("Cloud", r, 10).GetComponent<Animator>() };
         });
 
         // Cloud: the root's trigger senses the wheels, "CloudLand" is the solid top.
-        TrackACloud(track, 280, 4);
+        LandingCloud(track, 280, 4);
 
         // Cotton candy (Spine).
         r = Obj("CottonCandy", track, 310).transform;
@@ -129,7 +129,7 @@ public static partial class World
         r = Obj("Coins", track, 550, 2).transform;
         GameObject coin = Obj("Glod", r);
         Box(coin, 1, 1, true);
-        Add<Glod>(coin, g => { g._Glod = TrackAAnimated("Coin", coin.transform); g._Effect = effect; });
+        Add<Glod>(coin, g => { g._Glod = Animated("Coin", coin.transform); g._Effect = effect; });
         GameObject gb = Sprite("GoldBall", r, 10);
         Box(gb, 2, 2);
         Add<Rigidbody2D>(gb, b => b.gravityScale = 0);
@@ -184,21 +184,21 @@ public static partial class World
         Add<HitCar>(car, h => { h._AddTrigger = Zone("AddTrigger", r, 0, 0, 2, 6); Box(h._HitCarBody = Sprite("Body", car.transform), 4, 2); });
     }
 
-    // A cloud the bus drops through and lands on (also the one above TrackB's spring pad).
-    static CloudSpreadOut TrackACloud(Transform parent, float x, float y)
+    // A cloud the bus drops through and lands on (also the one above the far stretch's spring pad).
+    static CloudSpreadOut LandingCloud(Transform parent, float x, float y)
     {
         Transform r = Obj("Cloud", parent, x, y).transform;
         Box(r.gameObject, 6, 2, true);
         return Add<CloudSpreadOut>(r.gameObject, c =>
         {
             c._CloudLandCo = Box(Obj("CloudLand", r), 6, 1);
-            c._CloudAni = TrackAAnimated("Cloud1", r).GetComponent<Animator>();
-            c._CenterCloudAni = TrackAAnimated("Cloud2", r).GetComponent<Animator>();
+            c._CloudAni = Animated("Cloud1", r).GetComponent<Animator>();
+            c._CenterCloudAni = Animated("Cloud2", r).GetComponent<Animator>();
             c._PS = Add<ParticleSystem>(Obj("Puff", r), p => { p.playOnAwake = false; p.duration = 1.5f; });
         });
     }
 
-    static GameObject TrackAAnimated(string name, Transform parent, float x = 0)
+    static GameObject Animated(string name, Transform parent, float x = 0)
     {
         GameObject go = Sprite(name, parent, x);
         Add<Animator>(go);

@@ -1,11 +1,11 @@
-// Track events of TrackB (x 1000 on), driven with the level's real bus colliders, and the utilities.
+// Track events of the track's far stretch (x 1000 on), driven with the level's real bus colliders, and the utilities.
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
-public class TrackBTests
+public class TrackFarTests
 {
     static Bus Bus { get { return Play.Bus; } }
 
