@@ -1378,17 +1378,17 @@ public class AreaPaint : MonoBehaviour
     private PixelsData RotatePixels(byte[] pixels, int width, int height, float angle)
     {
         // Corner positions relative to the image centre, in pixel steps.
-        Vector2 minTopLeft = new Vector2(-(width - 1f) / 2f, (height - 1f) / 2f);
-        Vector2 maxTopLeft = new Vector2((width - 1f) / 2f, (height - 1f) / 2f);
-        Vector2 minDownLeft = new Vector2(-(width - 1f) / 2f, -(height - 1f) / 2f);
-        Vector2 maxDownLeft = new Vector2((width - 1f) / 2f, -(height - 1f) / 2f);
+        Vector2 leftTop = new Vector2(-(width - 1f) / 2f, (height - 1f) / 2f);
+        Vector2 rightTop = new Vector2((width - 1f) / 2f, (height - 1f) / 2f);
+        Vector2 leftDown = new Vector2(-(width - 1f) / 2f, -(height - 1f) / 2f);
+        Vector2 rightDown = new Vector2((width - 1f) / 2f, -(height - 1f) / 2f);
 
         // Corners turned by the angle; the spread of opposite corners gives the size of the box
         // that holds the rotated image.
-        Vector2 leftTopPos = new Vector2(Mathf.Cos(angle) * minTopLeft.x + Mathf.Sin(angle) * minTopLeft.y, -Mathf.Sin(angle) * minTopLeft.x + Mathf.Cos(angle) * minTopLeft.y);
-        Vector2 rightTopPos = new Vector2(Mathf.Cos(angle) * maxTopLeft.x + Mathf.Sin(angle) * maxTopLeft.y, -Mathf.Sin(angle) * maxTopLeft.x + Mathf.Cos(angle) * maxTopLeft.y);
-        Vector2 leftDownPos = new Vector2(Mathf.Cos(angle) * minDownLeft.x + Mathf.Sin(angle) * minDownLeft.y, -Mathf.Sin(angle) * minDownLeft.x + Mathf.Cos(angle) * minDownLeft.y);
-        Vector2 rightDownPos = new Vector2(Mathf.Cos(angle) * maxDownLeft.x + Mathf.Sin(angle) * maxDownLeft.y, -Mathf.Sin(angle) * maxDownLeft.x + Mathf.Cos(angle) * maxDownLeft.y);
+        Vector2 leftTopPos = new Vector2(Mathf.Cos(angle) * leftTop.x + Mathf.Sin(angle) * leftTop.y, -Mathf.Sin(angle) * leftTop.x + Mathf.Cos(angle) * leftTop.y);
+        Vector2 rightTopPos = new Vector2(Mathf.Cos(angle) * rightTop.x + Mathf.Sin(angle) * rightTop.y, -Mathf.Sin(angle) * rightTop.x + Mathf.Cos(angle) * rightTop.y);
+        Vector2 leftDownPos = new Vector2(Mathf.Cos(angle) * leftDown.x + Mathf.Sin(angle) * leftDown.y, -Mathf.Sin(angle) * leftDown.x + Mathf.Cos(angle) * leftDown.y);
+        Vector2 rightDownPos = new Vector2(Mathf.Cos(angle) * rightDown.x + Mathf.Sin(angle) * rightDown.y, -Mathf.Sin(angle) * rightDown.x + Mathf.Cos(angle) * rightDown.y);
 
         // For a 10 x 10 brush at a quarter turn of pi/2 / 2 (45 degrees), corners at plus or minus
         // 4.5 turn to about plus or minus 6.36, so the box is 13 x 13.
@@ -1404,7 +1404,7 @@ public class AreaPaint : MonoBehaviour
         byte[] targetPixels = new byte[targetWidth * targetHeight * 4];
 
         int targetIndex = 0;
-        int tempX1, tempX2, tempY1, tempY2, x, y, index1, index2, index3, index4;
+        int tempX1, tempX2, tempY1, tempY2, index1, index2, index3, index4;
         Color32 color1, color2, color3, color4, color;
         float xRate = 0f;
         float yRate = 0f;
@@ -1489,7 +1489,7 @@ public class AreaPaint : MonoBehaviour
         byte[] targetPixels = new byte[targetWidth * targetHeight * 4];
 
         int targetIndex = 0;
-        Vector2 minPos;
+        Vector2 sourcePos;
         int index;
         for (int j = 0; j < targetHeight; ++j)
         {
@@ -1497,10 +1497,10 @@ public class AreaPaint : MonoBehaviour
             {
                 // Nearest sample rounded up and clamped to the source edge; at rate 0.5 target
                 // pixel 3 reads source pixel 6.
-                minPos.x = Mathf.Clamp(Mathf.CeilToInt(i / rate), 0, width - 1);
-                minPos.y = Mathf.Clamp(Mathf.CeilToInt(j / rate), 0, height - 1);
+                sourcePos.x = Mathf.Clamp(Mathf.CeilToInt(i / rate), 0, width - 1);
+                sourcePos.y = Mathf.Clamp(Mathf.CeilToInt(j / rate), 0, height - 1);
 
-                index = (int)(width * minPos.y + minPos.x) * 4;
+                index = (int)(width * sourcePos.y + sourcePos.x) * 4;
 
                 targetPixels[targetIndex] = pixels[index];
                 targetPixels[targetIndex + 1] = pixels[index + 1];
@@ -1935,11 +1935,9 @@ public class AreaPaint : MonoBehaviour
         m_UVPos = m_Hit.textureCoord;
         m_UVPos.x *= m_PaintTexWidth;
         m_UVPos.y *= m_PaintTexHeight;
-        int px = (int)m_UVPos.x;
-        int py = (int)m_UVPos.y;
 
         // One stamp at the hit; no effect or sound.
-        DrawBrush(px, py);
+        DrawBrush((int)m_UVPos.x, (int)m_UVPos.y);
     }
 
 

@@ -46,7 +46,7 @@ public class BusModel : MonoBehaviour
     /// Time of the last accepted drag over the helper; drag reactions closer than 1.3 seconds apart
     /// are ignored.
     /// </summary>
-    private float m_temptime;
+    private float m_LastDragTime;
     // Use this for initialization
     void Start()
     {
@@ -54,7 +54,7 @@ public class BusModel : MonoBehaviour
         GetComponent<Rigidbody2D>().centerOfMass = _GCenter.localPosition;
         //记录位置
         m_StopTime = Time.time;
-        m_temptime = Time.time;
+        m_LastDragTime = Time.time;
         // Null when the active scene manager is not an MS_Builder; every drag handler below then
         // fails on first use.
         m_MgrScene = App.MgrScene as MS_Builder;
@@ -108,9 +108,9 @@ public class BusModel : MonoBehaviour
             // Reacts only while painting is active and at least 1.3 seconds after the last
             // reaction, so a continuous drag does not restart the animation every frame.
             if (m_MgrScene._BuilderMode == BuilderMode.Paint && m_MgrScene._AreaPaint._CanPaint
-                && Time.time - m_temptime > 1.3f)
+                && Time.time - m_LastDragTime > 1.3f)
             {
-                m_temptime = Time.time;
+                m_LastDragTime = Time.time;
                 // The voice starts half a second after the animation.
                 App.MgrTool.YieldMethod(0.5f, () =>
                 {
@@ -172,8 +172,7 @@ public class BusModel : MonoBehaviour
         }
         else
         {
-            Texture2D target = App.MgrData._BusBodyTex;
-            data.SetPixels32(target.GetPixels32());
+            data.SetPixels32(App.MgrData._BusBodyTex.GetPixels32());
             data.Apply();
         }
 

@@ -38,10 +38,10 @@ public class DragObject : MonoBehaviour {
 
 				m_Pressed = true;
 				m_Started = false;
-				Transform transform = UICamera.currentCamera.transform;
+				Transform cameraTransform = UICamera.currentCamera.transform;
 				// The drag plane faces the camera through the pressed world point, so pointer
 				// positions are projected to a constant depth.
-				m_Plane = new Plane(transform.rotation * Vector3.back, UICamera.lastWorldPosition);
+				m_Plane = new Plane(cameraTransform.rotation * Vector3.back, UICamera.lastWorldPosition);
 			}
 		}
 		else if (m_Pressed && m_TouchID == UICamera.currentTouchID)
@@ -60,7 +60,7 @@ public class DragObject : MonoBehaviour {
 			if (m_Plane.Raycast(ray, out dist))
 			{
 				_CurrentPos = ray.GetPoint(dist);
-				Vector3 currentPos = _CurrentPos - m_LastPos;
+				Vector3 movePos = _CurrentPos - m_LastPos;
 				m_LastPos = _CurrentPos;
 
 				// m_LastPos still holds the previous drag's point, so the first step moves
@@ -68,19 +68,19 @@ public class DragObject : MonoBehaviour {
 				if (!m_Started)
 				{
 					m_Started = true;
-					currentPos = Vector3.zero;
+					movePos = Vector3.zero;
 				}
 
 				// Scaling happens in local axes. Vector2 to Vector3 gives z 0, which drops local z
 				// motion, and a scale of (0,1) locks local x.
-				if (currentPos.x != 0f ||currentPos.y != 0f)
+				if (movePos.x != 0f ||movePos.y != 0f)
 				{
-					currentPos = m_Transform.InverseTransformDirection(currentPos);
-					currentPos.Scale((Vector3)_DragScale);
-					currentPos = m_Transform.TransformDirection(currentPos);
+					movePos = m_Transform.InverseTransformDirection(movePos);
+					movePos.Scale((Vector3)_DragScale);
+					movePos = m_Transform.TransformDirection(movePos);
 				}
 				
-				m_Transform.position += currentPos;
+				m_Transform.position += movePos;
 			}
 		}
 	}

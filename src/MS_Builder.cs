@@ -290,34 +290,34 @@ public class MS_Builder : MgrScene
                 continue;
             m_CarryColliders[i].enabled = false;
         }
-        Hashtable hashtable = new Hashtable();
-        hashtable.Add("position", pos);
-        hashtable.Add("speed", 20 * speedRatio);
-        hashtable.Add("easetype", iTween.EaseType.linear);
-        hashtable.Add("ignoretimescale", false);
-        hashtable.Add("oncomplete", "OnCarryMoveEnd");
-        hashtable.Add("oncompletetarget", gameObject);
-        iTween.MoveTo(_Carry, hashtable);
+        Hashtable carryArgs = new Hashtable();
+        carryArgs.Add("position", pos);
+        carryArgs.Add("speed", 20 * speedRatio);
+        carryArgs.Add("easetype", iTween.EaseType.linear);
+        carryArgs.Add("ignoretimescale", false);
+        carryArgs.Add("oncomplete", "OnCarryMoveEnd");
+        carryArgs.Add("oncompletetarget", gameObject);
+        iTween.MoveTo(_Carry, carryArgs);
         // Parallax: the sky moves one twentieth of the conveyor distance and the house one tenth.
         // For a conveyor move of -20, sky moves -1 and house -2.
-        float skySpeed = (pos.x - _Carry.transform.position.x) / 20;
-        var skyPos = new Vector3(_Sky.transform.position.x + skySpeed, _Sky.transform.position.y, _Sky.transform.position.z);
-        Hashtable hashtable1 = new Hashtable();
-        hashtable1.Add("position", skyPos);
+        float skyOffset = (pos.x - _Carry.transform.position.x) / 20;
+        var skyPos = new Vector3(_Sky.transform.position.x + skyOffset, _Sky.transform.position.y, _Sky.transform.position.z);
+        Hashtable skyArgs = new Hashtable();
+        skyArgs.Add("position", skyPos);
         // The speeds follow the same ratio as the distances, so the conveyor, house and sky all
         // arrive at about the same time.
-        hashtable1.Add("speed", 1 * speedRatio);
-        hashtable1.Add("easetype", iTween.EaseType.linear);
-        hashtable1.Add("ignoretimescale", false);
-        iTween.MoveTo(_Sky, hashtable1);
-        float houseSpeed = (pos.x - _Carry.transform.position.x) / 10;
-        var housePos = new Vector3(_House.transform.position.x + houseSpeed, _House.transform.position.y, _House.transform.position.z);
-        Hashtable hashtable2 = new Hashtable();
-        hashtable2.Add("position", housePos);
-        hashtable2.Add("speed", 2 * speedRatio);
-        hashtable2.Add("easetype", iTween.EaseType.linear);
-        hashtable2.Add("ignoretimescale", false);
-        iTween.MoveTo(_House, hashtable2);
+        skyArgs.Add("speed", 1 * speedRatio);
+        skyArgs.Add("easetype", iTween.EaseType.linear);
+        skyArgs.Add("ignoretimescale", false);
+        iTween.MoveTo(_Sky, skyArgs);
+        float houseOffset = (pos.x - _Carry.transform.position.x) / 10;
+        var housePos = new Vector3(_House.transform.position.x + houseOffset, _House.transform.position.y, _House.transform.position.z);
+        Hashtable houseArgs = new Hashtable();
+        houseArgs.Add("position", housePos);
+        houseArgs.Add("speed", 2 * speedRatio);
+        houseArgs.Add("easetype", iTween.EaseType.linear);
+        houseArgs.Add("ignoretimescale", false);
+        iTween.MoveTo(_House, houseArgs);
 
     }
 

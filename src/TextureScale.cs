@@ -67,18 +67,17 @@ public class TextureScale
 		// There is one band per core, but never more bands than rows. With 4 cores and 10 rows,
 		// three workers take 2 rows each and the calling thread takes rows 6 to 10, remainder
 		// included.
-		int num = Mathf.Min(SystemInfo.processorCount, newHeight);
-		int stepIndex = newHeight / num;
+		int bandCount = Mathf.Min(SystemInfo.processorCount, newHeight);
+		int stepIndex = newHeight / bandCount;
 		m_Count = 0;
 		if (this.mutex == null)
 		{
 			this.mutex = new Mutex(false);
 		}
-		if (num > 1)
+		if (bandCount > 1)
 		{
 			int cpuIndex = 0;
-			cpuIndex = 0;
-			while (cpuIndex < num - 1)
+			while (cpuIndex < bandCount - 1)
 			{
 				ThreadData parameter = new ThreadData(stepIndex * cpuIndex, stepIndex * ( cpuIndex + 1));
 				ParameterizedThreadStart ts = useBilinear ? new  ParameterizedThreadStart(BilinearScale) : new  ParameterizedThreadStart(PointScale);
@@ -96,21 +95,21 @@ public class TextureScale
 				this.PointScale(threadData);
 			}
 			// This spins until every band, the calling thread's included, has incremented m_Count.
-			while (m_Count < num)
+			while (m_Count < bandCount)
 			{
 				Thread.Sleep(1);
 			}
 		}
 		else
 		{
-			ThreadData obj = new  ThreadData(0, newHeight);
+			ThreadData threadData = new  ThreadData(0, newHeight);
 			if (useBilinear)
 			{
-				BilinearScale(obj);
+				BilinearScale(threadData);
 			}
 			else
 			{
-				PointScale(obj);
+				PointScale(threadData);
 			}
 		}
 		// Resize, SetPixels and Apply run on the calling thread after the wait, once all rows are
@@ -131,15 +130,15 @@ public class TextureScale
 		
 		for (int i = threadData._Start; i < threadData._End; i++)
 		{
-			int num = (int)(Mathf.Floor(i * m_RatioY));
-			int num2 = num * m_TexWidth;
-			int num3 = (num + 1) * m_TexWidth;
-			int num4 = i * m_NewWidth;
+			int texY = (int)(Mathf.Floor(i * m_RatioY));
+			int texRow = texY * m_TexWidth;
+			int texNextRow = (texY + 1) * m_TexWidth;
+			int newRow = i * m_NewWidth;
 			for (int j = 0; j < m_NewWidth; j++)
 			{
-				int num5 = ((int)Mathf.Floor(j * m_RatioX));
-				float value = (j * m_RatioX - num5);
-				m_NewColors[num4 + j] = ColorLerpUnclamped(ColorLerpUnclamped(m_TexColors[num2 + num5], m_TexColors[num2 + num5 + 1], value), ColorLerpUnclamped(m_TexColors[num3 + num5], m_TexColors[num3 + num5 + 1], value), i * m_RatioY - num);
+				int texX = ((int)Mathf.Floor(j * m_RatioX));
+				float value = (j * m_RatioX - texX);
+				m_NewColors[newRow + j] = ColorLerpUnclamped(ColorLerpUnclamped(m_TexColors[texRow + texX], m_TexColors[texRow + texX + 1], value), ColorLerpUnclamped(m_TexColors[texNextRow + texX], m_TexColors[texNextRow + texX + 1], value), i * m_RatioY - texY);
 			}
 		}
 		// The mutex serialises the shared counter increment.
@@ -153,11 +152,11 @@ public class TextureScale
 		ThreadData threadData = (ThreadData)obj;
 		for (int i = threadData._Start; i < threadData._End; i ++)
 		{
-			int num = (int)(this.m_RatioY * i) * m_TexWidth;
-			int num2 = i * m_NewWidth;
+			int texRow = (int)(this.m_RatioY * i) * m_TexWidth;
+			int newRow = i * m_NewWidth;
 			for (int j = 0; j < m_NewWidth; j++)
 			{
-				m_NewColors[num2 + j] = m_TexColors[(int)(num + m_RatioX * j)];
+				m_NewColors[newRow + j] = m_TexColors[(int)(texRow + m_RatioX * j)];
 			}
 		}
 		mutex.WaitOne();
