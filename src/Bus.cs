@@ -58,7 +58,7 @@ public class Bus : MonoBehaviour
     public int _MaxBackSpeed = 16;
 
     private int m_SmokeNum = 8;
-    private float m_SmokeLift = 1.20f;
+    private float m_SmokeLifetime = 1.20f;
 
     BusState m_BusState;
 
@@ -446,7 +446,7 @@ public class Bus : MonoBehaviour
 
     void InitDino()
     {
-        GameObject go = Instantiate(_Dino.gameObject) as GameObject;
+        GameObject go = Instantiate(_Dino.gameObject);
         Dino dino = go.GetComponent<Dino>();
         _DinoList.Add(dino);
         _Seats[0]._Dino = dino;
@@ -722,7 +722,7 @@ public class Bus : MonoBehaviour
 
             // Faster means shorter-lived but denser smoke. At 10 the lifetime is 1.2 - 0.5 = 0.7
             // and the rate is 8 + 10 = 18.
-            _SmokePar.startLifetime = m_SmokeLift - (Mathf.Abs((transform.GetComponent<Rigidbody2D>().velocity.x)) * 0.05f);
+            _SmokePar.startLifetime = m_SmokeLifetime - (Mathf.Abs((transform.GetComponent<Rigidbody2D>().velocity.x)) * 0.05f);
             _SmokePar.emissionRate = m_SmokeNum + (Mathf.Abs((transform.GetComponent<Rigidbody2D>().velocity.x)));
         }
     }

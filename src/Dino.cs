@@ -63,8 +63,7 @@ public class Dino : MonoBehaviour
 			// Setting the current state again is a no-op, so animations are not restarted.
 			if (value != this.m_DinoState)
 			{
-				DinoState dinoState = value;
-				switch (dinoState)
+				switch (value)
 				{
 				case DinoState.None:
 					this.isPlayAngryAudio = false;
@@ -318,18 +317,18 @@ public class Dino : MonoBehaviour
 						return;
 					}
 					App.MgrAudio.MultPlay("menu_select_1");
-					int num = UnityEngine.Random.Range(0, 4);
-					if (num == 0)
+					int reaction = UnityEngine.Random.Range(0, 4);
+					if (reaction == 0)
 					{
 						this._DinoAni.state.SetAnimation(0, "chengkechangshijiandengdai2", false);
 						this._DinoAni.state.AddAnimation(0, "chengkedaiji", true, 0f);
 					}
-					else if (num == 1)
+					else if (reaction == 1)
 					{
 						this._DinoAni.state.SetAnimation(0, "chengkechangshijiandengdai", false);
 						this._DinoAni.state.AddAnimation(0, "chengkedaiji", true, 0f);
 					}
-					else if (num == 2)
+					else if (reaction == 2)
 					{
 						this._DinoAni.state.SetAnimation(0, "chaojikaixin", false);
 						this._DinoAni.state.AddAnimation(0, "chengkedaiji", true, 0f);
@@ -576,9 +575,8 @@ public class Dino : MonoBehaviour
 		}
 	}
 
-	public void JumpIn(Platform platform, DinoType dinotype)
+	public void JumpIn(Platform platform, DinoType dinoType)
 	{
-		DinoType dinoType = dinotype;
 		if (dinoType != DinoType.Head)
 		{
 			if (dinoType != DinoType.Person)
@@ -632,9 +630,9 @@ public class Dino : MonoBehaviour
 		}
 	}
 
-	public void Swith(Platform platform, DinoType dinotype)
+	public void Swith(Platform platform, DinoType dinoType)
 	{
-		if (dinotype != DinoType.Person && dinotype == DinoType.Head)
+		if (dinoType != DinoType.Person && dinoType == DinoType.Head)
 		{
 			if (platform._PlatformID == 11 && this._Bus)
 			{
@@ -689,10 +687,9 @@ public class Dino : MonoBehaviour
 		this._Station._PlatformList.Add(this.SelfPlatform._PlatformID);
 	}
 
-	public void JumpOut(DinoType dinotype)
+	public void JumpOut(DinoType dinoType)
 	{
 		App.MgrAudio.MultPlay("slide_up");
-		DinoType dinoType = dinotype;
 		if (dinoType != DinoType.Head)
 		{
 			if (dinoType != DinoType.Person)
@@ -728,28 +725,28 @@ public class Dino : MonoBehaviour
 			{
 				// Occupied seats keep the distances 100, 101 and 102, so a free seat always wins,
 				// and with all three taken the ordering falls to seat 2.
-				float num = 100f;
-				float num2 = 101f;
-				float num3 = 102f;
+				float seat0Dist = 100f;
+				float seat1Dist = 101f;
+				float seat2Dist = 102f;
 				// The dino may have been unloaded during the delay.
 				if (this.m_Transform == null) {
 					return;
 				}
 				if (this._Bus._Seats[0]._DinoID == -1)
 				{
-					num = Vector3.Distance(this.m_Transform.position, this._Bus._Seats[0].transform.position);
+					seat0Dist = Vector3.Distance(this.m_Transform.position, this._Bus._Seats[0].transform.position);
 				}
 				if (this._Bus._Seats[1]._DinoID == -1)
 				{
-					num2 = Vector3.Distance(this.m_Transform.position, this._Bus._Seats[1].transform.position);
+					seat1Dist = Vector3.Distance(this.m_Transform.position, this._Bus._Seats[1].transform.position);
 				}
 				if (this._Bus._Seats[2]._DinoID == -1)
 				{
-					num3 = Vector3.Distance(this.m_Transform.position, this._Bus._Seats[2].transform.position);
+					seat2Dist = Vector3.Distance(this.m_Transform.position, this._Bus._Seats[2].transform.position);
 				}
-				if (num < num2)
+				if (seat0Dist < seat1Dist)
 				{
-					if (num < num3)
+					if (seat0Dist < seat2Dist)
 					{
 						// Seat 0 is the driver seat here, so the driver position is handed to this
 						// dino before it jumps.
@@ -761,7 +758,7 @@ public class Dino : MonoBehaviour
 						this.m_Parent = this._Bus._Seats[2]._DinoPos;
 					}
 				}
-				else if (num2 < num3)
+				else if (seat1Dist < seat2Dist)
 				{
 					this.m_Parent = this._Bus._Seats[1]._DinoPos;
 				}
@@ -779,8 +776,8 @@ public class Dino : MonoBehaviour
 				}
 				else
 				{
-					Platform component = this.m_Parent.parent.GetComponent<Platform>();
-					if (component._DinoID != -1)
+					Platform seat = this.m_Parent.parent.GetComponent<Platform>();
+					if (seat._DinoID != -1)
 					{
 						this.JumpOut(this._DinoType);
 						this.m_Parent = null;
@@ -790,7 +787,7 @@ public class Dino : MonoBehaviour
 						this.m_Transform.parent = this.m_Parent;
 						// -10 marks the seat as reserved while the jump is in flight, so other
 						// dinos see it as taken.
-						component._DinoID = -10;
+						seat._DinoID = -10;
 						this.m_PolCo.enabled = false;
 						this._DinoState = DinoState.JumpIn;
 						this.Jump(this._TargetPos);

@@ -83,8 +83,8 @@ public class GameOver : MonoBehaviour
 					// Z is forced to 0 so the screen sits at the camera's x/y without taking the
 					// camera's depth.
 					Vector3 pos = new Vector3 (m_Camera.transform.position.x, m_Camera.transform.position.y, 0);
-					GameObject go1 = Object.Instantiate (_VictoryInterface) as GameObject;
-					go1.transform.position = pos;
+					GameObject victoryInterface = Object.Instantiate (_VictoryInterface);
+					victoryInterface.transform.position = pos;
 				});
 
 				// Clearing the handler makes the finish run once, even if the bus re-enters.

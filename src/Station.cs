@@ -191,11 +191,11 @@ public class Station : MonoBehaviour
     IEnumerator IE_Exit()
     {
         //关掉巴士时的可对话状态
-        foreach (Platform _Platform in _Platforms)
+        foreach (Platform platform in _Platforms)
         {
-            if (_Platform._Dino)
+            if (platform._Dino)
             {
-                _Platform._Dino.m_CirCo.enabled = false;
+                platform._Dino.m_CirCo.enabled = false;
             }
         }
         for (int i = 0; i < _Bus._Seats.Length; i++)
@@ -339,10 +339,10 @@ public class Station : MonoBehaviour
 
             if (_Bus._DinoList.Count != 0)
             {
-                foreach (Dino _Dino in _Bus._DinoList)
+                foreach (Dino dino in _Bus._DinoList)
                 {
 
-                    if (_Dino._DinoID == _DinoIDs[i])
+                    if (dino._DinoID == _DinoIDs[i])
                     {
                         _DinoIDList.Remove(_DinoIDs[i]);
                     }
