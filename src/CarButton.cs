@@ -112,9 +112,9 @@ public class CarButton : MonoBehaviour
 		_Lock.SetActive(true);
 
 		// 循环所有图片，设置为灰色
-		foreach ( var i in _Sprites )
+		foreach ( var sprite in _Sprites )
 		{
-			i.color = Color.gray;
+			sprite.color = Color.gray;
 		}
 	}
 
@@ -129,11 +129,11 @@ public class CarButton : MonoBehaviour
 		_Lock.SetActive(false);
 
 		// 循环所有图片，设置为原色
-		foreach ( var i in _Sprites )
+		foreach ( var sprite in _Sprites )
 		{
 			// White leaves the sprite textures at their own colors, because SpriteRenderer
 			// multiplies by this color.
-			i.color = Color.white;
+			sprite.color = Color.white;
 		}
 	}
 }

@@ -148,11 +148,11 @@ public class ExpButton : MonoBehaviour
 		App.MgrTool.YieldMethod (1, () => 
 		{
             // 播放完音效再跳转场景
-            App.MgrPrefab.PreLoad("bus-" + App.MgrData._Bus._ID, (ob) =>
+            App.MgrPrefab.PreLoad("bus-" + App.MgrData._Bus._ID, (prefab) =>
             {
                 // The prefab name comes from the bus chosen on the vehicle screen: ID 2 loads
                 // "bus-2". App.MgrData._Bus must be set before this runs.
-                App.MgrData._BusPre = ob;
+                App.MgrData._BusPre = prefab;
                 // 切换下一场景
                 App.MgrLevel.Load(_ExpName, 0.5f, LoadType.LoadingCacheStreamFadeInAsync);
             }, PrefabFrom.Auto);

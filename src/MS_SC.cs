@@ -20,7 +20,7 @@ public class MS_SC : MgrScene
 	/// <summary>
 	/// 辅助编辑器变量坐标
 	/// </summary>
-	private float X;
+	private float m_TargetX;
 
     // 标识是否该按钮已被单击并且未切换场景
     // 即防止单击一次按钮后再次单击按钮的情况
@@ -84,11 +84,11 @@ public class MS_SC : MgrScene
 		// Parallax: each layer follows the target's x by a fixed factor. With the target at x =
 		// 10, 01 sits at 9, the sea at 8, 02 at 7, 03 at 5 and 04 at 3. The two-argument Vector3
 		// sets z to 0 every frame.
-		X = _MoveTarget.transform.position.x;
-		_01.transform.position = new Vector3 (X * 0.9f, _01.transform.position.y);
-		_Sea.transform.position = new Vector3 (X * 0.8f, _Sea.transform.position.y);
-		_02.transform.position = new Vector3 (X * 0.7f, _02.transform.position.y);
-		_03.transform.position = new Vector3 (X * 0.5f, _03.transform.position.y);
-		_04.transform.position = new Vector3 (X * 0.3f, _04.transform.position.y);
+		m_TargetX = _MoveTarget.transform.position.x;
+		_01.transform.position = new Vector3 (m_TargetX * 0.9f, _01.transform.position.y);
+		_Sea.transform.position = new Vector3 (m_TargetX * 0.8f, _Sea.transform.position.y);
+		_02.transform.position = new Vector3 (m_TargetX * 0.7f, _02.transform.position.y);
+		_03.transform.position = new Vector3 (m_TargetX * 0.5f, _03.transform.position.y);
+		_04.transform.position = new Vector3 (m_TargetX * 0.3f, _04.transform.position.y);
 	}
 }

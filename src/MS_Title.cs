@@ -36,9 +36,9 @@ public class MS_Title : MgrScene
     public GameObject _Play;
 
 	// 标题文字切换的索引
-	int m_Index1 = 0;
+	int m_TitleIndex = 0;
 	// 背景，陆地色切换的索引
-	int m_Index2 = 2;
+	int m_ColorIndex = 2;
 
     /// <summary>
     /// Only Chinese and ChineseSimplified pick the Chinese title. Every other language,
@@ -114,62 +114,62 @@ public class MS_Title : MgrScene
 		// 延时
 		yield return new WaitForSeconds (6f);
 		// 索引为偶数时，切换下一个背景色及陆地色
-		if ( m_Index2 % 2 == 0 )
+		if ( m_ColorIndex % 2 == 0 )
 		{
 			// 背景色变下一个
-			iTween.ColorTo (_Sky, _SkyColors[m_Index2 / 2], 6f);
+			iTween.ColorTo (_Sky, _SkyColors[m_ColorIndex / 2], 6f);
 			// 陆地色也变下一个
-			iTween.ColorTo (_Land, _LandColors[m_Index2 / 2], 6f);
+			iTween.ColorTo (_Land, _LandColors[m_ColorIndex / 2], 6f);
 		}
 
 		// 如果是雨天树
-		if ( m_Index2 == 4 )
+		if ( m_ColorIndex == 4 )
 		{
 			// 激活雨滴
 			_Rain.emissionRate = 80f;
 		}
 		// 如果是雪天树
-		else if ( m_Index2 == 6 )
+		else if ( m_ColorIndex == 6 )
 		{
 			// 激活雪花
 			_Snow.emissionRate = 30f;
 			// 取消雨滴
 			_Rain.emissionRate = 0f;
 		}
-		else if ( m_Index2 == 0 )
+		else if ( m_ColorIndex == 0 )
 		{
 			// 取消雪花
 			_Snow.emissionRate = 0;
 		}
 		
 		// 当前标题（文字）关闭
-		_Ts [ m_Index1 ].SetActive (false);
+		_Ts [ m_TitleIndex ].SetActive (false);
 		// 下一个标题（文字）激活
-		_Ts [ (m_Index1 + 1) % 8 ].SetActive (true);
+		_Ts [ (m_TitleIndex + 1) % 8 ].SetActive (true);
 		// 如果已经到最后的标题
-		if ( m_Index1 == 7 )
+		if ( m_TitleIndex == 7 )
 		{
 			// 循环
-			m_Index1 = 0;
+			m_TitleIndex = 0;
 		}
 		// 标题向后一个
 		else
 		{
 			// Both indices wrap from 7 to 0, so _Ts needs 8 entries.
-			m_Index1 ++;
+			m_TitleIndex ++;
 		}
 		// 如果背景
-		if ( m_Index2 == 7 )
+		if ( m_ColorIndex == 7 )
 		{
 			// 循环
-			m_Index2 = 0;
+			m_ColorIndex = 0;
 		}
 		// 背景向后一个
 		else
 		{
 			// The even values 0, 2, 4 and 6 pick color pairs 0 to 3, so each color array needs 4
 			// entries. Each step waits 6 s, so a new pair starts every 12 s.
-			m_Index2 ++;
+			m_ColorIndex ++;
 		}
 
 		// 延时后回到循环方法

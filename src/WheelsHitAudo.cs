@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class WheelsHitAudo : MonoBehaviour 
 {
-    private float m_Dalta;
+    private float m_LastLandTime;
 
     private Bus m_Bus;
 
@@ -14,11 +14,11 @@ public class WheelsHitAudo : MonoBehaviour
             {
                 // A landing sound needs a hit faster than 10 and at least a second since the last
                 // land contact.
-                if (hit.relativeVelocity.magnitude > 10 && Time.time - m_Dalta > 1)
+                if (hit.relativeVelocity.magnitude > 10 && Time.time - m_LastLandTime > 1)
                 {
                     App.MgrAudio.MultPlay("car_falldown_hit");
 
-                    m_Dalta = Time.time;
+                    m_LastLandTime = Time.time;
 
                     // The bus is looked up on each loud landing rather than once in Start.
                     m_Bus = (App.MgrScene as Mgr_Exp)._Bus;
@@ -51,7 +51,7 @@ public class WheelsHitAudo : MonoBehaviour
             {
                 // Leaving the ground also resets the timer, so bouncing within a second of
                 // take-off makes no sound.
-                m_Dalta = Time.time;
+                m_LastLandTime = Time.time;
             }
         };
     }
