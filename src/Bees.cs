@@ -81,7 +81,7 @@ public class Bees : MonoBehaviour
         }
     }
 	
-	private int x = 2;
+	private int m_StepX = 2;
 
     /// <summary>
     /// Moves 2 units, left and right in turn, flipping the sprite by the sign of the X scale; it is
@@ -91,24 +91,24 @@ public class Bees : MonoBehaviour
     {
         if (!gameObject.GetComponent<Renderer>().isVisible) return;
 
-        x = -x;
+        m_StepX = -m_StepX;
 
-        if (x < 0)
+        if (m_StepX < 0)
         {
             m_Transform.localScale = new Vector3(m_Transform.localScale.y, m_Transform.localScale.y, m_Transform.localScale.z);
         }
-        else if (x > 0)
+        else if (m_StepX > 0)
         {
             m_Transform.localScale = new Vector3(-m_Transform.localScale.y, m_Transform.localScale.y, m_Transform.localScale.z);
         }
 
         // Calulate target pos
-        Vector3 targetPos = new Vector3(m_Transform.transform.localPosition.x + x, m_Transform.transform.localPosition.y, 0);
+        Vector3 targetPos = new Vector3(m_Transform.transform.localPosition.x + m_StepX, m_Transform.transform.localPosition.y, 0);
 
         TweenPosition.Begin(gameObject, _Reaportime, targetPos, false);
     }
 	
-	Vector3 Pos = Vector3.zero;
+	Vector3 m_TargetPos = Vector3.zero;
 
     void Update()
     {
@@ -125,14 +125,14 @@ public class Bees : MonoBehaviour
 
                 m_Transform.localScale = new Vector3(-scaleRate, scaleRate, scaleRate);
 				
-				Pos = _Target.transform.position + _Offest;
+				m_TargetPos = _Target.transform.position + _Offest;
 				
-                Vector3 m_Dir = Pos - m_Transform.position;
+                Vector3 dir = m_TargetPos - m_Transform.position;
 
                 // Moves at _Speed times 8 per second; with the default 2 that is 16.
-                m_Transform.Translate(m_Dir.normalized * _Speed * 8 * Time.deltaTime);
+                m_Transform.Translate(dir.normalized * _Speed * 8 * Time.deltaTime);
 
-                float dis = Vector3.Distance(Pos, m_Transform.position);
+                float dis = Vector3.Distance(m_TargetPos, m_Transform.position);
 
                 // Within 0.5 of the target the bee switches to a quick idle and is parented to the
                 // target so it moves with it.

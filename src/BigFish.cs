@@ -31,15 +31,15 @@ public class BigFish : MonoBehaviour {
 	/// <summary>
 	/// Each direction is -1 or 1; 0 is excluded so the fish always moves on both axes.
 	/// </summary>
-	private int X_Dir = 0;
-	private int Y_Dir = 0;
-	private float X = 0;
-	private float Y = 0;
+	private int m_DirX = 0;
+	private int m_DirY = 0;
+	private float m_DistX = 0;
+	private float m_DistY = 0;
 	
 	private Vector2 m_MinPos = new Vector2(4 , 1);
 	private Vector2 m_MaxPos = new Vector2(7 , 3);
 	
-	private Vector3 m_v3 = Vector3.zero;
+	private Vector3 m_Offset = Vector3.zero;
 
 	float m_RandomValue;
 	
@@ -78,7 +78,7 @@ public class BigFish : MonoBehaviour {
 	void Start () {
 		m_Transform = transform;
 		m_Dir = Direction.Left ;
-		m_FishAni = GetComponent<Animator>() as Animator;
+		m_FishAni = GetComponent<Animator>();
 
 		// Int Random.Range excludes the upper bound; with the defaults the scale is 1.0..1.3.
 		m_RandomValue = Random.Range(_ScaleMin , _ScaleMax) * 0.1f ;
@@ -100,17 +100,17 @@ public class BigFish : MonoBehaviour {
 	
 	void RandomPos()
 	{
-		m_v3 = Vector3.zero ;
-		X_Dir = App.MgrTool.RandomExcept(-1 , 2 , 0);
-		Y_Dir = App.MgrTool.RandomExcept(-1 , 2 , 0);
+		m_Offset = Vector3.zero ;
+		m_DirX = App.MgrTool.RandomExcept(-1 , 2 , 0);
+		m_DirY = App.MgrTool.RandomExcept(-1 , 2 , 0);
 		
-		X = Random.Range(m_MinPos.x , m_MaxPos.x);
-		Y = Random.Range(m_MinPos.y , m_MaxPos.y);
+		m_DistX = Random.Range(m_MinPos.x , m_MaxPos.x);
+		m_DistY = Random.Range(m_MinPos.y , m_MaxPos.y);
 		
-		// Example: X=5, X_Dir=-1, Y=2, Y_Dir=1 gives an offset of (-5, 2).
-		m_v3 = new Vector3(X * X_Dir , Y * Y_Dir  , 0);
+		// Example: m_DistX=5, m_DirX=-1, m_DistY=2, m_DirY=1 gives an offset of (-5, 2).
+		m_Offset = new Vector3(m_DistX * m_DirX , m_DistY * m_DirY  , 0);
 		
-		_Target = m_Transform.localPosition + m_v3;
+		_Target = m_Transform.localPosition + m_Offset;
 		
 		// Limit writes the clamped point back into _Target.
 		Limit(_Target);

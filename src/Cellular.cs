@@ -21,7 +21,7 @@ public class Cellular : MonoBehaviour {
 	
 	private void Start () 
 	{
-		m_Collider = transform.GetComponent<Collider2D>() as Collider2D;
+		m_Collider = transform.GetComponent<Collider2D>();
 		
 		// Fires once per visit, because the collider is switched off at the end and only
 		// re-enabled by IE_BackCellular.
@@ -34,9 +34,9 @@ public class Cellular : MonoBehaviour {
 				
 				// Negative means the bus is to the left of the hive, so the hive is pushed right,
 				// away from the bus.
-				float myPosX = m_Bus.transform.position.x - transform.position.x ;
+				float offsetX = m_Bus.transform.position.x - transform.position.x ;
 				
-				if(myPosX < 0)
+				if(offsetX < 0)
 				{
 					gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _AddForce);
 				}
@@ -101,8 +101,8 @@ public class Cellular : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(0.1f);
 			
-			GameObject go = Instantiate(_Bees) as GameObject;
-			Bees bee = go.GetComponent<Bees>() as Bees;
+			GameObject go = Instantiate(_Bees);
+			Bees bee = go.GetComponent<Bees>();
 			
 			m_Bees[i] = bee;
 			
@@ -115,38 +115,38 @@ public class Cellular : MonoBehaviour {
 			// factor is 0.5..0.9.
 			int xDir = Random.Range(-2 , 3);
 			int yDir = Random.Range(-2 , 3);
-			int value = Random.Range(5 , 10);
+			int scale = Random.Range(5 , 10);
 			
-			Vector3 v3 = new Vector3(_BeesInitTr.position.x + xDir , _BeesInitTr.position.y + yDir , _BeesInitTr.position.z);
+			Vector3 targetPos = new Vector3(_BeesInitTr.position.x + xDir , _BeesInitTr.position.y + yDir , _BeesInitTr.position.z);
 			
 			// The sign of the x scale mirrors the sprite so the bee faces its direction of travel.
 			if(xDir < 0)
 			{
-				go.transform.localScale = new Vector3(1 , 1 , 1) * value * 0.1f;
-				TweenPosition.Begin(go , 0.5f , v3 , true);
+				go.transform.localScale = new Vector3(1 , 1 , 1) * scale * 0.1f;
+				TweenPosition.Begin(go , 0.5f , targetPos , true);
 			}
 			else
 			{
-				go.transform.localScale = new Vector3(-1 , 1 , 1) * value * 0.1f;
-				TweenPosition.Begin(go , 0.5f , v3 , true);
+				go.transform.localScale = new Vector3(-1 , 1 , 1) * scale * 0.1f;
+				TweenPosition.Begin(go , 0.5f , targetPos , true);
 			}
 			
 			BeesFly(bee);
 		}
 	}
 	
-	void BeesFly(Bees mBess)
+	void BeesFly(Bees bee)
 	{
 		 App.MgrTool.YieldMethod(0.8f , () =>
 		 {
 			float x = Random.Range(-4 , 5)* 0.5f;
 			float y = Random.Range(-2 , 4) * 0.5f;
 			
-			mBess._Cellular = this ;
+			bee._Cellular = this ;
 			
-			mBess._Offest = new Vector3(x , y , 0);
-			mBess._Target = m_Bus._Body ;			
-			mBess._State = Bees.State.Fly;	
+			bee._Offest = new Vector3(x , y , 0);
+			bee._Target = m_Bus._Body ;			
+			bee._State = Bees.State.Fly;	
 		 });
 		
 		// One horn timer starts per bee, so eight run in parallel; only the first to reach the

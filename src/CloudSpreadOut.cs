@@ -35,14 +35,14 @@ public class CloudSpreadOut : MonoBehaviour {
 				m_isLeft = false;
 				m_isRight = false;
 				// A softer suspension is set for the drop and restored 1.6 s later.
-				JointSuspension2D fake ;
-				fake = new JointSuspension2D();
-				fake.frequency = 10 ;
-				fake.dampingRatio = 0.7f ;
-				fake.angle = 90 ;
+				JointSuspension2D suspension ;
+				suspension = new JointSuspension2D();
+				suspension.frequency = 10 ;
+				suspension.dampingRatio = 0.7f ;
+				suspension.angle = 90 ;
 				
-				Bus bus = (App.MgrScene as Mgr_Exp)._Bus as Bus;
-				bus.SettingJointSus(fake);
+				Bus bus = (App.MgrScene as Mgr_Exp)._Bus;
+				bus.SettingJointSus(suspension);
 				bus.Weightlessness(2 , 0.5f , 2);
 				
 				App.MgrTool.YieldMethod(1.6f , () => {
@@ -74,9 +74,9 @@ public class CloudSpreadOut : MonoBehaviour {
 			{
 				// Positive means the bus left the cloud on its upper side; m_Open blocks a second
 				// rearm until it is reopened.
-				float mPosY = other.transform.position.y - this.gameObject.transform.position.y;
+				float offsetY = other.transform.position.y - this.gameObject.transform.position.y;
 
-				if(mPosY > 0 && m_Open)
+				if(offsetY > 0 && m_Open)
 				{
 					App.MgrTool.YieldMethod(0.5f , () => {
 						// The cloud becomes solid again 0.5 s after the bus has left it upward.
@@ -112,8 +112,8 @@ public class CloudSpreadOut : MonoBehaviour {
 		{
 			if(other.CompareTag("Bus"))
 			{
-				float mPosY = other.transform.position.y - this.gameObject.transform.position.y;
-				if(mPosY < 0)
+				float offsetY = other.transform.position.y - this.gameObject.transform.position.y;
+				if(offsetY < 0)
 				{
 					_CenterCloudAni.Play("Cloud2");
 					App.MgrAudio.MultPlay("slider_1" , 1 , 1); 
@@ -134,9 +134,9 @@ public class CloudSpreadOut : MonoBehaviour {
 				// the cloud turned solid again.
 				if(m_Across)
 				{
-					float mPosY = other.transform.position.y - this.gameObject.transform.position.y;
+					float offsetY = other.transform.position.y - this.gameObject.transform.position.y;
 					
-					if(mPosY > 0)
+					if(offsetY > 0)
 					{
 						m_Across = false;
 						Bus bus = (App.MgrScene as Mgr_Exp)._Bus;

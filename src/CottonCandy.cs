@@ -63,9 +63,9 @@ public class CottonCandy : MonoBehaviour {
 					_CottonCandyState = CottonCandyState.Hit;
 					
 					// Positive means the bus is to the right of the block.
-					float mPos = other.transform.position.x - m_Transform.position.x ;
+					float offsetX = other.transform.position.x - m_Transform.position.x ;
 					
-					if(mPos > 0)
+					if(offsetX > 0)
 					{
 						m_Rest = true ;
 						m_CottonCandyCo.enabled = false;
@@ -108,8 +108,8 @@ public class CottonCandy : MonoBehaviour {
 	
 	void Init()
 	{
-		m_CottonCandyCo = _CottonCandy.GetComponent<Collider2D>() as Collider2D;
-		m_CottonCandySkeletonAni = _CottonCandy.GetComponent<SkeletonAnimation>() as SkeletonAnimation;
+		m_CottonCandyCo = _CottonCandy.GetComponent<Collider2D>();
+		m_CottonCandySkeletonAni = _CottonCandy.GetComponent<SkeletonAnimation>();
 		
 		m_Transform = transform;
 		

@@ -11,13 +11,13 @@ public class ExitBalloonArea : MonoBehaviour {
         {
             if (other.CompareTag("Bus"))
             {
-                var m_Bus = (App.MgrScene as Mgr_Exp)._Bus;
+                var bus = (App.MgrScene as Mgr_Exp)._Bus;
                 if ((App.MgrScene as Mgr_Exp)._LiftUp)
                 {
                     // Each balloon pops with its own random delay, see QiQiu.BalloomExplosion.
-                    if (m_Bus._QiQiuPos.childCount != 0)
+                    if (bus._QiQiuPos.childCount != 0)
                     {
-                        var QiQius = m_Bus._QiQiuPos.GetComponentsInChildren<QiQiu>();
+                        var QiQius = bus._QiQiuPos.GetComponentsInChildren<QiQiu>();
                         foreach (var item in QiQius)
                         {
                             item.BalloomExplosion();
@@ -27,8 +27,8 @@ public class ExitBalloonArea : MonoBehaviour {
                     ( App.MgrScene as Mgr_Exp)._LiftUp = false;
                     // Gravity is flipped back before hiding the lift body so it holds the reset
                     // value when reused.
-                    m_Bus._Up.gravityScale = -1;
-                    m_Bus._Up.gameObject.SetActive(false);
+                    bus._Up.gravityScale = -1;
+                    bus._Up.gameObject.SetActive(false);
                 }
             }
         };

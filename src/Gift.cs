@@ -36,7 +36,7 @@ public class Gift : MonoBehaviour
 		// The effect spawns at 1.1 s, before the 1.2 s parent tween ends; everything is destroyed
 		// at 1.6 s.
 		yield return new WaitForSeconds (0.5f);
-		GameObject go = Instantiate (_Effect) as GameObject;
+		GameObject go = Instantiate (_Effect);
 		go.transform.parent = _Target;
 		go.transform.localPosition = Vector3.zero;
 		App.MgrAudio.MultPlay("item_collect_1", 1, 1);

@@ -22,7 +22,7 @@ public class GiftBox : MonoBehaviour
             if (other.CompareTag("Bus"))
             {
                 // The bus is cached only in the range trigger, so the box collider must sit inside
-                // that range, or m_Bus is null at line 163.
+                // that range, or m_Bus is null when the box is hit.
                 m_Bus = (App.MgrScene as Mgr_Exp)._Bus;
                 // Track 0, looping.
                 m_GiftBoxSpineAni.state.SetAnimation(0, "animation2", true);
@@ -60,14 +60,14 @@ public class GiftBox : MonoBehaviour
 
 		// Random.Range with int bounds excludes the upper bound, so any index in _Gift can be
 		// picked; an empty array fails.
-		GameObject go = Instantiate (_Gift [Random.Range (0, _Gift.Length)])as GameObject;
+		GameObject go = Instantiate (_Gift [Random.Range (0, _Gift.Length)]);
 		// Parented to the box first, so the gift starts from the box's position before it
 		// reparents itself to _Target.
 		go.transform.parent = transform;
 		go.transform.localPosition = new Vector3 (0, 0, 0);
 
-		Gift gg = go.GetComponent<Gift> ();
-		gg._Target = _Target;
-		gg.MoveToBus ();
+		Gift gift = go.GetComponent<Gift> ();
+		gift._Target = _Target;
+		gift.MoveToBus ();
 	}
 }

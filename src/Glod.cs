@@ -39,7 +39,7 @@ public class Glod : MonoBehaviour{
 		yield return new WaitForSeconds (0.4f);
 		iTween.MoveBy (_Glod, iTween.Hash ("y", -_OffestY, "time", 0.4f, "easeType", iTween.EaseType.easeInCubic));
 		yield return new WaitForSeconds (0.4f);
-		GameObject go = Instantiate (_Effect) as GameObject;
+		GameObject go = Instantiate (_Effect);
 		go.transform.parent = _Target;
 		go.transform.localPosition = Vector3.zero;
 		App.MgrAudio.MultPlay("item_collect_1", 1, 1);

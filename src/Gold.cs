@@ -22,11 +22,11 @@ public class Gold : MonoBehaviour
             if (distance < 0.5f)
             {
 
-                var sucs = _Target.GetComponent<SuctionGoldBall>();
+                var goldBall = _Target.GetComponent<SuctionGoldBall>();
                 App.MgrAudio.MultPlay("sfx_coinCollect");
-                sucs.GoldNum += 1;
-                sucs.ShowStar();
-                sucs.Flashing();
+                goldBall.GoldNum += 1;
+                goldBall.ShowStar();
+                goldBall.Flashing();
                 transform.parent = _Target;
                 _Target = null;
                 Destroy(gameObject);

@@ -10,7 +10,7 @@ public class GravelBridge : MonoBehaviour
 {
     public GameObject[] _Gravels;
     public GameObject _Trigger;
-    private int n = 0;
+    private int m_CrackParity = 0;
 
 	void Start ()
     {
@@ -70,12 +70,12 @@ public class GravelBridge : MonoBehaviour
 
         });
 
-        // n alternates between 1 and 0, so the crack sound plays for every other gravel.
+        // m_CrackParity alternates between 1 and 0, so the crack sound plays for every other gravel.
         App.MgrTool.YieldMethod(0.1f, delegate ()
        {
-           n++;
-           n = n % 2;
-           if (n == 1)
+           m_CrackParity++;
+           m_CrackParity = m_CrackParity % 2;
+           if (m_CrackParity == 1)
                App.MgrAudio.MultPlay("rock_crack");
 
             // At 0.1 s the piece drops under physics without colliding and is destroyed after 2 s;

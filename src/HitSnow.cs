@@ -47,11 +47,11 @@ public class HitSnow : MonoBehaviour
                 // object is destroyed.
                 m_Open = false;
 
-                GameObject snownew = GameObject.Instantiate(_PSE) as GameObject;
+                GameObject burst = GameObject.Instantiate(_PSE);
                 // The burst effect is parented here, so it is destroyed along with this object
                 // after one second.
-                snownew.transform.parent = transform;
-                snownew.transform.localPosition = new Vector3(0, 0, 0);
+                burst.transform.parent = transform;
+                burst.transform.localPosition = new Vector3(0, 0, 0);
                 App.MgrTool.YieldMethod(1f, delegate()
                 {
                     GameObject.DestroyImmediate(gameObject);

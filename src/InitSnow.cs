@@ -26,11 +26,10 @@ public class InitSnow : MonoBehaviour
     {
         if (_SnowList.Count <= 0)
         {
-            GameObject snownew = Instantiate(_Snow) as GameObject;
+            GameObject snownew = Instantiate(_Snow);
             snownew.transform.parent = transform;
             snownew.transform.localPosition = new Vector3(0,0,0);
-            TestSnow ss = snownew.GetComponent<TestSnow>();
-            _SnowList.Add(ss);
+            _SnowList.Add(snownew.GetComponent<TestSnow>());
         }
         else
         {
@@ -61,11 +60,10 @@ public class InitSnow : MonoBehaviour
                 return;
             }
 
-            GameObject snownew = Instantiate(_Snow) as GameObject;
+            GameObject snownew = Instantiate(_Snow);
             snownew.transform.parent = transform;
             snownew.transform.localPosition = new Vector3(0, 0, 0);
-            TestSnow ss = snownew.GetComponent<TestSnow>();
-            _SnowList.Add(ss);
+            _SnowList.Add(snownew.GetComponent<TestSnow>());
 
         }
     }

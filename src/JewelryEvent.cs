@@ -23,9 +23,9 @@ public class JewelryEvent : MonoBehaviour {
 			if (value != m_BoxState){
 				switch (value) {
 				case BoxState.Close:
-					// hide is false on the first Close in Start and after going off screen, so
-					// those closes are silent.
-					if (hide){
+					// m_PlayCloseSound is false on the first Close in Start and after going off screen,
+					// so those closes are silent.
+					if (m_PlayCloseSound){
 						App.MgrAudio.MultPlay("box_close",1,1);
 					}
 					_Stars.SetActive(false);
@@ -44,7 +44,7 @@ public class JewelryEvent : MonoBehaviour {
 		}
 	}
 	private Bus m_Bus;
-	private bool hide;
+	private bool m_PlayCloseSound;
 	private bool m_Down = true;
 	// Use this for initialization
 	void Start () {
@@ -58,7 +58,7 @@ public class JewelryEvent : MonoBehaviour {
 			}
 		};
 		VisibleEvent.Get (gameObject).Event_BecameInvisible += () => {
-			hide = false;
+			m_PlayCloseSound = false;
 			_BoxState = BoxState.Close;
 		};
 		Collider2DEvent.Get (gameObject).Event_TriggerEnter2D += (GameObject go, Collider2D other) => {
@@ -69,7 +69,7 @@ public class JewelryEvent : MonoBehaviour {
 	}
 	private void OnClickBox(){
 		m_Down = false;
-		hide = true;
+		m_PlayCloseSound = true;
 		if (_BoxState != BoxState.Open){
 			_BoxState = BoxState.Open;
 		}else{
@@ -91,7 +91,7 @@ public class JewelryEvent : MonoBehaviour {
 	/// </summary>
 	private void InitTreasure(){
 		int index = Random.Range (0, _Props.Length);
-		GameObject treasure = Instantiate (_Props [index]) as GameObject;
+		GameObject treasure = Instantiate (_Props [index]);
 		treasure.transform.position = _Stars.transform.position;
 		App.MgrTool.YieldMethod(0.5f,()=>{
 			Treasure t = treasure.GetComponent<Treasure>();

@@ -81,8 +81,7 @@ public class MeteorShower : MonoBehaviour
             return;
         }
         GameObject go = Instantiate(_StarPre);
-        ShootStar _shotStar = go.GetComponent<ShootStar>();
-        _StarLists.Add(_shotStar);
+        _StarLists.Add(go.GetComponent<ShootStar>());
         go.transform.parent = transform;
 
         int randX = Random.Range(-25, 26);

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class OceanRain : MonoBehaviour {
 	public GameObject[] _Oceans;
 
-	private int m = 0;
+	private int m_PrefabIndex = 0;
 	private bool m_isInstance;
 	private List<GameObject> m_OceanList = new List<GameObject>();
 
@@ -28,7 +28,7 @@ public class OceanRain : MonoBehaviour {
 
 	void Rain(){
 		// X offset is one of -12, -8, ..., 12, in steps of 4.
-		int r = Random.Range (-3, 4) * 4;
+		int offsetX = Random.Range (-3, 4) * 4;
 		if (m_OceanList.Count > 0) {
 			for (int i = 0; i < m_OceanList.Count; i++) {
 				if(!m_OceanList [i].activeSelf)
@@ -37,7 +37,7 @@ public class OceanRain : MonoBehaviour {
 					m_OceanList [i].SetActive(true);
 					m_OceanList [i].GetComponent<Rigidbody2D>().isKinematic=false;
 					TweenAlpha.Begin(m_OceanList [i],0.1f,1);
-					m_OceanList [i].transform.localPosition = new Vector3(r, 0, 0);  
+					m_OceanList [i].transform.localPosition = new Vector3(offsetX, 0, 0);  
 					return;
 				}
 			}
@@ -50,11 +50,11 @@ public class OceanRain : MonoBehaviour {
 			return;
 		}
 		// Cycles through the prefabs in turn; an empty _Oceans divides by zero.
-		m %= _Oceans.Length;
-		GameObject go = Instantiate (_Oceans [m]) as GameObject;
+		m_PrefabIndex %= _Oceans.Length;
+		GameObject go = Instantiate (_Oceans [m_PrefabIndex]);
 		go.transform.parent = gameObject.transform;
-		go.transform.localPosition = new Vector3 (r, 0, 0);
+		go.transform.localPosition = new Vector3 (offsetX, 0, 0);
 		m_OceanList.Add (go);
-		m++;
+		m_PrefabIndex++;
 	}
 }

@@ -17,8 +17,8 @@ public class PropCar : MonoBehaviour
     bool m_Move;
     bool m_First;
 
-    int m_Max;
-    int m_Min;
+    int m_MaxForwordSpeed;
+    int m_MaxBackSpeed;
 
     Bus m_bus ;
     public enum CarType
@@ -32,8 +32,8 @@ public class PropCar : MonoBehaviour
         // The bus limits are captured once here so the Jeep exit trigger can restore them after
         // its temporary +2 boost.
         m_bus = ( App.MgrScene as Mgr_Exp)._Bus;
-        m_Max = m_bus._MaxForwordSpeed;
-        m_Min = m_bus._MaxBackSpeed;
+        m_MaxForwordSpeed = m_bus._MaxForwordSpeed;
+        m_MaxBackSpeed = m_bus._MaxBackSpeed;
 
         if (_CarType == CarType.Van)
         {
@@ -158,8 +158,8 @@ public class PropCar : MonoBehaviour
             {
                 if (other.CompareTag("Bus"))
                 {
-                    m_bus._MaxBackSpeed = m_Min;
-                    m_bus._MaxForwordSpeed = m_Max;
+                    m_bus._MaxBackSpeed = m_MaxBackSpeed;
+                    m_bus._MaxForwordSpeed = m_MaxForwordSpeed;
                 }
             };
 

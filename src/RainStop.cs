@@ -7,13 +7,13 @@ public class RainStop : MonoBehaviour {
 	}
 	public Dir _Dir;
 	private ParticleSystem m_RainPs;
-	private float Num;
+	private float m_EmissionRate;
 	// Use this for initialization
 	void Start () {
 		// Needs a child named Rain under the main camera; its starting emission rate is kept as
 		// the value to restore.
 		m_RainPs =   Camera.main.transform.Find("Rain").GetComponent<ParticleSystem>();
-		Num = m_RainPs.emissionRate;
+		m_EmissionRate = m_RainPs.emissionRate;
 		Collider2DEvent.Get (gameObject).Event_TriggerEnter2D += (GameObject go, Collider2D other) => {
 			if (other.CompareTag("Bus")){
 				// Negative means the bus is left of this trigger. With Left, entering from the
@@ -27,7 +27,7 @@ public class RainStop : MonoBehaviour {
 						}
 					}else{
 						if (m_RainPs){
-							m_RainPs.emissionRate =Num;
+							m_RainPs.emissionRate =m_EmissionRate;
 						}
 					}
 					break;
@@ -38,7 +38,7 @@ public class RainStop : MonoBehaviour {
 						}
 					}else{
 						if (m_RainPs){
-							m_RainPs.emissionRate =Num;
+							m_RainPs.emissionRate =m_EmissionRate;
 						}
 					}
 					break;
@@ -61,7 +61,7 @@ public class RainStop : MonoBehaviour {
 						}
 					}else{
 						if (m_RainPs){
-							m_RainPs.emissionRate =Num;
+							m_RainPs.emissionRate =m_EmissionRate;
 						}
 					}
 					break;
@@ -72,7 +72,7 @@ public class RainStop : MonoBehaviour {
 						}
 					}else{
 						if (m_RainPs){
-							m_RainPs.emissionRate =Num;
+							m_RainPs.emissionRate =m_EmissionRate;
 						}
 					}
 					break;

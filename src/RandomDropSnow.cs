@@ -18,7 +18,7 @@ public class RandomDropSnow : MonoBehaviour
     public int _InitY = 15;
     public int _SnowNum = 2;
     private GameObject m_Snow;
-    private Vector3 v3;
+    private Vector3 m_SpawnPos;
     private List<TestSnow> _SnowList = new List<TestSnow>();
     private Bus m_Bus;
     private bool m_isReturn;
@@ -91,16 +91,15 @@ public class RandomDropSnow : MonoBehaviour
             randX = UnityEngine.Random.Range(-4, 5)*5;
 
             // Spawned _InitY units above the bus, 15 by default.
-            v3 = new Vector3(m_Bus.transform.position.x+randX,m_Bus.transform.position.y + _InitY,m_Bus.transform.position.z);
+            m_SpawnPos = new Vector3(m_Bus.transform.position.x+randX,m_Bus.transform.position.y + _InitY,m_Bus.transform.position.z);
 
         if (_SnowList.Count <= 0)
         {
-            GameObject snownew = Instantiate(_SnowPre) as GameObject;
+            GameObject snownew = Instantiate(_SnowPre);
             snownew.transform.parent = transform;
-            snownew.transform.position = v3;
+            snownew.transform.position = m_SpawnPos;
             snownew.GetComponent<Rigidbody2D>().gravityScale = 4;
-            TestSnow ss = snownew.GetComponent<TestSnow>();
-            _SnowList.Add(ss);
+            _SnowList.Add(snownew.GetComponent<TestSnow>());
         }
         else
         {
@@ -110,7 +109,7 @@ public class RandomDropSnow : MonoBehaviour
                 if (_SnowList[i]._isRestore == true)
                 {
                     _SnowList[i].transform.parent = transform;
-                    _SnowList[i].transform.position = v3;
+                    _SnowList[i].transform.position = m_SpawnPos;
                     _SnowList[i].GetComponent<Rigidbody2D>().gravityScale = 4;
                     _SnowList[i].Rest();
                     m_isReturn = true;
@@ -126,12 +125,11 @@ public class RandomDropSnow : MonoBehaviour
                 return;
             }
 
-            GameObject snownew = Instantiate(_SnowPre) as GameObject;
+            GameObject snownew = Instantiate(_SnowPre);
             snownew.transform.parent = transform;
-            snownew.transform.position = v3;
+            snownew.transform.position = m_SpawnPos;
             snownew.GetComponent<Rigidbody2D>().gravityScale = 4;
-            TestSnow ss = snownew.GetComponent<TestSnow>();
-            _SnowList.Add(ss);
+            _SnowList.Add(snownew.GetComponent<TestSnow>());
         }
 
 

@@ -69,18 +69,18 @@ public class RotateBridge : MonoBehaviour {
 				// The angle falls linearly with the wheel's distance along the bridge. With
 				// _BridgeHight 10 and _MaxAngle 25, a wheel 4 units in gives 25 - 4/10*25 = 15
 				// degrees, and 10 or more gives 0.
-				float y = other.transform.position.x - _LeftBridge.transform.position.x;
-				y = Mathf.Clamp (y, 0, _BridgeHight);
-				float rotationNum = _MaxAngle- y/_BridgeHight *_MaxAngle;
+				float distance = other.transform.position.x - _LeftBridge.transform.position.x;
+				distance = Mathf.Clamp (distance, 0, _BridgeHight);
+				float rotationNum = _MaxAngle- distance/_BridgeHight *_MaxAngle;
 				_LeftBridge.transform.localRotation =Quaternion.Euler(0,0,rotationNum);
 				_RightBridge.transform.localRotation =Quaternion.Euler(0,0,rotationNum);
 			}
 		};
 		Collider2DEvent.Get (_RightBridgeTri.gameObject).Event_TriggerStay2D += (GameObject go, Collider2D other) => {
 			if (other.CompareTag("LeftWheel")){
-				float y = _RightBridge.transform.position.x - other.transform.position.x;
-				y = Mathf.Clamp (y, 0, _BridgeHight);
-				float rotationNum = _MaxAngle- y/_BridgeHight *_MaxAngle;
+				float distance = _RightBridge.transform.position.x - other.transform.position.x;
+				distance = Mathf.Clamp (distance, 0, _BridgeHight);
+				float rotationNum = _MaxAngle- distance/_BridgeHight *_MaxAngle;
 				_LeftBridge.transform.localRotation =Quaternion.Euler(0,0,rotationNum);
 				_RightBridge.transform.localRotation =Quaternion.Euler(0,0,rotationNum);
 			}

@@ -52,14 +52,14 @@ public class SimulationWater : MonoBehaviour
 				// Parented to the water and destroyed after the clip's length.
 				sound.transform.parent = transform;
 				// 添加声效渲染器
-				AudioSource a = sound.AddComponent<AudioSource>();
+				AudioSource audioSource = sound.AddComponent<AudioSource>();
 				// 声音片段
-				a.clip = _SplashAudio;
+				audioSource.clip = _SplashAudio;
 				// 声音强度
-				a.volume = time * 0.5f;
+				audioSource.volume = time * 0.5f;
 				// Volume is time × 0.5, and AudioSource caps it at 1, so any duration of 2 s or
 				// more plays at full volume.
-				a.Play ();
+				audioSource.Play ();
 				// 删除声音对象
 				Destroy(sound, _SplashAudio.length);
 				// 记录最近一次声效的播放时间

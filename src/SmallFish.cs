@@ -21,12 +21,12 @@ public class SmallFish : MonoBehaviour {
 	private Transform m_Transform ;
 	private Animator m_SmallFishAni;
 	
-	private int X_Dir = 0 ;
-	private int Y_Dir = 0 ;
-	private float X = 0 ;
-	private float Y = 0 ;
+	private int m_DirX = 0 ;
+	private int m_DirY = 0 ;
+	private float m_DistX = 0 ;
+	private float m_DistY = 0 ;
 	
-	private Vector3 m_v3 = Vector3.zero ;
+	private Vector3 m_Offset = Vector3.zero ;
 	
 	float m_RandomValue;
 	float m_MoveTime = 8;
@@ -34,17 +34,17 @@ public class SmallFish : MonoBehaviour {
 	public int _MinLayer;
 	public int _MaxLayer;
 	float m_RandomTime;
-	int m_RandomOr;
+	int m_SortingOrder;
 	SpriteRenderer m_Sp;
 	
 	void Start () {
 		m_Transform = transform;
 		m_Sp = GetComponent<SpriteRenderer>();
 		// Random draw order within [_MinLayer, _MaxLayer) spreads the fish over several depths.
-		m_RandomOr = Random.Range(_MinLayer , _MaxLayer);
-		m_Sp.sortingOrder = m_RandomOr;
+		m_SortingOrder = Random.Range(_MinLayer , _MaxLayer);
+		m_Sp.sortingOrder = m_SortingOrder;
 		m_Dir = Direction.Left ;
-		m_SmallFishAni = GetComponent<Animator>() as Animator ;
+		m_SmallFishAni = GetComponent<Animator>() ;
 		m_RandomValue = Random.Range(_ScaleMin , _ScaleMax) * 0.1f ;
 		transform.localScale = new Vector3(m_RandomValue , m_RandomValue , m_RandomValue);
 		
@@ -89,21 +89,21 @@ public class SmallFish : MonoBehaviour {
 		// A delay of 0..0.8 s keeps the school from all starting at once.
 		m_RandomTime = Random.Range(0 , 9) * 0.1f ;
 		App.MgrTool.YieldMethod(m_RandomTime , () => {
-			X_Dir = App.MgrTool.RandomExcept(-1 , 2 , 0);
-			Y_Dir = App.MgrTool.RandomExcept(-1 , 2 , 0);
+			m_DirX = App.MgrTool.RandomExcept(-1 , 2 , 0);
+			m_DirY = App.MgrTool.RandomExcept(-1 , 2 , 0);
 			
 			// The offset on each axis is 1.0..1.9 units, with the side chosen by the direction.
-			X = Random.Range(10 , 20) * 0.1f;
-			Y = Random.Range(10 , 20) * 0.1f;
+			m_DistX = Random.Range(10 , 20) * 0.1f;
+			m_DistY = Random.Range(10 , 20) * 0.1f;
 			
-			m_v3 = new Vector3(X * X_Dir , Y * Y_Dir  , 0);
+			m_Offset = new Vector3(m_DistX * m_DirX , m_DistY * m_DirY  , 0);
 			
 			if(!_BigFish._TargetGo)
 			{
 				return;
 			}
 			
-			m_Target = _BigFish._TargetGo.transform.localPosition + m_v3 ;
+			m_Target = _BigFish._TargetGo.transform.localPosition + m_Offset ;
 			
 			float distance = Vector3.Distance(m_Target , m_Transform.localPosition);
 			

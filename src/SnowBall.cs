@@ -85,7 +85,7 @@ public class SnowBall : MonoBehaviour
 
     void InitSnowPar()
     {
-        GameObject pse = GameObject.Instantiate(_PSE) as GameObject;
+        GameObject pse = GameObject.Instantiate(_PSE);
         pse.transform.position = m_Transform.position;
         // The burst particles clean themselves up after 0.6 s.
         GameObject.Destroy(pse, 0.6f);

@@ -19,7 +19,7 @@ public class SnowStop : MonoBehaviour
     public Dir _Dir = Dir.Left;
 
     private ParticleSystem m_SnowPs;
-    private float Num;
+    private float m_EmissionRate;
 
     // Use this for initialization
     void Start()
@@ -28,7 +28,7 @@ public class SnowStop : MonoBehaviour
         // throws.
         m_SnowPs = Camera.main.transform.Find("Snow").GetComponent<ParticleSystem>();
         // The emission rate at start is saved as the rate to go back to.
-        Num = m_SnowPs.emissionRate;
+        m_EmissionRate = m_SnowPs.emissionRate;
 
         Collider2DEvent.Get(gameObject).Event_TriggerEnter2D += delegate(GameObject go, Collider2D other)
         {
@@ -36,8 +36,8 @@ public class SnowStop : MonoBehaviour
             {
 
 
-                // xx < 0 means the bus is left of the trigger's pivot at the time of the event.
-                float xx = other.transform.position.x - transform.position.x;
+                // dirNum < 0 means the bus is left of the trigger's pivot at the time of the event.
+                float dirNum = other.transform.position.x - transform.position.x;
                 
                 switch (_Dir)
                 {
@@ -45,7 +45,7 @@ public class SnowStop : MonoBehaviour
 
                         // Left: entering from the left turns snow off, entering from the right
                         // turns it back on.
-                        if (xx < 0)
+                        if (dirNum < 0)
                         {
                             if (m_SnowPs)
                             {
@@ -57,14 +57,14 @@ public class SnowStop : MonoBehaviour
                         {
                             if (m_SnowPs)
                             {
-                                m_SnowPs.emissionRate = Num;
+                                m_SnowPs.emissionRate = m_EmissionRate;
                             }
                         }
 
                         break;
                     case Dir.Right:
 
-                        if (xx > 0)
+                        if (dirNum > 0)
                         {
                             if (m_SnowPs)
                             {
@@ -76,7 +76,7 @@ public class SnowStop : MonoBehaviour
                         {
                             if (m_SnowPs)
                             {
-                                m_SnowPs.emissionRate = Num;
+                                m_SnowPs.emissionRate = m_EmissionRate;
                             }
                         }
 
@@ -94,7 +94,7 @@ public class SnowStop : MonoBehaviour
         {
             if (other.CompareTag("Bus") == true)
             {
-                float xx = other.transform.position.x - transform.position.x;
+                float dirNum = other.transform.position.x - transform.position.x;
 
                 switch (_Dir)
                 {
@@ -102,7 +102,7 @@ public class SnowStop : MonoBehaviour
 
                         // Left: leaving toward the right turns snow off, leaving toward the left
                         // turns it on; Right mirrors this.
-                        if (xx > 0)
+                        if (dirNum > 0)
                         {
                             if (m_SnowPs)
                             {
@@ -114,14 +114,14 @@ public class SnowStop : MonoBehaviour
                         {
                             if (m_SnowPs)
                             {
-                                m_SnowPs.emissionRate = Num;
+                                m_SnowPs.emissionRate = m_EmissionRate;
                             }
                         }
 
                         break;
                     case Dir.Right:
 
-                        if (xx < 0)
+                        if (dirNum < 0)
                         {
                             if (m_SnowPs)
                             {
@@ -133,7 +133,7 @@ public class SnowStop : MonoBehaviour
                         {
                             if (m_SnowPs)
                             {
-                                m_SnowPs.emissionRate = Num;
+                                m_SnowPs.emissionRate = m_EmissionRate;
                             }
                         }
 

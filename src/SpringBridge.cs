@@ -14,7 +14,7 @@ public class SpringBridge : MonoBehaviour {
 	private float m_Dis;
 	private bool m_Left;
 	private bool m_Right;
-	private float H =1.7f;
+	private float m_Height =1.7f;
 	private float Angle = 14;
 	// Use this for initialization
 	void Start () {
@@ -91,7 +91,7 @@ public class SpringBridge : MonoBehaviour {
 		// The gap is spread over the segments. With a 1.7 gap the tilt is 14/1.7*1.7 = 14 degrees,
 		// and it shrinks as the gap closes.
 		float margin = m_Dis / _Lefts.Length;
-		float rotateAngle = Angle/ H * m_Dis;
+		float rotateAngle = Angle/ m_Height * m_Dis;
 		// This plays every visible frame while the gap is below 1.5, not once.
 		if (m_Dis < 1.5f){
 			App.MgrAudio.Play("spring_hit",false,1,1);
@@ -99,8 +99,7 @@ public class SpringBridge : MonoBehaviour {
 		// Index 0 is left alone; other segments alternate tilt to give a zigzag spring.
 		for (int i = 1; i < _Lefts.Length; i++) {
 			_Lefts[i].transform.localPosition = new Vector3 (0, i*margin - margin*0.5f, 0);
-			int result = i%2;
-			if (result == 1){
+			if (i%2 == 1){
 				_Lefts[i].transform.localRotation = Quaternion.Euler(0, 0, rotateAngle);
 			}else{
 				_Lefts[i].transform.localRotation = Quaternion.Euler(0, 0, - rotateAngle);
@@ -108,8 +107,7 @@ public class SpringBridge : MonoBehaviour {
 		}
 		for (int i = 1; i < _Rights.Length; i++) {
 			_Rights[i].transform.localPosition = new Vector3 (0, i*margin - margin*0.5f, 0);
-			int result = i%2;
-			if (result == 1){
+			if (i%2 == 1){
 				_Rights[i].transform.localRotation = Quaternion.Euler(0, 0, rotateAngle);
 			}else{
 				_Rights[i].transform.localRotation = Quaternion.Euler(0, 0, - rotateAngle);

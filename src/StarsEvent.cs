@@ -22,7 +22,7 @@ public class StarsEvent : MonoBehaviour
     public TweenAlpha _StarsTA;
 
     public float _AddForce = 1000f;
-    private int m = 0;
+    private int m_EventCount = 0;
 
 	// Use this for initialization
 	void Start () {
@@ -31,9 +31,9 @@ public class StarsEvent : MonoBehaviour
 
             // The first two events run even when off screen; after that events only run while the
             // stars are visible, and the flashing stops when they are not.
-            if (gameObject.GetComponent<Renderer>().isVisible == true || m < 2)
+            if (gameObject.GetComponent<Renderer>().isVisible == true || m_EventCount < 2)
             {
-                m++;
+                m_EventCount++;
                 Event();
             }
             else

@@ -65,7 +65,7 @@ public class StoneSwith : MonoBehaviour
 		
 		(App.MgrScene as Mgr_Exp)._Bus.RandomPlayDinoState(true);
 		
-		GameObject go = Instantiate(_StonePs) as GameObject;
+		GameObject go = Instantiate(_StonePs);
 		go.transform.parent = transform;
 		
 		go.transform.localPosition = new Vector3(0, 0, 0);

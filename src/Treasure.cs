@@ -47,7 +47,7 @@ public class Treasure : MonoBehaviour {
 		// lands.
 		yield return new WaitForSeconds(0.5f);
 		
-		GameObject go = GameObject.Instantiate(_Effect) as GameObject;
+		GameObject go = GameObject.Instantiate(_Effect);
 		
 		go.transform.parent = _Target ;
 		go.transform.localPosition = Vector3.zero ;
