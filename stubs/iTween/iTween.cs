@@ -135,10 +135,10 @@ public class iTween : MonoBehaviour
         }
         m_Apply(1);
         Stop();
-        object name = m_Args["oncomplete"];
-        if (name == null) return;
+        object method = m_Args["oncomplete"];
+        if (method == null) return;
         GameObject to = m_Args["oncompletetarget"] as GameObject ?? gameObject;
-        if (to) to.SendMessage((string)name);
+        if (to) to.SendMessage((string)method);
     }
 
     void Stop()
